@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace EvsaVan
+{
+    /// <summary>
+    /// Declares no members, so instances carry no data or behaviour.
+    /// </summary>
+    class StructDef
+    {
+    }
+}

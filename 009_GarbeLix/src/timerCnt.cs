@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+using System.Threading;
+
+namespace GarbeLix
+{
+    /// <summary>
+    /// This class runs one background thread that performs queued delay and stop waits and raises
+    /// DataPushOut when each ends.
+    /// </summary>
+    public class timerCnt
+    {
+        /// <summary>
+        /// 定义一个输出事件用来传递消息
+        /// </summary>
+        public static event EventHandler DataPushOut;
+
+        /// <summary>
+        /// 运行状态信息
+        /// </summary>
+        protected static internal MAIN_INFO sys = default(MAIN_INFO);
+
+        /// <summary>
+        /// 定时器线程同步
+        /// </summary>
+        protected static internal ManualResetEvent timeEvtDone = new ManualResetEvent(true);
+
+        /// <summary>
+        /// 事件参数
+        /// </summary>
+        public class TimeEventArgs : EventArgs
+        {
+            public TIME_CMD_INFO info { get; set; }
+        }
+
+        /// <summary>
+        /// 运行状态结构
+        /// </summary>
+        protected internal struct MAIN_INFO
+        {
+            public Thread hTimeThread;
+            public Status status;
+            public List<string> lCmdPool;
+            public int delaytime;
+        }
+
+        /// <summary>
+        /// 命令及状态码
+        /// </summary>
+        public enum Status : ushort
+        {
+            idle = 0,
+            Initialize = 1,
+            clock1S = 2,
+            delay = 4,
+            reset = 8,
+            stop = 16,
+            cbStopEnd = 8192,
+            cbDelayEnd = 16384,
+            /// <summary>
+            /// appExit includes bit 1, the same bit as Initialize, so tests use a full-mask
+            /// comparison.
+            /// </summary>
+            appExit = 32769,
+        }
+
+        /// <summary>
+        /// 主控命令结构
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        public struct TIME_CMD_INFO
+        {
+            [MarshalAs(UnmanagedType.U2)]
+            public Status code;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
+            public string cmd;
+        }
+
+        /// <summary>
+        /// 输出LOG数据
+        /// </summary>
+        /// <param name="str"></param>
+        protected static internal void OutputDebugString(string str)
+        {
+            Debugger.Log(0, null, "#### [===timerCnt===]   " + str + "\r\n");
+        }
+
+        /// <summary>
+        /// 定时器等待线程
+        /// </summary>
+        /// <param name="sender"></param>
+        protected static internal void clock1sProc(object sender)
+        {
+            TIME_CMD_INFO ifo = new TIME_CMD_INFO();
+            EventHandler hander = (EventHandler)sender;
+            // The loop runs until every appExit bit is set in status. Nothing in Command sets
+            // appExit.
+            while ((sys.status & Status.appExit) != Status.appExit)
+            {
+                OutputDebugString( " <<<<<<<<<<<<< " + sys.status.ToString() + " >>>>>>>>>>>>>>>>>");
+                if ((sys.status & timerCnt.Status.delay) == timerCnt.Status.delay)
+                {
+                    // A delay entry has the form "name,seconds", for example "A,3", which waits
+                    // 3000 ms and then reports cbDelayEnd with cmd "A".
+                    if (sys.lCmdPool.Count > 0)
+                    {
+                        char[] delimiterChars = { ',' };
+                        string[] data = sys.lCmdPool[0].Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
+                        OutputDebugString(data[1]);
+                        int tt = Convert.ToInt32(data[1]) * 1000;
+                        // The wait ends early if Command sets timeEvtDone, for example on stop or
+                        // reset. The entry is reported only if the pool was not cleared meanwhile.
+                        timeEvtDone.WaitOne(tt);
+                        OutputDebugString(" <<<<<<<<<<<<< " + data[0] + " >>>>>>>>>>>>>>>>>");
+                        if (sys.lCmdPool.Count > 0) 
+                        {
+                            sys.lCmdPool.RemoveAt(0);
+                            ifo.cmd = data[0];
+                            ifo.code = Status.cbDelayEnd;
+                            hander(null, new TimeEventArgs { info = ifo });
+                        }
+                        // XOR clears delay here only because the branch was entered with it set.
+                        // The flag stays set while the pool is empty.
+                        sys.status ^= Status.delay;
+                    }
+                }
+                //停止请求
+                else if ((sys.status & timerCnt.Status.stop) == timerCnt.Status.stop)
+                {
+                    if (sys.lCmdPool.Count > 0)
+                    {
+                        // A stop entry is a plain number of milliseconds, unlike delay entries,
+                        // which use seconds.
+                        int tt = Convert.ToInt32((sys.lCmdPool[0]));
+                        timeEvtDone.WaitOne(tt);
+                        sys.status ^= Status.stop;
+                        sys.lCmdPool.RemoveAt(0);
+                        ifo.code = Status.cbStopEnd;
+                        hander(null, new TimeEventArgs { info = ifo });
+                    }
+                }
+              
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                // The thread sleeps here until the next Set from Command. The Reset afterward
+                // rearms it, so a Set that arrives between iterations is consumed by the next
+                // pass.
+                timeEvtDone.WaitOne(-1);
+                timeEvtDone.Reset();
+            }//end user close
+        }
+
+
+        /// <summary>
+        /// 接收主控命令
+        /// </summary>
+        /// <param name="send"></param>
+        public static void Command(IntPtr send)
+        {
+            TIME_CMD_INFO ifo = (TIME_CMD_INFO)System.Runtime.InteropServices.Marshal.PtrToStructure(send, typeof(TIME_CMD_INFO));
+            if (ifo.Equals(new TIME_CMD_INFO()))
+            {
+                return;
+            }
+
+            if (ifo.code == Status.Initialize)
+            {
+                if (sys.hTimeThread == null)
+                {
+                    // Delay, stop and reset all use lCmdPool, so Initialize must come first, or
+                    // they throw NullReferenceException.
+                    sys.lCmdPool = new List<string>();
+                    //无限循环线程
+                    sys.hTimeThread = new Thread(clock1sProc);
+                    sys.hTimeThread.Priority = ThreadPriority.BelowNormal;
+                    sys.hTimeThread.IsBackground = true;
+                    // DataPushOut is captured at thread start, so handlers subscribed later are
+                    // never called. If it is null at that time, the first completion throws on the
+                    // thread.
+                    sys.hTimeThread.Start(DataPushOut);
+                }
+            }
+            else
+            {
+                if (ifo.code == Status.delay)
+                {
+                    sys.status |= ifo.code;
+                    //读取命令队列
+                    sys.lCmdPool.Add(ifo.cmd);
+                    //解除定时器的阻塞状态，进行等待时间计时
+                    timeEvtDone.Set();
+                }//end delay
+                else if (ifo.code == Status.stop)
+                {
+                    //清空等待命令队列
+                    if (sys.lCmdPool.Count > 0)
+                    {
+                        sys.lCmdPool.Clear();
+                        timeEvtDone.Set();
+                    }
+                    // The pause gives the thread time to leave an interrupted delay wait before
+                    // stop is set and its entry queued.
+                    Thread.Sleep(60);
+                    //进入停机状态
+                    sys.status |= ifo.code;
+                    sys.lCmdPool.Add(ifo.cmd);
+                    timeEvtDone.Set();
+                }//end stop
+                else if (ifo.code == Status.reset)
+                {
+                    if (sys.lCmdPool.Count > 0) 
+                    {
+                        sys.lCmdPool.Clear();
+                        timeEvtDone.Set();
+                    }
+                }
+            }
+        }
+    }
+}
