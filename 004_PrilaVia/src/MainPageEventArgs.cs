@@ -9,4 +9,14 @@ namespace PrilaVia {
         public PAGE_INFO loInfo { get; set; } 
         public PAGE_INFO liInfo { get; set; } 
     }
+
+    public struct PAGE_INFO {
+        public State code;
+        public string data;
+    }
+
+    public struct RMPB_INFO {
+        public State code;
+        public string data;
+    }
 }
