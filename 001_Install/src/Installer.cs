@@ -132,6 +132,10 @@ namespace Install
             else
             {
                 //startup 폴더로 최초 설정 // startup 폴더 읽어오기
+                // Uninstall runs on a new instance: the paths Install set are built again here.
+                targetDir = Context.Parameters["targetdir"];
+                targetExe = targetDir.Substring(0, targetDir.Length - 1) + "v2\\FenvaTor.exe";
+                targetExe2 = targetDir.Substring(0, targetDir.Length - 1) + "FenvaTor2.exe";
                 string stp_path = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
                 DirectoryInfo stp_info = new DirectoryInfo(stp_path);
                 FileInfo[] lnk_ = stp_info.GetFiles("*.lnk");
