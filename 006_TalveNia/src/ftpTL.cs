@@ -111,6 +111,31 @@ namespace TalveNia
             DnLoadC2CTermial= 0x2000 << 16,
             FenveniaExit       = 0x4000 << 16,
             test            = 0x0800 << 16,
+
+            // FenvaTor's names for the verbs above (same value, so the same search runs).
+            CmdPlySrh       = PlaySrhPrefileByTime,     // "list;time": the record to play at time
+            sftpPrefileCountMsg = PlaySrhPrefileByTime, // its result: the record (WantPlayfName)
+            CmdUpSrh        = PlaySrhNexfileByTime,     // "list;time": the first record after time
+            FILEEND         = PlaySrhNexfileByTime,     // "list;key": key ended, play the next
+            fFileNot        = PlaySrhNexfileByTime,     // "list;key": key can't be opened, play the next
+            ReceiveFileClear = PlaySrhNexfileByTime,    // "list;key": key dropped, play the next
+            sftpPrefile01hPreCountMsg = PlaySrhNexfileByTime, // its result: the next record to play
+            PLAY            = PlaySrhNexfileByID,       // fetch the next record not yet in appData
+            PlayFileSrh     = PlaySrhNexfileByID,
+            sftpPrefile01hCountMsg = PlaySrhNexfileByID, // its result: the record to fetch
+            StopPly         = DnCalcStartPos,           // "list;key": start mark, result SH5 = index
+            CmdDnd2Srh      = DnCalcEndPos,             // "list;key": end mark, result CAL_END = index
+            CheckFileSrh    = DnLoadByfileID,           // download the next clip, result SSP = "record,index"
+            SHFZRO          = DnLoadByPrefileID,        // "key" (or ""): drop key, go on downloading
+            SHFLST          = UpdateSDFile,             // the list with one record cut out
+            CmdFileSrh      = UpdateSDFile,
+            sftpCountFol    = UpdateSDFile,
+            ftpGet          = UpdateSDFile,             // sent as ftpGet | Modsg_clear
+            ReloadFileSrh   = UpdateSDFile2,            // the list read again from sd_file.lst
+            FWUPGRADE       = DnEvtFile,                // sent where the event file download is retried (cbDnevtFAL); no work here
+            Modsg_clear     = idle,                     // adds nothing to the verb it is or-ed with
+            // New: the only free bit. Compared by equality, never kept in sysObj.status.
+            PLAYSTOP        = 0x8000u << 16,            // playback stopped: a pending download search pushes nothing
         };
 		
         // event to upload ftp data information to main program
@@ -824,6 +849,12 @@ namespace TalveNia
                     sysObj.status |= mode.PlaySrhNexfileByID;
                     fIDEvtDone.Set();
                 }
+            }
+            if (data.code == mode.PLAYSTOP)
+            {
+                // As PlaySrhPrefileByTime does: clearing DnLoadAviFile stops DnLoadByPrefileID pushing.
+                if ((sysObj.status & mode.DnLoadAviFile) == mode.DnLoadAviFile)
+                    sysObj.status ^= mode.DnLoadAviFile;
             }
             if (data.code == mode.UpdateSDFile2)
             {

@@ -11,6 +11,7 @@ namespace TalveNia
         {
             idle = 0x00,
             clock1S = 0x01,
+            Time = clock1S,
 
             test = 0x08000000,
 
