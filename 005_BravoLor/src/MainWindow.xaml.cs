@@ -1411,7 +1411,7 @@ namespace BravoLor
                 else
                     LoAviManagerProc(PlayerObj.strBrwVideoFile);
 
-                Media2MainCopyData("FenveniaSnapShot}" + strSrcJpg + "}" + strDstJpg + "}" + strVid + "}" + PlayerObj.strBrwVideoFile + "}" +
+                Media2MainCopyData("StreeSnapShot}" + strSrcJpg + "}" + strDstJpg + "}" + strVid + "}" + PlayerObj.strBrwVideoFile + "}" +
                                    PlayerObj.VideoFps.ToString() + "}" + String.Format("{0}", stamp.TotalSeconds - 0.35) + "}" + PlayerObj.strResolution);
 
             }
