@@ -32,10 +32,9 @@ namespace Tests
             l.Start();
             Port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
-            ftpd = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + Port + " -d " + Root)
-                { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
-            ftpd.ErrorDataReceived += (s, e) => { };
-            ftpd.BeginErrorReadLine();
+            // exec keeps the pid for Kill; no redirected pipes, so no reader threads in this process.
+            ftpd = Process.Start(new ProcessStartInfo("/bin/sh", "-c \"exec /usr/bin/python3 -m pyftpdlib -i 127.0.0.1 -p "
+                + Port + " -d '" + Root + "' >/dev/null 2>&1\"") { UseShellExecute = false });
             for (int i = 0; i < 50; i++)
             {
                 try { using (new TcpClient("127.0.0.1", Port)) return; } catch (SocketException) { Thread.Sleep(100); }

@@ -688,9 +688,9 @@ namespace TalveNia
                         sID = nID;
                         data.cmd = nID.ToString();
                         OutLOG("sID: " + data.cmd + ", fName: " + sArr[0].Substring((26 + sysObj.nAffixesPos) * sID + sysObj.nAffixesPos, 26));
-                        pushData(null, new ftpEventArgs { Data = data });
                         sysObj.strWantToCalcFile = null;
                         sysObj.status ^= mode.DnCalcStartPos;
+                        pushData(null, new ftpEventArgs { Data = data });
                     }
                 }
                 
@@ -732,9 +732,9 @@ namespace TalveNia
                         data.code = mode.DnCalcEndPos;
                         data.cmd = eID.ToString();
                         OutLOG("eID: " + data.cmd + ", fName: " + sArr[0].Substring((26 + sysObj.nAffixesPos) * eID + sysObj.nAffixesPos, 26));
-                        pushData(null, new ftpEventArgs { Data = data });
                         sysObj.strWantToCalcFile = null;
                         sysObj.status ^= mode.DnCalcEndPos;
+                        pushData(null, new ftpEventArgs { Data = data });
                         // The pushed end index and the stored bound differ. eID becomes the larger
                         // of eID+1 and the last index. With 10 records and an end found at 4, "4"
                         // is pushed and eID is kept as 9. An end found at 9 is pushed as "9" and

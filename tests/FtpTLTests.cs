@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Runtime.InteropServices;
+using TalveNia;
+using Xunit;
+
+namespace Tests
+{
+    // ftpTL keeps one static worker per process, which captures DataPushOut at the first Initialize,
+    // so every instance of this fixture (class or collection fixture) shares one ftpTL and queue.
+    public class FtpTLFixture
+    {
+        static readonly ftpTL Lib = new ftpTL();
+        static readonly BlockingCollection<ftpTL.FTP_CMD_INFO> Out = new BlockingCollection<ftpTL.FTP_CMD_INFO>();
+
+        static FtpTLFixture()
+        {
+            Lib.DataPushOut += (s, e) => Out.Add(((ftpTL.ftpEventArgs)e).Data);
+            // The searches used here read no files; a folder that does not exist is enough.
+            Lib.Initialize(Path.Combine(Path.GetTempPath(), "ftpTL-" + Guid.NewGuid().ToString("N")));
+        }
+
+        // Sends a command the way 002's ProcessFtpLIB does and returns the first pushed result.
+        public ftpTL.FTP_CMD_INFO Run(ftpTL.mode code, string cmd)
+        {
+            var f = new ftpTL.FTP_CMD_INFO { code = code, Affiexs = "", cmd = cmd };
+            IntPtr p = Marshal.AllocHGlobal(Marshal.SizeOf(f));
+            try { Marshal.StructureToPtr(f, p, false); Lib.Command(p); }
+            finally { Marshal.FreeHGlobal(p); }
+            Assert.True(Out.TryTake(out var r, 5000), code + " pushed nothing");
+            return r;
+        }
+    }
+
+    [Collection("TalveNia.ftpTL")]
+    public class FtpTLTests : IClassFixture<FtpTLFixture>
+    {
+        const string R0 = "24-05-01_10-00-00_0001-001", R1 = "24-05-01_10-01-00_0001-002",
+                     R2 = "24-05-01_10-02-00_0001-003", R3 = "24-05-01_10-03-00_0001-004";
+        static readonly string List = R0 + R1 + R2 + R3;
+        readonly FtpTLFixture fx;
+        public FtpTLTests(FtpTLFixture fx) { this.fx = fx; }
+
+        [Fact]
+        public void PlaySrhPrefileByTime_PushesLastRecordNotAfterTarget()
+        {
+            var r = fx.Run(ftpTL.mode.PlaySrhPrefileByTime, List + ";24-05-01_10-02-30_0001-000");
+            Assert.Equal(ftpTL.mode.PlaySrhPrefileByTime, r.code);
+            Assert.Equal(R2, r.cmd);
+            // A list of a sub-folder ("xx/" before each record) gives the record with its prefix.
+            string sub = "AB/" + R0 + "AB/" + R1 + "AB/" + R2 + "AB/" + R3;
+            Assert.Equal("AB/" + R1, fx.Run(ftpTL.mode.PlaySrhPrefileByTime, sub + ";24-05-01_10-01-59_0001-000").cmd);
+        }
+
+        [Fact]
+        public void DnCalcStartAndEndPos_PushIndexes()
+        {
+            fx.Run(ftpTL.mode.PlaySrhPrefileByTime, List + ";" + R0); // sets the record layout, as 002 does first
+            var s = fx.Run(ftpTL.mode.DnCalcStartPos, List + ";24-05-01_10-00-30_0001-000");
+            Assert.Equal(ftpTL.mode.DnCalcStartPos, s.code);
+            Assert.Equal("1", s.cmd);
+            var e = fx.Run(ftpTL.mode.DnCalcEndPos, List + ";24-05-01_10-02-30_0001-000");
+            Assert.Equal(ftpTL.mode.DnCalcEndPos, e.code);
+            Assert.Equal("2", e.cmd);
+        }
+    }
+}
