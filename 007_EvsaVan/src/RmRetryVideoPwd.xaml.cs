@@ -1,4 +1,5 @@
 using System;
+using PrilaVia;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;

@@ -5,6 +5,7 @@ using System.Windows.Media;
 
 using System.Runtime.InteropServices;
 using System;
+using PrilaVia;
 using System.Diagnostics;
 using System.Text;
 using System.Globalization;
