@@ -14,13 +14,7 @@ using System.Runtime.InteropServices;
 using System.Linq;
 using System.Timers;
 
-using StructSocket = TalveNia.NetFenvenia.StructSocket;
-using sock = TalveNia.NetFenvenia;
-using CallBack = TalveNia.NetFenvenia.Log;
 
-using StructVendor = TalveNia.Parser.StructVendor;
-using Dict = EvsaVan.Dictionary;
-using Filter = FenveniaUserControl.RemotePlayer.Filter;
 
 namespace FenvaTor
 {
@@ -230,7 +224,7 @@ namespace FenvaTor
 			else if ((FenveniaObj.Status & 4) == 4 && !strCmd.Contains("FenveniaConnectCBFail"))
 			{
 				FenveniaObj.Status ^= 4;
-				CntObj.GetRegINFOCnt = Convert.ToInt32(true);
+				CntObj.GetRegINFOCnt = (byte)Convert.ToInt32(true);
 				SocketSendGetInfo(1);
 			}
 			else if ((FenveniaObj.Status & 1) == 1)
@@ -242,7 +236,7 @@ namespace FenvaTor
 			else if ((RmStatusType & StatusType.WiTagClick) == StatusType.WiTagClick && !strCmd.Contains("FenveniaConnectCBFail"))
 			{
 				RmStatusType ^= StatusType.WiTagClick;
-				CntObj.GetMacINFOCnt = Convert.ToInt32(true);
+				CntObj.GetMacINFOCnt = (byte)Convert.ToInt32(true);
 				SocketSendGetInfo(2);
 			}
 			
@@ -486,7 +480,7 @@ namespace FenvaTor
 					try
 					{
 						ParserCopyData((uint)(int)wParam,
-						(NativeMethods.COPYDATASTRUCT)Marshal.PtrToStructure(lParam, typeof(NativeMethods.COPYDATASTRUCT)));
+						(PrilaVia.COPYDATASTRUCT)Marshal.PtrToStructure(lParam, typeof(PrilaVia.COPYDATASTRUCT)));
 					}
 					catch (ArgumentOutOfRangeException e)
 					{

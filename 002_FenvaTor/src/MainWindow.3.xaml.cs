@@ -8,8 +8,8 @@ using System.Windows.Forms;
 using System.Net.Sockets;
 using Microsoft.WindowsAPICodePack.Shell;
 using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
-using TalveNia.ftpTL;
-using TalveNia.AesTL;
+using static TalveNia.ftpTL;
+using static TalveNia.AesTL;
 
 using EvsaVan;
 using System.IO;

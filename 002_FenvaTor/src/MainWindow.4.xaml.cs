@@ -8,7 +8,6 @@ using System.Windows.Threading;
 
 using System.Net.NetworkInformation;
 using TalveNia;
-using FenveniaUserControl;
 using EvsaVan;
 
 namespace FenvaTor

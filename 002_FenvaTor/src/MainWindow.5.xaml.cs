@@ -20,9 +20,7 @@ using System.Globalization;
 using System.Windows.Shell;
 using Microsoft.WindowsAPICodePack.Shell;
 using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
-using StreePrompt;
 using TalveNia;
-using WebDInfor;
 
 namespace FenvaTor
 {
@@ -31,7 +29,7 @@ namespace FenvaTor
     /// </summary>
     public partial class MainWindow : Window
     {
-        private void ParserCopyData(uint wParam, NativeMethods.COPYDATASTRUCT cs)
+        private void ParserCopyData(uint wParam, PrilaVia.COPYDATASTRUCT cs)
         {
             ///////// STCORE 複製到 STSCAM Process ///////////////////////
             if (wParam == 0x0BB00001u)  // Core 文字訊息回覆

@@ -240,6 +240,7 @@ namespace FenvaTor
 
             ftpLIB = new ftpTL();
             ftpLIB.DataPushOut += new EventHandler(ReceivedFtpData);
+            ftpLIB.Initialize(Talnono.strAppData);
 
             siObj.m.code = 0x10000100;
             // This sends the video area size as "width,height\0". PrimaryScreenHeight is a double,

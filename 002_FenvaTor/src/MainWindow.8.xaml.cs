@@ -35,12 +35,9 @@ using System.Resources;
 using System.Windows.Shell;
 using Microsoft.Win32;
 
-using FenveniaAPI;
 using TalveNia;
 using EvsaVan;
 
-using FenveniaRecordAPI;
-using FenveniaUctl;
 
 namespace FenvaTor
 {
@@ -418,7 +415,7 @@ namespace FenvaTor
             {
                 this.siObj.m.code = 0x10040000;
                 this.siObj.m.cmd = SysBuzzerCB.SelectedIndex.ToString();
-                this.SetMSGToCore(this.siObj.m);
+                SetMSGToCore(this.siObj.m);
             }
             else if ((WFaRCB.SelectedIndex != StructVendor.G1.cmd9.rebootSwFunc || WFrTCB.SelectedIndex != StructVendor.G1.cmd9.rebootSwTime) && !string.IsNullOrEmpty(FenveniaObj.strIPAddr))
             {
@@ -426,25 +423,25 @@ namespace FenvaTor
                 // The reboot time is padded to two digits. Function 1 with time index 5 gives
                 // "1:05\0".
                 this.siObj.m.cmd = string.Format("{0}:{1}" + '\0', this.WFaRCB.SelectedIndex, this.WFrTCB.SelectedIndex.ToString().PadLeft(2, '0'));
-                this.SetMSGToCore(this.siObj.m);
+                SetMSGToCore(this.siObj.m);
             }
             else if ((GpsCB.SelectedIndex != StructVendor.G1.cmd7.ucTimeSync || TimeZCB.SelectedIndex != StructVendor.G1.cmd7.ucZoneCity) && !string.IsNullOrEmpty(FenveniaObj.strIPAddr))
             {
                 this.siObj.m.code = 0x10200000;
                 this.siObj.m.cmd = string.Format("{0}:{1}" + '\0', GpsCB.SelectedIndex, TimeZCB.SelectedIndex);
-                this.SetMSGToCore(this.siObj.m);
+                SetMSGToCore(this.siObj.m);
             }
             else if (SysStorageCB.SelectedIndex != StructVendor.G1.cmd4.recordmode && !string.IsNullOrEmpty(FenveniaObj.strIPAddr))
             {
                 this.siObj.m.code = 0x10010000;
                 this.siObj.m.cmd = SysStorageCB.SelectedIndex.ToString();
-                this.SetMSGToCore(this.siObj.m);
+                SetMSGToCore(this.siObj.m);
             }
             else if ((SYaRCB.SelectedIndex != StructVendor.G1.cmda.rebootSwFunc || SYrTCB.SelectedIndex != StructVendor.G1.cmda.rebootSwTime))
             {
                 this.siObj.m.code = 0x14000000;
                 this.siObj.m.cmd = string.Format("{0}:{1}" + '\0', SYaRCB.SelectedIndex, SYrTCB.SelectedIndex.ToString().PadLeft(2, '0'));
-                this.SetMSGToCore(this.siObj.m);
+                SetMSGToCore(this.siObj.m);
             }
 
             // The language is saved and reapplied on every confirm, even when nothing else

@@ -3,7 +3,6 @@
 namespace FenvaTor
 {
     using Microsoft.Win32;
-    using TalveNia.NetSocket;
     using EvsaVan;
     using System;
     using System.Runtime.InteropServices;
@@ -20,6 +19,15 @@ namespace FenvaTor
     {
         /// <summary>The window handler for writing commands to device</summary>
         static IntPtr ptrNetHwnd = IntPtr.Zero;
+        /// <summary>The older name of StreeObj</summary>
+        private ref Talnono._SOCKET_STREE_OBJECT FenveniaObj => ref StreeObj;
+        /// <summary>Stops remote playback: the core's stop, as where a new cursor point starts</summary>
+        private void rpStopBtn_Click(object sender, RoutedEventArgs e)
+        {
+            siObj.m.code = 0x40000010u; siObj.m.cmd = "\0";
+            SetMSGToCore(siObj.m);
+            if ((RmpbObj.State & 0x20u) == 0x20u) RmpbObj.State ^= 0x20u;
+        }
         /// <summary>C# function pointer for receiving messages</summary>
         protected internal static MsgCALLBACK cbFun = null;
         /// <summary>C# function pointer for receiving remote playback video stream</summary>
@@ -80,6 +88,11 @@ namespace FenvaTor
             FenveniaInitialize = 0x8000000,
             FirstDeleteAllFile = 0x10000000,
             RmDnFileInitialize = 0x20000000,
+            // Not in the tree; RepowerATtimeout is only set, the other three are never set (one bit).
+            RepowerATtimeout = 0x40000000,
+            DirectING = 0x80000000,
+            prevERRORhandle = 0x80000000,
+            SharedMemory_Upd = 0x80000000,
         }
         /// <summary>C# status for API layer</summary>
         protected internal enum StatusType : uint
@@ -88,6 +101,7 @@ namespace FenvaTor
             /// The values start at 2, not 1, and 0x2000 and 0x400000 are not used, so a new flag
             /// must take one of those bits or a higher one that no member already holds.
             /// </summary>
+            ConReset = 0,
             ShowSavePathStauts = 2,
             ReadyCopyAvi = 4,
             EnableNetCard = 8,
@@ -143,6 +157,7 @@ namespace FenvaTor
             /// <summary>
             /// The value 0x10 skips 0x4 and 0x8, so those bits are free for new live preview flags.
             /// </summary>
+            DEV_M_WAH = 0,
             reboot = 0x1,
             snapEvt = 0x2,
             set011 = 0x10,
@@ -165,6 +180,57 @@ namespace FenvaTor
             set032 = 0x100,
 
             wiConfigure = 0x01000000,
+        }
+        /// <summary>RmStatus bits under the names MainWindow.3.xaml.cs uses</summary>
+        protected internal enum StatusRMPB : uint
+        {
+            FileDnLoad = (uint)RmStatus.RmpbDnfileING,
+            RmpbPlayNow = (uint)RmStatus.RmpbPlayING,
+            Rmpb01HPreFileByTime = (uint)RmStatus.Rmpb01HPreFileByTime,
+            RmpbPasswd = (uint)RmStatus.RmpbAesPwdVerifyFail,
+            StopPasswd = (uint)RmStatus.RmpbAesPwdBtnCancel,
+            TurnERRSrhDTfile = (uint)RmStatus.RmDn01hFAL,
+            UiLeftSliderBar = (uint)RmStatus.RmpbDownSrhEvt,
+            RmpbUpSrhEvt = (uint)RmStatus.RmpbUpSrhEvt,
+            FileDelete = (uint)RmStatus.Rmpb01e1DnNextFileByTime,
+            CameraPlaySrhPrefile = (uint)RmStatus.Rmpb01e1PreFileByTime,
+            PlaySrhPrefileByTime = (uint)RmStatus.Rmpb01e1lst,
+            DiskIsWriteProtected = (uint)RmStatus.RmpbDnFileFull,
+            DnLoadING = (uint)RmStatus.DnLoadING,
+            ItemDnLoad = (uint)RmStatus.RmHold,
+            UiScheduleScaleInit = (uint)RmStatus.RmpbInitialize,
+            CameraDnLoad = (uint)RmStatus.RmDnFileInitialize,
+        }
+        /// <summary>SyStatus bits under other names</summary>
+        protected internal enum StatusSYS : uint
+        {
+            FtpFALing = 0x200,
+        }
+        protected internal enum SYS_STS : uint
+        {
+            FORMAT = (uint)SyStatus.sdformat01e0,
+        }
+        protected internal enum EN_SYS_STATUS : uint
+        {
+            en_SYS_USB_UPDATE_IS_START = (uint)SyStatus.wiFwUpgrade,
+        }
+        /// <summary>falObj.State: 1 RebootSystem, 2 AlreadyOverWrite, 4 RebootSTCAM</summary>
+        protected internal enum EN_FAL_STATUS : uint
+        {
+            en_FNotAllow_Live = 2,
+        }
+        protected internal enum StatusSET_FAL : uint
+        {
+            SpngDnLoad = 4,
+        }
+        /// <summary>StreeObj.Status: bit 4 asks for the registration info once connected</summary>
+        protected internal enum SFLAGS : byte
+        {
+            SF4 = 4,
+        }
+        protected internal enum EN_MSG_CMD : uint
+        {
+            en_MSG_DISABLE_NET_CARD = 0x20000010,
         }
 
         /// <summary>The window handler for updating MSG info on windows</summary>

@@ -52,113 +52,6 @@ namespace FenvaTor {
         private Talnono._SOCKET_STREE_OBJECT StreeObj;
         private List<string> lstRemovefName = new List<string>();
 
-        internal TabControl TabCtrl;
-        internal TabItem LiveTab;
-        internal Image LiVideoDraw;
-        internal ComboBox FrameRateCB;
-        internal ComboBox QualityCB;
-        internal ComboBox ResolutionCB;
-        internal TextBox SNTxB;
-        internal TextBox CNTxB;
-        internal Button LiRecBtn;
-        internal Label LiRecLab;
-        internal Image LiRecImg0;
-        internal Image LiRecImg1;
-        internal Label InfoLab;
-        internal Label fpsLab;
-        internal Image LiGpsImg;
-        internal EvsaVan.LivePrompt LivePromptMSG;
-        internal EvsaVan.SetFALPrompt LiSetFALPrompt;
-        internal TabItem RPTab;
-        internal Image RmVideoDraw;
-        internal Image RmFlashDraw;
-        internal Label GpsViewLab;
-        internal Button rpStopBtn;
-        internal System.Windows.Controls.Primitives.ToggleButton rpPlayPause;
-        internal EvsaVan.RmSlider vSlider;
-        internal EvsaVan.Rm1CtrlPanel Rm1Ctrl;
-        internal EvsaVan.RmInputVideoPwd RmKeyInViedoPwd;
-        internal EvsaVan.RmDnFilePwd RmDnFilePwd;
-        internal EvsaVan.RmRetryVideoPwd RmRetryVideoPwd;
-        internal EvsaVan.RmDnLoad RmDnload;
-        internal EvsaVan.SdCardPrompt RmSdUnPlugMSG;
-        internal EvsaVan.RmSdCalendar RmSdCalendar;
-        internal EvsaVan.SetFALPrompt RmSetFALPrompt;
-        internal TabItem WiTab;
-        internal TextBox SSIDText;
-        internal CheckBox SSIDHiddenBox;
-        internal Button SSIDNameConfirm;
-        internal PasswordBox SSIDPWDText;
-        internal PasswordBox SSIDPWDText1;
-        internal ComboBox PolicyCB;
-        internal TextBox MacText;
-        internal ListView MacListView;
-        internal EvsaVan.PagePassword WiFiPagePwdPromptMSG;
-        internal EvsaVan.WiFiConfigure WiFiConfigurePromptMSG;
-        internal TabItem SysTab;
-        internal Label SoftVerLab;
-        internal Grid SysSecGrid;
-        internal RowDefinition SysGridDnPass;
-        internal RowDefinition SysGridTagPass;
-        internal RowDefinition SysGridRBT;
-        internal RowDefinition SysGridSchd;
-        internal Label SysFolderLab;
-        internal ComboBox dtFormatCB;
-        internal Button DateConfirmBtn;
-        internal ComboBox YearCB;
-        internal ComboBox MonthCB;
-        internal ComboBox DateCB;
-        internal ComboBox HourCB;
-        internal ComboBox MinCB;
-        internal ComboBox SecCB;
-        internal PasswordBox VideoFilePwdText;
-        internal CheckBox NoPwdNeededBox;
-        internal Button PwdConfirmBtn;
-        internal PasswordBox DnVideoPwdText;
-        internal CheckBox NoPwdNeededBoxDnload;
-        internal PasswordBox WiSysTagPwdText;
-        internal CheckBox NoPwdNeededBoxWiSysTag;
-        internal Label WiFiRebootLab;
-        internal ComboBox WFaRCB;
-        internal ComboBox WFrTCB;
-        internal Button SysConfirmBtn;
-        internal Label SysRebootLab;
-        internal ComboBox SYaRCB;
-        internal ComboBox SYrTCB;
-        internal Label GpsLab;
-        internal ComboBox GpsCB;
-        internal ComboBox TimeZCB;
-        internal Label StorageModeLab;
-        internal ComboBox SysStorageCB;
-        internal Label BuzzerLab;
-        internal ComboBox SysBuzzerCB;
-        internal Label LanguageLab;
-        internal ComboBox SysLangCB;
-        internal Label SchedLab;
-        internal Button SysSchedBtn;
-        internal Label SysResetLab;
-        internal Button SysResetBtn;
-        internal Label SysForLab;
-        internal Button SysForBtn;
-        internal Label SysLogLab;
-        internal Button SysLogBtn;
-        internal Label VerMLab;
-        internal Button SysMBBtn;
-        internal Label VerWLab;
-        internal Button SysWFBtn;
-        internal EvsaVan.PagePassword SysPagePwdPromptMSG;
-        internal EvsaVan.Password VideoPasswordMSG;
-        internal EvsaVan.ResetPrompt ResetPromptMSG;
-        internal EvsaVan.ResetCallBackPrompt ResetCbPromptMSG;
-        internal EvsaVan.FormatPrompt FormatPromptMSG;
-        internal EvsaVan.DnLogPrompt DnLogPromptMSG;
-        internal EvsaVan.FwUpgrade FwUpgradePromptMSG;
-        internal TabItem LocTab;
-        internal StreeUserControl.MediaPlayer MediaCtrl;
-        internal TabItem MiniTab;
-        internal TabItem ZoomTab;
-        internal TabItem PowerTab;
-
         private void LogOut(string strOut) {
 			string strLog = null;
 			DateTime Dt = DateTime.Now;
@@ -503,10 +396,10 @@ namespace FenvaTor {
 
         protected internal void ST2MediaProcess(string cmd) {
             if ((int)ptrMediaHwnd > 0) {
-                NativeMethods.COPYDATASTRUCT copyData;
+                PrilaVia.COPYDATASTRUCT copyData;
                 byte[] pBytes = Encoding.Unicode.GetBytes(cmd);
 
-                copyData = new NativeMethods.COPYDATASTRUCT();
+                copyData = new PrilaVia.COPYDATASTRUCT();
                 copyData.dwData = IntPtr.Zero;
                 copyData.cbData = (pBytes.Length + 1) * 2;
                 copyData.lpData = Marshal.StringToCoTaskMemUni(Encoding.Unicode.GetString(pBytes));
@@ -618,8 +511,8 @@ namespace FenvaTor {
         #region --SendMessage--
         protected internal static void Main2NetCopyData(string cmd) {
             if ((int)ptrNetHwnd > 0) {
-                NativeMethods.COPYDATASTRUCT copyData;
-                copyData = new NativeMethods.COPYDATASTRUCT();
+                PrilaVia.COPYDATASTRUCT copyData;
+                copyData = new PrilaVia.COPYDATASTRUCT();
                 copyData.dwData = IntPtr.Zero;
                 // UTF-16 uses 2 bytes per char, plus one terminator. For example "abc" gives (3 +
                 // 1) * 2 = 8 bytes.

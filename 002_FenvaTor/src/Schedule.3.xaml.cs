@@ -76,7 +76,7 @@ namespace FenvaTor
                  * 处理主窗体的数据 传入值有效时 初始化
                  **/
                 case NativeMethods.WM_COPYDATA:
-                    NativeMethods.COPYDATASTRUCT sMyData = (NativeMethods.COPYDATASTRUCT)Marshal.PtrToStructure(lParam, typeof(NativeMethods.COPYDATASTRUCT));
+                    PrilaVia.COPYDATASTRUCT sMyData = (PrilaVia.COPYDATASTRUCT)Marshal.PtrToStructure(lParam, typeof(PrilaVia.COPYDATASTRUCT));
                     // An empty WM_COPYDATA payload is skipped, since there is no string to parse.
                     if (sMyData.cbData != 0)
                     {

@@ -5,9 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using FenvaTor.Common;
-using FenvaTor.Utils.Message;
-using FenvaTor.Utils;
 
 namespace FenvaTor
 {

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Xml.Xsl;
 using System.Xml.XPath;
 
-using SMM = FenveniaMessage.Message;
 
 namespace FenvaTor
 {

@@ -229,15 +229,6 @@ namespace FenvaTor
 		internal Label SchSA23H;
 
 		/// <summary>
-		/// Every control field is assigned only inside InitializeComponent, so no member should
-		/// touch them before this call returns.
-		/// </summary>
-		public Schedule()
-		{
-			this.InitializeComponent();
-		}
-
-		/// <summary>
 		/// Builds the layout in code: a 25-column by 9-row Grid. Column 0 holds the day labels and
 		/// columns 1 to 24 hold hours 00 to 23, so hour h sits in column h + 1. Row 0 is the hour
 		/// header, rows 1 to 7 are SUN to SAT, and row 8 holds the time selector and the confirm
@@ -477,20 +468,71 @@ namespace FenvaTor
 			System.Windows.Controls.Grid.SetColumnSpan(this.SchConfirmBtn, 4);
 			this.Grid.Children.Add(this.SchConfirmBtn);
 
+			// MDTIME item i is post-record time i (0 to 3); the captions come from the string
+			// dictionary merged after this method.
+			for (int i = 0; i < 4; i++)
+			{
+				ComboBoxItem item = new ComboBoxItem();
+				item.SetResourceReference(ContentControl.ContentProperty, "MDTimeItem" + i);
+				this.MDTIME.Items.Add(item);
+			}
+			this.SchConfirmBtn.SetResourceReference(ContentControl.ContentProperty, "ConfirmContent");
+			this.SchConfirmBtn.Click += this.SchConfirmBtn_Click;
+
+			// The close button has no field; its click tells the main window to close this one.
+			Button closeButton = new Button();
+			closeButton.SetResourceReference(ContentControl.ContentProperty, "CloseContent");
+			closeButton.Click += this.Button_Click;
+			System.Windows.Controls.Grid.SetRow(closeButton, 8);
+			System.Windows.Controls.Grid.SetColumn(closeButton, 16);
+			System.Windows.Controls.Grid.SetColumnSpan(closeButton, 4);
+			this.Grid.Children.Add(closeButton);
+
+			// As markup would: each control gets its field name (the header handlers read .Name),
+			// and each label its <name>_MouseLeftButtonDown handler.
+			foreach (System.Reflection.FieldInfo field in typeof(Schedule).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+			{
+				FrameworkElement element = field.GetValue(this) as FrameworkElement;
+				if (element == null) continue;
+				element.Name = field.Name;
+				System.Reflection.MethodInfo handler = typeof(Schedule).GetMethod(field.Name + "_MouseLeftButtonDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+				if (handler != null)
+					element.MouseLeftButtonDown += (System.Windows.Input.MouseButtonEventHandler)System.Delegate.CreateDelegate(typeof(System.Windows.Input.MouseButtonEventHandler), this, handler);
+			}
+
+			// A borderless 660 x 430 window, the size the main window centres it by.
+			this.Width = 660;
+			this.Height = 430;
+			this.WindowStyle = WindowStyle.None;
+			this.ResizeMode = ResizeMode.NoResize;
+			this.Loaded += this.Window_Loaded;
+
 			this.Content = this.Grid;
 		}
 
 		/// <summary>
 		/// Places a centered label in the given cell of Grid and adds it to Grid's children, so
-		/// Grid must already exist when this is called. A null content leaves the label blank,
-		/// which is how the 168 day-by-hour cells are made.
+		/// Grid must already exist when this is called. A null content makes one of the 168
+		/// day-by-hour cells.
 		/// </summary>
 		private Label CreateLabel(int row, int column, string content)
 		{
 			Label label = new Label();
-			label.Content = content;
+			// A header label keeps its state ("", N, M or C) in Content, so its caption is a
+			// separate text above it; a day-by-hour cell starts as "N".
+			label.Content = content == null ? "N" : "";
 			label.HorizontalContentAlignment = HorizontalAlignment.Center;
-			label.VerticalContentAlignment = VerticalAlignment.Center;
+			label.VerticalContentAlignment = content == null ? VerticalAlignment.Center : VerticalAlignment.Bottom;
+			if (content != null)
+			{
+				TextBlock caption = new TextBlock();
+				caption.Text = content;
+				caption.HorizontalAlignment = HorizontalAlignment.Center;
+				caption.IsHitTestVisible = false;
+				System.Windows.Controls.Grid.SetRow(caption, row);
+				System.Windows.Controls.Grid.SetColumn(caption, column);
+				this.Grid.Children.Add(caption);
+			}
 			// Row and column are attached properties read by the parent Grid, so they take effect
 			// once the label is added to Grid's children.
 			System.Windows.Controls.Grid.SetRow(label, row);

@@ -8,13 +8,14 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
-using TalveNia.Lib;
 namespace FenvaTor
 {
     class Talnono
     {
-        public struct _SOCKET_FENVENIA_OBJECT
+        public struct _SOCKET_STREE_OBJECT
         {
+            // bit 4: once connected, ask for the registration info (as SFLAGS.SF4)
+            public enum STATUS { PING_5168 = 4 }
             public Socket s;
             public byte Status;
             public string strIPAddr;

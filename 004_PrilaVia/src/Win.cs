@@ -159,6 +159,18 @@ namespace PrilaVia {
         /// </summary>
         [DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Unicode)]
         public extern static IntPtr SendMessage(IntPtr hWnd, UInt32 Msg, UInt32 wParam, ref COPYDATASTRUCT lParam);
+        [DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Unicode)]
+        public extern static IntPtr SendMessage(IntPtr hWnd, UInt32 Msg, UIntPtr wParam, ref COPYDATASTRUCT lParam);
+        /// <summary>
+        /// Text message between FenvaTor's own windows, passed by pointer; Data holds up to 255
+        /// chars (the schedule message is 190).
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        public struct MSGDATASTRUCT {
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
+            public string Data;
+            public int DataLen;
+        }
 
         [DllImport("user32.dll", SetLastError = true)] //設定Windows視窗的位置大小 
         /// <summary>

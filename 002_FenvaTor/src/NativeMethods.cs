@@ -1,0 +1,2 @@
+// 002 calls the Win32 wrappers of PrilaVia.Win under the name NativeMethods.
+global using NativeMethods = PrilaVia.Win;
