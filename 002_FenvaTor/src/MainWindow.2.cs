@@ -394,6 +394,13 @@ namespace FenvaTor
 			else if (string.Compare("SchHandleWindow:", 0, data.Data, 0, 16) == 0)
 			{
 				ptrSchdHwnd = lParam;
+				// Schedule centres itself on this window from "X:width:height:left:top" (integers).
+				string strPos = "SchPosition:" + (int)Width + ":" + (int)Height + ":" + (int)Left + ":" + (int)Top;
+				PrilaVia.COPYDATASTRUCT copyData = new PrilaVia.COPYDATASTRUCT();
+				copyData.cbData = (strPos.Length + 1) * 2;
+				copyData.lpData = Marshal.StringToCoTaskMemUni(strPos);
+				NativeMethods.SendMessage(ptrSchdHwnd, NativeMethods.WM_COPYDATA, (UIntPtr)0, ref copyData);
+				Marshal.FreeCoTaskMem(copyData.lpData);
 			}
 
 		}

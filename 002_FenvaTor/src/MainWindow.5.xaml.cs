@@ -81,6 +81,7 @@ namespace FenvaTor
             }
             else if (wParam == 0x0BB00010u)  // WiFi Upgrade
             {
+                syObj.State |= (uint)EN_SYS_STATUS.en_SYS_USB_UPDATE_IS_START;  // link loss then shows ShowWiFwEnd
                 if (StreeObj.s != null)
                 {
                     if (StreeObj.s.Connected == false)
@@ -132,6 +133,7 @@ namespace FenvaTor
             else if (wParam == 0x0BB00040u)  // 拍照
             {
                 syObj.State |= 0x20u;
+                syObj.State |= (uint)SyStatus.maFwUpgrade;  // main-board firmware (FwUpgrade OK): 03:4 PGO/PED
                 siObj.m.code = 0x10080000u;
                 CntObj.set01eCnt = 1;
                 siObj.m.cmd = "1";

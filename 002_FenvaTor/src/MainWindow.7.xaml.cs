@@ -279,6 +279,57 @@ namespace FenvaTor
             }
         }
 
+        /// <summary>
+        /// A tab clicked with the mouse becomes nTabSelectIdx (selections by the arrow keys or by
+        /// code are left to the code above); the icon tabs minimize, zoom (WindowProc) or power off
+        /// and exit (ParserCopyData).
+        /// </summary>
+        private void TabCtrl_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.OriginalSource != TabCtrl || TabCtrl.SelectedIndex < 0 || Mouse.LeftButton != MouseButtonState.Pressed) return;
+
+            if (MiniTab.IsSelected)
+                NativeMethods.SendMessage(wndHelper.Handle, NativeMethods.WM_SYSCOMMAND, (IntPtr)0xFFF9, IntPtr.Zero);
+            else if (ZoomTab.IsSelected)
+            {
+                // Zoom toggles full screen: Dimension() reads DialogFull, which nothing else sets.
+                RmStatusType ^= StatusType.DialogFull;
+                NativeMethods.SendMessage(wndHelper.Handle, NativeMethods.WM_SYSCOMMAND, (IntPtr)0xFFF8, (IntPtr)0xFFF8);
+            }
+            else if (PowerTab.IsSelected)
+            {
+                PrilaVia.COPYDATASTRUCT cd = new PrilaVia.COPYDATASTRUCT();
+                NativeMethods.SendMessage(wndHelper.Handle, NativeMethods.WM_COPYDATA, (UIntPtr)0x0BB00080u, ref cd);
+                cd.lpData = Marshal.StringToCoTaskMemUni("StreeExit");
+                cd.cbData = ("StreeExit".Length + 1) * 2;
+                NativeMethods.SendMessage(wndHelper.Handle, NativeMethods.WM_COPYDATA, (UIntPtr)0x0F800200u, ref cd);
+            }
+            else
+            {
+                nTabSelectIdx = TabCtrl.SelectedIndex;
+                // The local tab runs BravoLor in the tab, placed as after its restart (ReceivedTimeEvent).
+                if (LocTab.IsSelected)
+                {
+                    MediaCtrl.Visibility = System.Windows.Visibility.Visible;
+                    MediaCtrl.PosY = (int)LocTab.Height + wpfFrame; MediaCtrl.PosX = wpfFrame; MediaCtrl.MapWidth = (TabCtrl.Width - 2 * wpfFrame);
+                    MediaCtrl.MapHeight = (MediaCtrl.MapWidth * 790) / 1248;
+                    MediaCtrl.MainLoaded("0");
+                }
+            }
+        }
+
+        /// <summary>
+        /// NoPwdNeededBox, NoPwdNeededBoxDnload, NoPwdNeededBoxWiSysTag: a "no password" choice
+        /// disables and greys its password box, as at start-up.
+        /// </summary>
+        private void NoPwdNeededBox_CheckedChanged(object sender, RoutedEventArgs e)
+        {
+            System.Windows.Controls.CheckBox box = (System.Windows.Controls.CheckBox)sender;
+            PasswordBox pwd = box == NoPwdNeededBox ? VideoFilePwdText : box == NoPwdNeededBoxDnload ? DnVideoPwdText : WiSysTagPwdText;
+            pwd.IsEnabled = !box.IsChecked.Value;
+            if (box.IsChecked.Value) pwd.Background = new SolidColorBrush(Color.FromArgb(255, 238, 238, 239)); else pwd.Background = new SolidColorBrush(Color.FromArgb(255, 255, 255, 255));
+        }
+
 #pragma warning disable
         protected internal void UiWiFCheckBoxUpdate()
         {

@@ -723,6 +723,53 @@ namespace FenvaTor
             }
         }
         
+        private void SysSchedBtn_Click(object sender, RoutedEventArgs e)
+        {
+            // The Schedule window reads one character per hour of the week (the 04:1 reply).
+            if (string.IsNullOrEmpty(StructVendor.G4.strSchdule)) return;
+
+            // Re-enabled when the window answers "SchConfirmBtn" or "SchCloseBtn" (ParserMsgData).
+            DateConfirmBtn.IsEnabled = false; PwdConfirmBtn.IsEnabled = false;
+            SysConfirmBtn.IsEnabled = false; SysSchedBtn.IsEnabled = false; SysResetBtn.IsEnabled = false;
+            SysForBtn.IsEnabled = false; SysLogBtn.IsEnabled = false; SysMBBtn.IsEnabled = false; SysWFBtn.IsEnabled = false;
+
+            Shd = new Schedule();
+            Shd.Show();
+        }
+
+        /// <summary>SysMBBtn and SysWFBtn: the firmware prompt; its OK sends 0x0BB00040 (main board) or 0x0BB00010 (Wi-Fi).</summary>
+        private void SysFwBtn_Click(object sender, RoutedEventArgs e)
+        {
+            if ((RmpbObj.State & 0x400000) == 0x400000) return;
+            if (string.IsNullOrEmpty(FenveniaObj.strIPAddr)) return;
+
+            if ((syObj.State & (uint)0x04) == (uint)0x04) return;
+            if ((syObj.State & (uint)0x08) == (uint)0x08) return;
+
+            if ((int)SysGridDnPass.Height.Value == 3)
+            {
+                FenvaTor.Properties.Settings.Default.NoPwdNeededTag = (bool)NoPwdNeededBoxWiSysTag.IsChecked;
+                if (!string.IsNullOrEmpty(StructVendor.G1.cmd3.fw_version) && (bool)NoPwdNeededBoxWiSysTag.IsChecked == false)
+                {
+                    if (string.Compare(strTagPassword, FenvaTor.Properties.Settings.Default.WiSysTagPwd) != 0)
+                    {
+                        if ((FenvaTor.Properties.Settings.Default.NoPwdNeededTag == false) && ((string.Compare(StructVendor.G1.cmd3.fw_version.Substring(1), "2000") < 0) || (string.Compare(StructVendor.G1.cmd3.fw_version.Substring(1), "3000") >= 0)))
+                        {
+                            SysPagePwdPromptMSG.SystemTag(wndHelper.Handle, FenvaTor.Properties.Settings.Default.LanguageDict, FenvaTor.Properties.Settings.Default.WiSysTagPwd);
+                            return;
+                        }
+                    }
+                }
+            }
+
+            // The Wi-Fi module is the gateway; the main board is the IP of the registration info
+            // (as sent to STNet in "fedMainBoardIP"), else the gateway.
+            if (sender == SysWFBtn)
+                FwUpgradePromptMSG.ShowWiFUpgrade(wndHelper.Handle, FenvaTor.Properties.Settings.Default.LanguageDict, FenveniaObj.strIPAddr);
+            else
+                FwUpgradePromptMSG.ShowMbUpgrade(wndHelper.Handle, FenvaTor.Properties.Settings.Default.LanguageDict, string.IsNullOrEmpty(_srd.siteInfo.ip) ? FenveniaObj.strIPAddr : _srd.siteInfo.ip);
+        }
+
         private void fPathBtn_Click(object sender, RoutedEventArgs e)
         {
             if ((RmpbObj.State & 0x400000) == 0x400000) return;

@@ -32,6 +32,21 @@ namespace StreeUserControl
         public Process _childp;
         public IntPtr _appWin = IntPtr.Zero;
 
+        public MediaPlayer()
+        {
+            // Off the local tab the player hides and pauses itself ("mHidden"); back on it, it shows.
+            IsVisibleChanged += (s, e) =>
+            {
+                if (_appWin == IntPtr.Zero) return;
+                PrilaVia.COPYDATASTRUCT cd = new PrilaVia.COPYDATASTRUCT();
+                string cmd = IsVisible ? "mVisible," : "mHidden,";
+                cd.cbData = (cmd.Length + 1) * 2;
+                cd.lpData = Marshal.StringToCoTaskMemUni(cmd);
+                PrilaVia.Win.SendMessage(_appWin, PrilaVia.Win.WM_COPYDATA, 0u, ref cd);
+                Marshal.FreeCoTaskMem(cd.lpData);
+            };
+        }
+
         /// <summary>
         /// Starts BravoLor ("0": shown in the tab, "1": the 2 x 2 start) unless it runs, and places
         /// its window.
