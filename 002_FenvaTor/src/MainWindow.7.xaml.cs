@@ -303,6 +303,7 @@ namespace FenvaTor
                 cd.lpData = Marshal.StringToCoTaskMemUni("StreeExit");
                 cd.cbData = ("StreeExit".Length + 1) * 2;
                 NativeMethods.SendMessage(wndHelper.Handle, NativeMethods.WM_COPYDATA, (UIntPtr)0x0F800200u, ref cd);
+                Marshal.FreeCoTaskMem(cd.lpData);
             }
             else
             {
