@@ -1,9 +1,9 @@
 namespace PrilaVia {
     /// <summary>
     /// Values 0 to 16 are sequential codes. From RmlstReady up, each value is a single bit from 32
-    /// through 32768, with Exit as the top bit of the ushort.
+    /// through 32768; the page codes of 010-012 take the bits above it, so the enum is a ulong.
     /// </summary>
-    public enum State : ushort {
+    public enum State : ulong {
         idle = 0,
         MbFwUploadING = 1,
         SyLanguageCHG = 2,
@@ -32,5 +32,30 @@ namespace PrilaVia {
         SC2IP = 8192,
         RootlstErr = 16384,
         Exit = 32768,
+        // Page codes that 010, 011 and 012 send to the host; the four that the host already
+        // knows under another name are aliases of that value.
+        MAIN_USER_PAGE = LiSNCN,
+        cbLocalSnapData = LoSnapEND,
+        LIST_LOADED = RmlstReady,
+        DOWNLOADING_END = RmDnCutEnd,
+        MAIN_SET_PAGE = 1UL << 16,
+        MAIN_LIVE_PAGE = 1UL << 17,
+        CONF_IMAGE_PAGE = 1UL << 18,
+        RESTART = 1UL << 19,
+        MAIN_PAGE_SHOW = 1UL << 20,
+        cbLocalBrwPath = 1UL << 21,
+        Connect = 1UL << 22,
+        DnFolder = 1UL << 23,
+        _rm_GET_FILELIST = 1UL << 24,
+        _rm_UIUPDATE_RATE = 1UL << 25,
+        cbRplayProc = 1UL << 26,
+        cbRplayStart = 1UL << 27,
+        cbShowLibWaitTime = 1UL << 28,
+        PLAY_START = 1UL << 29,
+        CUR_DN_AVIFILENAME = 1UL << 30,
+        rmGoToDefault = 1UL << 31,
+        rmInitFrash = 1UL << 32,
+        rmReset = 1UL << 33,
+        rmStop = 1UL << 34,
     }
 }

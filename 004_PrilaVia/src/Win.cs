@@ -28,6 +28,11 @@ namespace PrilaVia {
         /// </summary>
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 0x1B0)]
         public string cmd;
+
+        /// <summary>Message codes; 002 sends "Talnono_SetCMD:01:m:..." to begin a transfer with 0x40002000.</summary>
+        public enum CODE : uint {
+            CMD_BEGIN_TARNSPED = 0x40002000,
+        }
     }
 
     [ComVisible(true), SuppressUnmanagedCodeSecurity]

@@ -32,7 +32,7 @@ namespace GarbeLix
         /// the cb* values are results reported through the events. Each request flag is cleared
         /// with ^= only after a check has shown it is set, so the XOR always turns it off.
         /// </summary>
-        public enum Status : uint
+        public enum Status : ulong
         {
             idle = 0x0u,
             Initialize = 0x00000001,
@@ -71,7 +71,38 @@ namespace GarbeLix
             cbDelRotFAL = 0x20000000,
 
             DelRotFile = 0x40000000,
-            appExit = 0x80000000
+            appExit = 0x80000000,
+            // The names 012 uses: aliases of the codes above where 012's handling matches them,
+            // and the newer operations and results above bit 31.
+            RmFtpOK = cbFldSCS,
+            WantFile = cbRotSCS,
+            NextAviWant = cbAviSCS,
+            AviFail = cbAviFAL,
+            cbAviLck = cbAviLckEvt,
+            ChgRooting = cbDelFldFile,
+            showTryFtpMD = FldChk,
+            RootWantAvi = DnAviFile,
+            INIT_FREE = appExit,
+            rmAviGet_Abort = RstFTP,
+            Inform01 = 1UL << 32,
+            ListRoot = 1UL << 33,
+            Download = 1UL << 34,
+            DOWN = 1UL << 35,
+            EXT = 1UL << 36,
+            DOWNLOAD_FILE = 1UL << 37,
+            _dnfile = 1UL << 38,
+            _ux_DnFile = 1UL << 39,
+            ws_reDn = 1UL << 40,
+            ws_lstDn = 1UL << 41,
+            rmCheckDir24 = 1UL << 42,
+            rmCheckDir25 = 1UL << 43,
+            rmSlowTick = 1UL << 44,
+            rmAviGet_Start = 1UL << 45,
+            cbInform01 = 1UL << 46,
+            NewRoot = 1UL << 47,
+            NewRTLst = 1UL << 48,
+            RmFtpOnError = 1UL << 49,
+            wordList_Null = 1UL << 50,
         }
 
         /// <summary>
@@ -154,7 +185,7 @@ namespace GarbeLix
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
         public struct FTP_CMD_INFO
         {
-            [MarshalAs(UnmanagedType.U4)]
+            [MarshalAs(UnmanagedType.U8)]
             public Status code;                 // 0.
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
             public string data;                 // 4.

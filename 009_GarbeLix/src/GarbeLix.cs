@@ -94,6 +94,7 @@ namespace GarbeLix
             CloseTCP = 2,
             cbConnectOK = 16,
             cbConnectFail = 32,
+            rmShowMode = 64,
         }
 
         /// <summary>

@@ -64,6 +64,13 @@ namespace GarbeLix
             /// comparison.
             /// </summary>
             appExit = 32769,
+            // The names 011 uses.
+            cbStart = Initialize,
+            SetDelay = delay,
+            SetTimeout = stop,
+            SetStop = reset,
+            Action = cbDelayEnd,
+            timeout = cbStopEnd,
         }
 
         /// <summary>
