@@ -1031,7 +1031,7 @@ namespace UiLocal
                 {
                     PAGE_INFO pi = new PAGE_INFO
                     {
-                        code = State.cbLocalSnapData,
+                        code = PrilaVia.State.cbLocalSnapData,
                         data = strSnapDate,
                     };
                     cbDataOut(null, new MainPageEventArgs { loInfo = pi });
@@ -1100,6 +1100,9 @@ namespace UiLocal
             // events are not missed.
             GarbeLix.AES.DataPushOut += new EventHandler(ReceivedAesData);
             GarbeLix.timerCnt.DataPushOut += new EventHandler(ReceivedTimData);
+            FilesListPage.cbDataOut += new EventHandler(ReceivedFileListData);
+            RtyPage.cbDataOut += new EventHandler(ReceivedRetryData);
+            PwdPage.cbDataOut += new EventHandler(ReceivedPwdData);
 
             ProcessAesLIB(GarbeLix.AES.state.cbFileList, "");
             ProcessTimeLIB(timerCnt.Status.cbStart, "");
@@ -1385,7 +1388,7 @@ namespace UiLocal
                 LoGv.Path.LoBrwVideoPath = FilePath.SelectedPath;
                 PAGE_INFO pi = new PAGE_INFO
                 {
-                    code = State.cbLocalBrwPath,
+                    code = PrilaVia.State.cbLocalBrwPath,
                     data = LoGv.Path.LoBrwVideoPath
                 };
                 cbDataOut(null, new MainPageEventArgs { loInfo = pi });
