@@ -53,6 +53,7 @@ namespace UiLive
         public Main()
         {
             InitializeComponent();
+            m1Pmt.cbDataOut += ReceviedPmtPage;
 
             FrameRateCB.Height = QualityCB.Height = ResolutionCB.Height = 26;
             SNTxB.Height = CNTxB.Height = 26;
@@ -434,9 +435,9 @@ namespace UiLive
                 {
                     PAGE_INFO info = new PAGE_INFO();
 
-                    info.code = State.MAIN_SET_PAGE;
+                    info.code = PrilaVia.State.MAIN_SET_PAGE;
                     // The page code combines two State flags by OR.
-                    info.code |= State.MAIN_LIVE_PAGE;
+                    info.code |= PrilaVia.State.MAIN_LIVE_PAGE;
 
                     cbDataOut(null, new MainPageEventArgs { liInfo = info });
                 });
@@ -517,7 +518,7 @@ namespace UiLive
                                 else
                                 {
                                     PAGE_INFO info = new PAGE_INFO();
-                                    info.code = State.MAIN_USER_PAGE;
+                                    info.code = PrilaVia.State.MAIN_USER_PAGE;
                                     info.data = Talnono.G1.cmd6.siteNo + "_" + Talnono.G1.cmd6.camName;
 
                                     cbDataOut(null, new MainPageEventArgs { liInfo = info });
@@ -581,7 +582,7 @@ namespace UiLive
                         CNTxB.UpdateDefaultStyle();
 
                         PAGE_INFO info = new PAGE_INFO();
-                        info.code = State.MAIN_USER_PAGE;
+                        info.code = PrilaVia.State.MAIN_USER_PAGE;
                         info.data = Talnono.G1.cmd6.siteNo + "_" + Talnono.G1.cmd6.camName;
 
                         cbDataOut(null, new MainPageEventArgs { liInfo = info }); 
@@ -597,7 +598,7 @@ namespace UiLive
                 {
                     PAGE_INFO info = new PAGE_INFO();
 
-                    info.code = State.CONF_IMAGE_PAGE;
+                    info.code = PrilaVia.State.CONF_IMAGE_PAGE;
                     info.data = strSnapDate;
 
                     cbDataOut(null, new MainPageEventArgs { liInfo = info });
@@ -634,8 +635,8 @@ namespace UiLive
             if (ev.PmtInfo.code == State.cbPmtOkay)
             {
                 PAGE_INFO info = new PAGE_INFO();
-                info.code = State.RESTART;
-                info.code |= State.MAIN_PAGE_SHOW;
+                info.code = PrilaVia.State.RESTART;
+                info.code |= PrilaVia.State.MAIN_PAGE_SHOW;
                 info.data = "";
 
                 cbDataOut(null, new MainPageEventArgs { liInfo = info });

@@ -1,4 +1,4 @@
-using PrilaVia.UI;
+using static PrilaVia.UI;
 using System;
 using System.Diagnostics;
 using System.Windows;
