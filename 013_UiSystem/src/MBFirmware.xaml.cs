@@ -10,7 +10,7 @@ using System.IO;
 
 using System.Text;
 
-using PrilaVia.UI;
+using static PrilaVia.UI;
 using GarbeLix;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;

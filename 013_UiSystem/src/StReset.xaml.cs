@@ -1,4 +1,4 @@
-using PrilaVia.UI;
+using static PrilaVia.UI;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -10,7 +10,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.Security.Cryptography;
 
-using PrilaVia.UI;
+using static PrilaVia.UI;
 
 namespace UiSystem
 {
