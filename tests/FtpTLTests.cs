@@ -64,5 +64,15 @@ namespace Tests
             Assert.Equal(ftpTL.mode.DnCalcEndPos, e.code);
             Assert.Equal("2", e.cmd);
         }
+
+        [Fact]
+        public void DnCalcPos_OnTheNewestRecord_PushesItsIndex()
+        {
+            string list = R0 + R1 + R2;
+            fx.Run(ftpTL.mode.PlaySrhPrefileByTime, list + ";" + R0);
+            Assert.Equal("1", fx.Run(ftpTL.mode.DnCalcStartPos, list + ";" + R1).cmd);
+            Assert.Equal("2", fx.Run(ftpTL.mode.DnCalcEndPos, list + ";" + R2).cmd);
+            Assert.Equal("2", fx.Run(ftpTL.mode.DnCalcStartPos, list + ";" + R2).cmd);
+        }
     }
 }

@@ -109,5 +109,18 @@ namespace Tests
             Assert.Equal("cbH264wEnd;3", c.Handle("WdH264File;24-05-20_09-03-00_0001-004"));
             Assert.Equal("0901;0902;0903;", File.ReadAllText(Path.Combine(app, "24-05-20_09-01-00_24-05-20_09-03-00.h264")));
         }
+
+        [Fact]
+        public void DeleteFileWithTheClipFolderDropsTheRecordAsFenvaTorDoes()
+        {
+            var c = ftp.NewCmd(app);
+            c.Handle("DnFile;sdfile.lst;24-05-20_10-00-00");
+            c.Handle("DnFile;ab/24-05-20_09-00-00_0001-001.avi;1");
+            c.Handle("DnCalcStartPos;0001;24-05-20_09-00-00_0001-001");
+            c.Handle("DnCalcEndPos;" + app + ";24-05-20_09-03-00_0001-004");
+            c.Handle("DeleteFile;ab/24-05-20_09-00-00_0001-001;24-05-20_09-00-00_0001-001");
+            Assert.False(File.Exists(Path.Combine(app, "24-05-20_09-00-00_0001-001.avi")));
+            Assert.Equal("cbH264wFile;0", c.Handle("WdH264File;24-05-20_09-01-00_0001-002"));
+        }
     }
 }

@@ -653,7 +653,7 @@ namespace TalveNia
                     sArr = sysObj.strWantToCalcFile.Split(separator, StringSplitOptions.RemoveEmptyEntries);
                     // Finds the first record whose name is not before the target and whose affix
                     // is not below the target's. sArr[1] needs at least 22 characters for its
-                    // affix, and the gap check below needs a record after nID.
+                    // affix. With no record after nID there is no gap to check.
                     for (nID = 0; nID < sArr[0].Length / (26 + sysObj.nAffixesPos); nID++)
                         if (String.Compare(sArr[0].Substring((26 + sysObj.nAffixesPos) * nID + sysObj.nAffixesPos, 26),
                                                    sArr[1]) >= 0
@@ -661,7 +661,7 @@ namespace TalveNia
                             break;
                     {
                         // avoid some script file broken ! ex: 11-19 12:16:00 erro, but script cintinued.
-                        if (
+                        if (nID + 1 < sArr[0].Length / (26 + sysObj.nAffixesPos) &&
                         (DateTime.ParseExact(sArr[0].Substring((26 + sysObj.nAffixesPos) * (nID + 1) + sysObj.nAffixesPos, 17),
                                              "yy-MM-dd_HH-mm-ss", CultureInfo.InvariantCulture) - DateTime.ParseExact(sArr[0].Substring((26 + sysObj.nAffixesPos) * (nID) + sysObj.nAffixesPos, 17), "yy-MM-dd_HH-mm-ss", CultureInfo.InvariantCulture)).TotalSeconds > 360)
                         {
@@ -708,7 +708,7 @@ namespace TalveNia
                             break;
                     {
                         // avoid some script file broken ! ex: 11-19 12:16:00 erro, but script cintinued.
-                        if (
+                        if (eID + 1 < sArr[0].Length / (26 + sysObj.nAffixesPos) &&
                         (DateTime.ParseExact(sArr[0].Substring((26 + sysObj.nAffixesPos) * (eID + 1) + sysObj.nAffixesPos, 17),
                                              "yy-MM-dd_HH-mm-ss", CultureInfo.InvariantCulture) - DateTime.ParseExact(sArr[0].Substring((26 + sysObj.nAffixesPos) * (eID) + sysObj.nAffixesPos, 17), "yy-MM-dd_HH-mm-ss", CultureInfo.InvariantCulture)).TotalSeconds > 360)
                         {

@@ -70,7 +70,9 @@ namespace STNet
                 case "DnFile":
                     return DnFile(a);
                 case "DeleteFile":
-                    // The local copies go, and the record leaves the list as it leaves FenvaTor's.
+                    // The local copies, stored by DnFile under the bare name, go, and the record
+                    // leaves the list as it leaves FenvaTor's.
+                    a[1] = a[1].Substring(a[1].LastIndexOf('/') + 1);
                     File.Delete(Path.Combine(AppData, a[1] + ".avi"));
                     File.Delete(Path.Combine(AppData, a[1] + ".h264"));
                     deleted.Add(a[2]);
