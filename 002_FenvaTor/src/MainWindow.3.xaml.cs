@@ -415,9 +415,11 @@ namespace FenvaTor {
       if ( (int)f.Data.code == (uint)C2CMSG.MSG_C2C_REM3 ) {
         AES_CMD_INFO ecmd = f.Data;
         OutputDebugString(ecmd.code.ToString());
+        this.Dispatcher.BeginInvoke(new Action(() => {
         RmFlashDraw.Visibility = System.Windows.Visibility.Hidden;
         // The retry dialog is shown with the progress animation hidden.
         RmRetryVideoPwd.ShowDialog(RmpbObj);
+        }));
       }
 
       if ( (int)f.Data.code == (uint)C2CMSG.MSG_C2C_REM4 ) {

@@ -316,6 +316,16 @@ namespace FenvaTor
                     MediaCtrl.MapHeight = (MediaCtrl.MapWidth * 790) / 1248;
                     MediaCtrl.MainLoaded("0");
                 }
+                // The Wi-Fi tab, behind the tag password as the system buttons are, asks the
+                // module for its MAC list and then its SSID (ParserSockCmd's WiTagClick branch).
+                else if (WiTab.IsSelected && !string.IsNullOrEmpty(FenveniaObj.strIPAddr))
+                {
+                    if (string.Compare(strTagPassword, FenvaTor.Properties.Settings.Default.WiSysTagPwd) != 0 && (FenvaTor.Properties.Settings.Default.NoPwdNeededTag == false) && ((string.Compare(StructVendor.G1.cmd3.fw_version.Substring(1), "2000") < 0) || (string.Compare(StructVendor.G1.cmd3.fw_version.Substring(1), "3000") >= 0)))
+                        WiFiPagePwdPromptMSG.WiFiTag(wndHelper.Handle, FenvaTor.Properties.Settings.Default.LanguageDict, FenvaTor.Properties.Settings.Default.WiSysTagPwd);
+                    RmStatusType |= StatusType.WiTagClick;
+                    if (FenveniaObj.s != null) { sock.ManualResetFunc(FenveniaObj.s); FenveniaObj.s = null; }
+                    sock.Tcp5168Client(FenveniaObj.strIPAddr, 5168, wndHelper.Handle, out FenveniaObj.s);
+                }
             }
         }
 

@@ -28,6 +28,26 @@ namespace FenvaTor
             SetMSGToCore(siObj.m);
             if ((RmpbObj.State & 0x20u) == 0x20u) RmpbObj.State ^= 0x20u;
         }
+        /// <summary>
+        /// rpPlayPause is checked while the core plays (0x40000200) and cleared at its stop
+        /// (0x40000010). A click that clears it pauses (core 0x40000020); one that checks it plays
+        /// the clip on with the play code and text RemotePlay sends (0x40000040, "fps,name").
+        /// </summary>
+        private void rpPlayPause_Click(object sender, RoutedEventArgs e)
+        {
+            if (rpPlayPause.IsChecked != true) { siObj.m.code = 0x40000020u; siObj.m.cmd = "\0"; }
+            else if (!string.IsNullOrEmpty(RmpbObj.WantPlayfName)) { siObj.m.code = 0x40000040u; siObj.m.cmd = RmpbObj.fps.ToString() + "," + RmpbObj.WantPlayfName.Substring(RmpbObj.WantPlayfName.Length - 26, 26) + "\0"; }
+            else return;
+            SetMSGToCore(siObj.m);
+        }
+        /// <summary>
+        /// The live tab's snapshot: as the remote one (0x0BB40000) sets RmpbSnapshot while a clip
+        /// plays, this sets snapEvt while the live view runs; LiIMG_CallBack saves the next frame.
+        /// </summary>
+        private void LiSnapBtn_Click(object sender, RoutedEventArgs e)
+        {
+            if (bLive) LStatus |= StatusL.snapEvt;
+        }
         /// <summary>C# function pointer for receiving messages</summary>
         protected internal static MsgCALLBACK cbFun = null;
         /// <summary>C# function pointer for receiving remote playback video stream</summary>
@@ -184,7 +204,7 @@ namespace FenvaTor
         /// <summary>RmStatus bits under the names MainWindow.3.xaml.cs uses</summary>
         protected internal enum StatusRMPB : uint
         {
-            FileDnLoad = (uint)RmStatus.RmpbDnfileING,
+            FileDnLoad = (uint)RmStatus.DnLoadING,
             RmpbPlayNow = (uint)RmStatus.RmpbPlayING,
             Rmpb01HPreFileByTime = (uint)RmStatus.Rmpb01HPreFileByTime,
             RmpbPasswd = (uint)RmStatus.RmpbAesPwdVerifyFail,
@@ -196,7 +216,7 @@ namespace FenvaTor
             CameraPlaySrhPrefile = (uint)RmStatus.Rmpb01e1PreFileByTime,
             PlaySrhPrefileByTime = (uint)RmStatus.Rmpb01e1lst,
             DiskIsWriteProtected = (uint)RmStatus.RmpbDnFileFull,
-            DnLoadING = (uint)RmStatus.DnLoadING,
+            DnLoadING = (uint)RmStatus.RmpbDnfileING,
             ItemDnLoad = (uint)RmStatus.RmHold,
             UiScheduleScaleInit = (uint)RmStatus.RmpbInitialize,
             CameraDnLoad = (uint)RmStatus.RmDnFileInitialize,

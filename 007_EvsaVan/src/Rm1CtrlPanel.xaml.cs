@@ -23,6 +23,8 @@ namespace EvsaVan
         public Rm1CtrlPanel()
         {
             this.InitializeComponent();
+            // The toggles start in the idle state, all checked.
+            BtnRecovery();
 
             gObj.dict = new ResourceDictionary();
         }
