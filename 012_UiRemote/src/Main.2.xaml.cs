@@ -34,10 +34,10 @@ namespace UiRemote
 				// index. Its counter is reset so a later timer starts from zero.
 				if (this.RotWaitClock != null && this.gcd.v.PlayStartIndex > 0)
 				{
-					this.OutLog(" 2.state: cbCursorPoint in... {RotWaitClock.Stop}");
+					OutLog(" 2.state: cbCursorPoint in... {RotWaitClock.Stop}");
 					this.RotWaitClock.Stop();
 					this.RotWaitClock = null;
-					this.cnt.gRotTm = 0U;
+					this.cnt.gRotTm = 0;
 					b = 1;
 				}
 				if ((this.state & bState.rmWait5MinDnFld) == bState.rmWait5MinDnFld)
@@ -70,7 +70,7 @@ namespace UiRemote
 						}
 						this.mRp.code = 553648192U;
 						this.mRp.cmd = "";
-						this.SetCMD(this.mRp);
+						SetCMD(this.mRp);
 						this.state |= bState.rmClickChk;
 						// 258 is WAIT_TIMEOUT, so this keeps looping while the event is still
 						// signalled and stops on the first 50 ms timeout. There is no retry cap,
@@ -88,7 +88,7 @@ namespace UiRemote
 						{
 							this.mRe.code = 200279040U;
 							this.mRe.cmd = aviNamePath;
-							this.SetMSG(this.mRe);
+							SetMSG(this.mRe);
 						}
 						else
 						{
@@ -105,11 +105,11 @@ namespace UiRemote
 						}
 						string text;
 						this.gcd.tmpCutSF = (text = aviNamePath.Substring(2));
-						this.gcd.CurWantPFile = (this.TL.CutSFile = text);
+						this.gcd.CurWantPFile = (TL.CutSFile = text);
 						string text2;
 						this.gcd.tmpCutEF = (text2 = "");
-						this.TL.CutEFile = text2;
-						this.OutLog("ReceivedRmSlider cbCalendarConfirm: " + aviNamePath);
+						TL.CutEFile = text2;
+						OutLog("ReceivedRmSlider cbCalendarConfirm: " + aviNamePath);
 						this.DrawFlash.Visibility = Visibility.Visible;
 						// Characters 2..13 must parse as yyMMddHHmmss, or ParseExact throws.
 						this.DateScrollText(DateTime.ParseExact(this.rds.AllFile[indexFileInFileSet].Substring(2, 12), "yyMMddHHmmss", CultureInfo.CurrentCulture));
@@ -121,11 +121,11 @@ namespace UiRemote
 						{
 							Thread.Sleep(30);
 						}
-						this.OutLog("\tclear: hFileProc ThreadState: " + RmAES.sys.hFileProc.ThreadState.ToString());
+						OutLog("\tclear: hFileProc ThreadState: " + RmAES.sys.hFileProc.ThreadState.ToString());
 						this.RtyPwd.Visibility = Visibility.Hidden;
 						this.Password.Visibility = Visibility.Hidden;
 						RMPB_INFO rpbInfo = default(RMPB_INFO);
-						rpbInfo.code = State.rmGoToDefault;
+						rpbInfo.code = PrilaVia.State.rmGoToDefault;
 						rpbInfo.data = "";
 						this.cbDataOut(null, new MainPageEventArgs
 						{
@@ -134,7 +134,7 @@ namespace UiRemote
 						if (this.lfiles.Count > 0)
 						{
 							this.lfiles.Clear();
-							this.OutLog("lfiles clear[6]");
+							OutLog("lfiles clear[6]");
 						}
 						// Resets the cursor track to the full range before the play start index is
 						// cleared.
@@ -161,7 +161,7 @@ namespace UiRemote
 			{
 				this.mRp.code = 603979792U;
 				this.mRp.cmd = "0";
-				this.SetCMD(this.mRp);
+				SetCMD(this.mRp);
 			}
 		}
 
@@ -187,7 +187,7 @@ namespace UiRemote
 						// Marks "nothing to edit" only when the local .avi exists, its .h264
 						// (first 17 characters of the name) does not, the prompt text contains
 						// "00" but not "100", and a cut start is set.
-						if (File.Exists(this.RmGv.Path.AppData + "\\" + this.TL.CutSFile + ".avi") && !File.Exists(this.RmGv.Path.AppData + "\\AVI\\" + this.TL.CutSFile.Substring(0, 17) + ".h264") && !this.DnPmt.Txt1.Content.ToString().Contains("100") && this.DnPmt.Txt1.Content.ToString().Contains("00") && this.Slide.CutS >= 0)
+						if (File.Exists(this.RmGv.Path.AppData + "\\" + TL.CutSFile + ".avi") && !File.Exists(this.RmGv.Path.AppData + "\\AVI\\" + TL.CutSFile.Substring(0, 17) + ".h264") && !this.DnPmt.Txt1.Content.ToString().Contains("100") && this.DnPmt.Txt1.Content.ToString().Contains("00") && this.Slide.CutS >= 0)
 						{
 							this.state |= bState.rmDnSEdtNothFile;
 						}
@@ -207,22 +207,22 @@ namespace UiRemote
 							}
 							this.state |= bState.rmDnPwdEvt;
 							this.DnPmt.ParameterInit(this.RmGv);
-							this.gcd.tmpCurWantPF = this.TL.CutSFile;
-							this.gcd.CurWantPFile = this.TL.CutSFile;
+							this.gcd.tmpCurWantPF = TL.CutSFile;
+							this.gcd.CurWantPFile = TL.CutSFile;
 							if ((this.state & bState.rmFtpMode) == bState.rmFtpMode)
 							{
 								// With no local .avi for the cut start yet, it fetches the file.
 								// The cut start index must be valid in AllFile.
-								if (!File.Exists(this.RmGv.Path.AppData + "\\" + this.TL.CutSFile + ".avi") && this.Slide.CutS >= 0)
+								if (!File.Exists(this.RmGv.Path.AppData + "\\" + TL.CutSFile + ".avi") && this.Slide.CutS >= 0)
 								{
-									this.OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (1) ~~~~~");
+									OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (1) ~~~~~");
 									this.state |= bState.rmDnSEdtNothFile;
 									this.ProcessFtpLIB(FTP.Status.rmAviGet_Start, this.rds.AllFile[this.Slide.CutS].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-"));
 									return;
 								}
-								if (File.Exists(this.RmGv.Path.AppData + "\\" + this.TL.CutSFile + ".avi") && !File.Exists(this.RmGv.Path.AppData + "\\AVI\\" + this.TL.CutSFile + ".avi"))
+								if (File.Exists(this.RmGv.Path.AppData + "\\" + TL.CutSFile + ".avi") && !File.Exists(this.RmGv.Path.AppData + "\\AVI\\" + TL.CutSFile + ".avi"))
 								{
-									this.OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (2) ~~~~~");
+									OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (2) ~~~~~");
 									this.Password.Visibility = Visibility.Visible;
 									this.Password.ParameterInit(this.RmGv, 0);
 									this.state |= bState.rmDnSEdtNothFile;
@@ -248,23 +248,23 @@ namespace UiRemote
 									}
 									return;
 								}
-								else if (File.Exists(this.RmGv.Path.AppData + "\\AVI\\" + this.TL.CutSFile + ".h264") && string.IsNullOrEmpty(RmAES.StfName))
+								else if (File.Exists(this.RmGv.Path.AppData + "\\AVI\\" + TL.CutSFile + ".h264") && string.IsNullOrEmpty(RmAES.StfName))
 								{
-									this.OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (3) ~~~~~");
-									this.ProcessRmAesLIB(RmAES.Status.rmCutRun_v2, this.TL.CutSFile);
+									OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (3) ~~~~~");
+									this.ProcessRmAesLIB(RmAES.Status.rmCutRun_v2, TL.CutSFile);
 									return;
 								}
 								else
 								{
-									if (!File.Exists(this.RmGv.Path.AppData + "\\AVI\\" + this.TL.CutSFile + ".h264"))
+									if (!File.Exists(this.RmGv.Path.AppData + "\\AVI\\" + TL.CutSFile + ".h264"))
 									{
 										this.state |= bState.rmDnSEdtNothFile;
-										this.OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (4) ~~~~~");
+										OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (4) ~~~~~");
 										return;
 									}
 									if (!string.IsNullOrEmpty(this.gcd.LastWantDnAvi))
 									{
-										this.OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (5) ~~~~~");
+										OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (5) ~~~~~");
 										byte b = 0;
 										while (Main.WaitForSingleObject(this.gcd.hLiEvt, 50U) != 258U && b < 6)
 										{
@@ -282,7 +282,7 @@ namespace UiRemote
 										return;
 									}
 								}
-								this.OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (6) ~~~~~");
+								OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (6) ~~~~~");
 								return;
 							}
 						}), new object[0]);
@@ -313,7 +313,7 @@ namespace UiRemote
 						this.DownloadBtn.IsChecked = new bool?(true);
 						this.ClipEndBtn.IsChecked = new bool?(true);
 						this.ClipStartBtn.IsChecked = new bool?(true);
-						this.TL.CutEFile = "";
+						TL.CutEFile = "";
 						this.Slide.CutS = -1;
 						this.Slide.CutE = -1;
 						this.Slide.EndShears.Visibility = Visibility.Hidden;
@@ -332,11 +332,11 @@ namespace UiRemote
 					Thread.Sleep(50);
 					// When a cut end was set, it becomes the new current file, so the view stays
 					// on the end of the clip after the cancel.
-					if (!string.IsNullOrEmpty(this.TL.CutEFile))
+					if (!string.IsNullOrEmpty(TL.CutEFile))
 					{
 						string text;
-						this.gcd.tmpCutSF = (text = this.TL.CutEFile);
-						this.gcd.CurWantPFile = (this.TL.CutSFile = text);
+						this.gcd.tmpCutSF = (text = TL.CutEFile);
+						this.gcd.CurWantPFile = (TL.CutSFile = text);
 					}
 					this.ProcessRmAesLIB(RmAES.Status.rmFileNameChg, this.gcd.CurWantPFile);
 					this.Slide.CutS = -1;
@@ -356,14 +356,14 @@ namespace UiRemote
 					this.gcd.tmpCurWantPF = null;
 					this.gcd.tmpCutNFId = 0;
 					this.state |= bState.rmUiDnEnd;
-					this.gcd.tmpCutEF = (this.TL.CutEFile = "");
+					this.gcd.tmpCutEF = (TL.CutEFile = "");
 					this.mRe.code = 723517440U;
 					this.mRe.cmd = "0";
-					this.SetMSG(this.mRe);
+					SetMSG(this.mRe);
 					if (this.lfiles.Count > 0)
 					{
 						this.lfiles.Clear();
-						this.OutLog("lfiles clear[7]");
+						OutLog("lfiles clear[7]");
 					}
 					this.ProcessRmAesLIB(RmAES.Status.rmSTF_IsExist, "1");
 					// Inside a range download, stopping playback and sending the device command
@@ -372,7 +372,7 @@ namespace UiRemote
 					{
 						this.state ^= bState.inOwRang;
 						RMPB_INFO rpbInfo = default(RMPB_INFO);
-						rpbInfo.code = State.rmStop;
+						rpbInfo.code = PrilaVia.State.rmStop;
 						rpbInfo.data = "1";
 						this.cbDataOut(null, new MainPageEventArgs
 						{
@@ -381,7 +381,7 @@ namespace UiRemote
 						this.state |= bState.rmS016Dn2Fld;
 						this.mRe.code = 184552196U;
 						this.mRe.cmd = "Talnono_SetCMD:01:6:1\0";
-						this.SetMSG(this.mRe);
+						SetMSG(this.mRe);
 						return;
 					}
 					// The timer is created only when none exists, so repeated cancels never stack
@@ -416,7 +416,7 @@ namespace UiRemote
 						return;
 					}
 					RMPB_INFO rpbInfo = default(RMPB_INFO);
-					rpbInfo.code = State.rmReset;
+					rpbInfo.code = PrilaVia.State.rmReset;
 					this.cbDataOut(null, new MainPageEventArgs
 					{
 						rpbInfo = rpbInfo
@@ -436,11 +436,11 @@ namespace UiRemote
 					this.ClipEndBtn.IsChecked = new bool?(true);
 					this.ClipStartBtn.IsChecked = new bool?(true);
 					// Same rule as cancel: a set cut end becomes the new current file.
-					if (!string.IsNullOrEmpty(this.TL.CutEFile))
+					if (!string.IsNullOrEmpty(TL.CutEFile))
 					{
 						string text;
-						this.gcd.tmpCutSF = (text = this.TL.CutEFile);
-						this.gcd.CurWantPFile = (this.TL.CutSFile = text);
+						this.gcd.tmpCutSF = (text = TL.CutEFile);
+						this.gcd.CurWantPFile = (TL.CutSFile = text);
 					}
 					this.gcd.tmpCutNFId = 0;
 					this.Slide.CutS = -1;
@@ -455,14 +455,14 @@ namespace UiRemote
 					this.gcd.DnEdtfName = "";
 					this.gcd.tmpCurWantPF = null;
 					this.state |= bState.rmUiDnEnd;
-					this.gcd.tmpCutEF = (this.TL.CutEFile = "");
+					this.gcd.tmpCutEF = (TL.CutEFile = "");
 					this.mRe.code = 723517440U;
 					this.mRe.cmd = "0";
-					this.SetMSG(this.mRe);
+					SetMSG(this.mRe);
 					if (this.lfiles.Count > 0)
 					{
 						this.lfiles.Clear();
-						this.OutLog("lfiles clear[8]");
+						OutLog("lfiles clear[8]");
 					}
 					this.ProcessRmAesLIB(RmAES.Status.rmSTF_IsExist, "");
 					this.ProcessRmAesLIB(RmAES.Status.rmTurn2Local, "");
@@ -476,11 +476,11 @@ namespace UiRemote
 					this.ClipEndBtn.IsChecked = new bool?(true);
 					this.ClipStartBtn.IsChecked = new bool?(true);
 					this.ProcessRmAesLIB(RmAES.Status.rmTurn2Local, "");
-					if (!string.IsNullOrEmpty(this.TL.CutEFile))
+					if (!string.IsNullOrEmpty(TL.CutEFile))
 					{
 						string text;
-						this.gcd.tmpCutSF = (text = this.TL.CutEFile);
-						this.gcd.CurWantPFile = (this.TL.CutSFile = text);
+						this.gcd.tmpCutSF = (text = TL.CutEFile);
+						this.gcd.CurWantPFile = (TL.CutSFile = text);
 					}
 					this.ProcessRmAesLIB(RmAES.Status.rmFileNameChg, this.gcd.CurWantPFile);
 					this.Slide.CutS = -1;
@@ -499,10 +499,10 @@ namespace UiRemote
 					this.gcd.tmpCurWantPF = null;
 					this.gcd.tmpCutNFId = 0;
 					this.state |= bState.rmUiDnEnd;
-					this.gcd.tmpCutEF = (this.TL.CutEFile = "");
+					this.gcd.tmpCutEF = (TL.CutEFile = "");
 					this.mRe.code = 723517440U;
 					this.mRe.cmd = "0";
-					this.SetMSG(this.mRe);
+					SetMSG(this.mRe);
 					// Cancel also stops the converter check timer and drops queued converter
 					// commands, so nothing runs after the user aborts.
 					if (this.ChkFFmgClock != null)
@@ -521,14 +521,14 @@ namespace UiRemote
 					if (this.lfiles.Count > 0)
 					{
 						this.lfiles.Clear();
-						this.OutLog("lfiles clear[9]");
+						OutLog("lfiles clear[9]");
 					}
 					this.ProcessRmAesLIB(RmAES.Status.rmSTF_IsExist, "1");
 					if ((this.state & bState.inOwRang) == bState.inOwRang)
 					{
 						this.state ^= bState.inOwRang;
 						RMPB_INFO rpbInfo = default(RMPB_INFO);
-						rpbInfo.code = State.rmStop;
+						rpbInfo.code = PrilaVia.State.rmStop;
 						rpbInfo.data = "1";
 						this.cbDataOut(null, new MainPageEventArgs
 						{
@@ -537,7 +537,7 @@ namespace UiRemote
 						this.state |= bState.rmS016Dn2Fld;
 						this.mRe.code = 184552196U;
 						this.mRe.cmd = "Talnono_SetCMD:01:6:1\0";
-						this.SetMSG(this.mRe);
+						SetMSG(this.mRe);
 						return;
 					}
 					if (this.DnRotClk == null)
@@ -578,9 +578,9 @@ namespace UiRemote
 						}
 						catch (Exception ex)
 						{
-							this.OutLog("File.Delete error: " + ex.ToString());
+							OutLog("File.Delete error: " + ex.ToString());
 						}
-						this.OutLog("=================> SS1: " + text + " <=====================================");
+						OutLog("=================> SS1: " + text + " <=====================================");
 						// The fetch is made only when tab 1 is active. LckAvi is cleared either
 						// way.
 						if (this.RmGv.app.TabId == 1)
@@ -633,7 +633,7 @@ namespace UiRemote
 			{
 				this.mRe.code = 184552196U;
 				this.mRe.cmd = "Talnono_SetCMD:01:e:1\0";
-				this.SetMSG(this.mRe);
+				SetMSG(this.mRe);
 			}
 			else if (this.gcd.RotMonitorCnt == 10)
 			{
@@ -641,7 +641,7 @@ namespace UiRemote
 			}
 			else if (this.gcd.RotMonitorCnt == 11)
 			{
-				this.OutLog("ReDnRotFile RUNNING... LastWantDnLst: " + this.gcd.LastWantDnLst);
+				OutLog("ReDnRotFile RUNNING... LastWantDnLst: " + this.gcd.LastWantDnLst);
 				this.gcd.RotMonitorCnt = 0;
 				this.ProcessFtpLIB(FTP.Status.ws_lstDn, this.gcd.LastWantDnLst);
 			}
@@ -670,7 +670,7 @@ namespace UiRemote
 				this.TickClock = null;
 				this.Slide.InitializeScale(this.rds);
 				RMPB_INFO rpbInfo = default(RMPB_INFO);
-				rpbInfo.code = State.rmInitFrash;
+				rpbInfo.code = PrilaVia.State.rmInitFrash;
 				rpbInfo.data = "START";
 				this.cbDataOut(null, new MainPageEventArgs
 				{
@@ -708,24 +708,24 @@ namespace UiRemote
 				bool flag = this.RmGv.app.TabId == 0 && this.DownloadBtn.IsChecked.GetValueOrDefault() && this.TmTargetValue == 2U && this.rds.AllFile == null;
 				if (flag)
 				{
-					this.OutLog("     (#00) (RmGv.app.TabId == 0) && (TmTargetValue == 2)");
+					OutLog("     (#00) (RmGv.app.TabId == 0) && (TmTargetValue == 2)");
 					this.state |= bState.rmDn2Fld;
 					this.ProcessFtpLIB(FTP.Status.ws_reDn, this.RmGv.ip);
 					this.RotWaitClock.Stop();
 					this.RotWaitClock = null;
-					this.cnt.gRotTm = 0U;
+					this.cnt.gRotTm = 0;
 				}
 				else if (this.TmTargetValue == 1U)
 				{
-					this.OutLog("     (#02) (TmTargetValue == 1) ");
+					OutLog("     (#02) (TmTargetValue == 1) ");
 					// Target 1 is used once. Setting it to 100 stops this branch from matching on
 					// the next timer.
-					this.TmTargetValue = 100U;
+					this.TmTargetValue = 100;
 					this.state |= bState.rmDn2Fld;
 					this.ProcessFtpLIB(FTP.Status.ws_reDn, this.RmGv.ip);
 					this.RotWaitClock.Stop();
 					this.RotWaitClock = null;
-					this.cnt.gRotTm = 0U;
+					this.cnt.gRotTm = 0;
 				}
 				else
 				{
@@ -746,17 +746,17 @@ namespace UiRemote
 					{
 						if ((this.state & bState.rmfirstTime) == bState.rmfirstTime && this.TmTargetValue == 2U)
 						{
-							this.OutLog("     (#01) (bState.rmfirstTime) && (TmTargetValue == 2)");
+							OutLog("     (#01) (bState.rmfirstTime) && (TmTargetValue == 2)");
 							this.state |= bState.rmDn2Fld;
 							this.ProcessFtpLIB(FTP.Status.ws_reDn, this.RmGv.ip);
 						}
 						else
 						{
-							this.OutLog("     (#0) _RotWait_5MinTick in.... stop");
+							OutLog("     (#0) _RotWait_5MinTick in.... stop");
 						}
 						this.RotWaitClock.Stop();
 						this.RotWaitClock = null;
-						this.cnt.gRotTm = 0U;
+						this.cnt.gRotTm = 0;
 					}
 					else
 					{
@@ -774,13 +774,13 @@ namespace UiRemote
 								{
 									this.state ^= bState.rmWait5MinDnFld;
 								}
-								this.OutLog("     (#1) _RotWait_5MinTick in.... state |= bState.rmDn2Fld");
+								OutLog("     (#1) _RotWait_5MinTick in.... state |= bState.rmDn2Fld");
 								this.Slide.state |= RmSlider.rState.ReNewFldING;
 								this.mRe.code = 184814336U;
 								this.mRe.cmd = "3";
-								this.SetMSG(this.mRe);
+								SetMSG(this.mRe);
 								RMPB_INFO rpbInfo = default(RMPB_INFO);
-								rpbInfo.code = State.rmStop;
+								rpbInfo.code = PrilaVia.State.rmStop;
 								rpbInfo.data = "2";
 								this.cbDataOut(null, new MainPageEventArgs
 								{
@@ -795,13 +795,13 @@ namespace UiRemote
 							}
 							else
 							{
-								this.OutLog("     (#2) _RotWait_5MinTick in....  state |= bState.rmWait5MinDnFld");
+								OutLog("     (#2) _RotWait_5MinTick in....  state |= bState.rmWait5MinDnFld");
 								this.state |= bState.rmWait5MinDnFld;
 							}
 						}
 						else if (this.gcd.v.PlayStartIndex > 0 && string.IsNullOrEmpty(this.gcd.LastWantDnAvi))
 						{
-							this.OutLog("      (#3) _RotWait_5MinTick in.... state |= bState.rmWait5MinDnFld");
+							OutLog("      (#3) _RotWait_5MinTick in.... state |= bState.rmWait5MinDnFld");
 							this.state |= bState.rmWait5MinDnFld;
 						}
 						else
@@ -834,13 +834,13 @@ namespace UiRemote
 									{
 										this.state ^= bState.rmWait5MinDnFld;
 									}
-									this.OutLog("     (#7) _RotWait_5MinTick in.... state |= bState.rmDn2Fld");
+									OutLog("     (#7) _RotWait_5MinTick in.... state |= bState.rmDn2Fld");
 									this.Slide.state |= RmSlider.rState.ReNewFldING;
 									this.mRe.code = 184814336U;
 									this.mRe.cmd = "3";
-									this.SetMSG(this.mRe);
+									SetMSG(this.mRe);
 									RMPB_INFO rpbInfo = default(RMPB_INFO);
-									rpbInfo.code = State.rmStop;
+									rpbInfo.code = PrilaVia.State.rmStop;
 									rpbInfo.data = "2";
 									this.cbDataOut(null, new MainPageEventArgs
 									{
@@ -855,20 +855,20 @@ namespace UiRemote
 								}
 								else
 								{
-									this.OutLog("      (#4) _RotWait_5MinTick in.... state |= bState.rmDn2Fld");
+									OutLog("      (#4) _RotWait_5MinTick in.... state |= bState.rmDn2Fld");
 									this.state |= bState.rmWait5MinDnFld;
 								}
 							}
 						}
 						this.RotWaitClock.Stop();
 						this.RotWaitClock = null;
-						this.cnt.gRotTm = 0U;
+						this.cnt.gRotTm = 0;
 					}
 				}
 			}
 			else
 			{
-				this.cnt.gRotTm += 1U;
+				this.cnt.gRotTm += 1;
 			}
 		}
 	}

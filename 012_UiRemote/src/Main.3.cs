@@ -30,6 +30,7 @@ namespace UiRemote
             public IntPtr hRmPlaySDK;
             public IntPtr hLiEvt;
             public IntPtr hRmEvt;
+            public IntPtr hRunEvt;
             public string CurWantPFile;
             public string tmpCurWantPF;
             public int tmpCutNFId;

@@ -31,23 +31,7 @@ namespace UiRemote
         protected internal string DnPmtT2;
         protected internal string sTmpEdt;
 
-        internal Image DrawFlash;
-        internal RmSlider Slide;
-        internal RmCalendar Calendar;
-        internal Password Password;
-        internal PwdRetry RtyPwd;
-        internal LstPrompt LstPmt;
-        internal RmDnload DnPmt;
-        internal RmDnSlowPrompt DnSlwPmt;
-        internal SpdSlowPrompt SpdPmt;
-        internal TextBlock SDText;
-        internal TextBlock DateUpText;
-        internal TextBlock DateDnText;
-        internal Label TimeLab;
-        internal ToggleButton ClipStartBtn;
-        internal ToggleButton ClipEndBtn;
-        internal ToggleButton DownloadBtn;
-        internal Button SnapShotBtn;
+        // The controls (DrawFlash, Slide ... SnapShotBtn, BrdInfo) are declared by Main.xaml.
 
         // win32 kernel32
         #region[ kernel32 functions ]
@@ -412,7 +396,7 @@ namespace UiRemote
                             LstPmt.ParameterInit(RmGv, m.cmd);
 
                             RMPB_INFO info = new RMPB_INFO();
-                            info.code = State.LIST_LOADED;
+                            info.code = PrilaVia.State.LIST_LOADED;
                             cbDataOut(null, new MainPageEventArgs() { rpbInfo = info });
                         }
                     }));
@@ -436,7 +420,7 @@ namespace UiRemote
                             Slide.InitializeScale(rds);
 
                             RMPB_INFO info = new RMPB_INFO();
-                            info.code = State.LIST_LOADED;
+                            info.code = PrilaVia.State.LIST_LOADED;
                             cbDataOut(null, new MainPageEventArgs() { rpbInfo = info });
                         }));
                     }
@@ -600,7 +584,7 @@ namespace UiRemote
             Password.Visibility = Visibility.Hidden;
 
             RMPB_INFO info = new RMPB_INFO();
-            info.code = State.PLAY_START;
+            info.code = PrilaVia.State.PLAY_START;
             info.data = "";
             cbDataOut(null, new MainPageEventArgs() { rpbInfo = info });
 

@@ -378,7 +378,7 @@ namespace UiRemote
                                             RotWaitClock = null;
                                         }
                                         var tmp = new RMPB_INFO();
-                                        tmp.code = State.DOWNLOADING_END;
+                                        tmp.code = PrilaVia.State.DOWNLOADING_END;
                                         tmp.data = "2";
                                         cbDataOut?.Invoke(null, new MainPageEventArgs { rpbInfo = tmp });
                                         if (rds.AllFile.Count > 0)
@@ -465,7 +465,7 @@ namespace UiRemote
                                         {
                                             state ^= bState.inOwRang;
                                             var tmp = new RMPB_INFO();
-                                            tmp.code = State.DOWNLOADING_END;
+                                            tmp.code = PrilaVia.State.DOWNLOADING_END;
                                             tmp.data = "1";
                                             cbDataOut?.Invoke(null, new MainPageEventArgs { rpbInfo = tmp });
                                             state |= bState.rmS016Dn2Fld;
@@ -650,7 +650,7 @@ namespace UiRemote
                     if ((state & bState.rmDnPwdEvt) == bState.rmDnPwdEvt)
                         state ^= bState.rmDnPwdEvt;
                     var tmp = new RMPB_INFO();
-                    tmp.code = State.CUR_DN_AVIFILENAME;
+                    tmp.code = PrilaVia.State.CUR_DN_AVIFILENAME;
                     tmp.data = Args.info.data;
                     cbDataOut?.Invoke(null, new MainPageEventArgs { rpbInfo = tmp });
                 }

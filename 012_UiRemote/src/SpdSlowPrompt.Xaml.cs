@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using PrilaVia.UI;
+using static PrilaVia.UI;
 
 namespace UiRemote
 {

@@ -1,5 +1,4 @@
-using GarbeLix.Path;
-using PrilaVia.UI;
+using static PrilaVia.UI;
 
 namespace UiRemote
 {

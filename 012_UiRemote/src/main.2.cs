@@ -9,10 +9,10 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Threading;
 using PrilaVia;
-using PrilaVia.UI;
+using static PrilaVia.UI;
 using GarbeLix;
-using GarbeLix.RmAES;
-using GarbeLix.TcpSock;
+using static GarbeLix.RmAES;
+using static GarbeLix.TcpSock;
 
 namespace UiRemote
 {  public partial class Main : UserControl
