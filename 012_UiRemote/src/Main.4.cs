@@ -100,7 +100,9 @@ namespace UiRemote
             gcd.hCmdProc.IsBackground = true;
             gcd.hCmdProc.Start();
 
-            StartTcpProbe();
+            // Queued, so the host has subscribed cbDataOut (right after this constructor) before
+            // the probe's answer raises it.
+            Dispatcher.BeginInvoke(new Action(StartTcpProbe));
         }
 
         /// <summary>

@@ -102,6 +102,18 @@ namespace UiRemote
          {
             gcd.RotMonitorCnt = 0;
 
+            // The list monitor (_Rot_Tick) runs from FTP mode on; a click on the timeline stops it.
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+               if (RotClock == null)
+               {
+                  RotClock = new DispatcherTimer();
+                  RotClock.Interval = TimeSpan.FromSeconds(1);
+                  RotClock.Tick += new EventHandler(_Rot_Tick);
+                  RotClock.Start();
+               }
+            }));
+
             // set01m marks the first list load; it is cleared once the first AVI arrives, and the
             // status text is cleared with it.
             if (rds.AllFile == null) state |= bState.set01m;
@@ -670,6 +682,9 @@ namespace UiRemote
                try { File.Delete(RmGv.Path.AppBin + "\\folder.lst"); }
                catch { OutLog("File.Move folder.lst Fail!"); }
             }
+
+            // The probe found the device's folder: the FTP start (logs, folder.lst, then RmFtpOK).
+            ProcessFtpLIB(GarbeLix.FTP.Status.Initialize, RmGv.ip);
          }
          else if (string.Compare(rs.Info.data, "1") == 0)
          {
