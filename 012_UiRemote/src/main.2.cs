@@ -9,10 +9,10 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Threading;
 using PrilaVia;
-using PrilaVia.UI;
+using static PrilaVia.UI;
 using GarbeLix;
-using GarbeLix.RmAES;
-using GarbeLix.TcpSock;
+using static GarbeLix.RmAES;
+using static GarbeLix.TcpSock;
 
 namespace UiRemote
 {  public partial class Main : UserControl
@@ -101,6 +101,18 @@ namespace UiRemote
          if (!string.IsNullOrEmpty(Buf))
          {
             gcd.RotMonitorCnt = 0;
+
+            // The list monitor (_Rot_Tick) runs from FTP mode on; a click on the timeline stops it.
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+               if (RotClock == null)
+               {
+                  RotClock = new DispatcherTimer();
+                  RotClock.Interval = TimeSpan.FromSeconds(1);
+                  RotClock.Tick += new EventHandler(_Rot_Tick);
+                  RotClock.Start();
+               }
+            }));
 
             // set01m marks the first list load; it is cleared once the first AVI arrives, and the
             // status text is cleared with it.
@@ -670,6 +682,9 @@ namespace UiRemote
                try { File.Delete(RmGv.Path.AppBin + "\\folder.lst"); }
                catch { OutLog("File.Move folder.lst Fail!"); }
             }
+
+            // The probe found the device's folder: the FTP start (logs, folder.lst, then RmFtpOK).
+            ProcessFtpLIB(GarbeLix.FTP.Status.Initialize, RmGv.ip);
          }
          else if (string.Compare(rs.Info.data, "1") == 0)
          {
