@@ -33,13 +33,17 @@ namespace Tests
             File.WriteAllText(Path.Combine(fv, "AB", "root.lst"), "ab-list");
             File.WriteAllBytes(Path.Combine(fv, "20240501_100000.avi"), new byte[3000]);
             File.WriteAllText(Path.Combine(fv, "AB", "20240501_110000.avi"), "ab-clip");
+            // A sub folder as 012 reads it: a list of dashed clip names and one of its clips.
+            Directory.CreateDirectory(Path.Combine(fv, "CD"));
+            File.WriteAllText(Path.Combine(fv, "CD", "root.lst"), "24-05-01_10-00-00_001A-ZIN.AVI\r\n24-05-01_10-05-00_002A-ZIN.AVI\r\n");
+            File.WriteAllText(Path.Combine(fv, "CD", "24-05-01_10-00-00_001A-ZIN.avi"), "cd-clip");
 
             // The workers capture these delegates when they start; with none attached they throw.
             FTP.RmpbPushInfo += (s, e) => Out.Add(((FTP.fEventArgs)e).Info);
             FTP.SysPushInfo += (s, e) => { };
 
             // exec keeps the pid for Kill; no redirected pipes, so no reader threads in this process.
-            server = Process.Start(new ProcessStartInfo("/bin/sh", "-c \"exec /usr/bin/python3 -m pyftpdlib -i 127.0.0.1 -p 1273 -d '"
+            server = Process.Start(new ProcessStartInfo("/bin/sh", "-c \"exec /usr/bin/python3 -m pyftpdlib -w -i 127.0.0.1 -p 1273 -d '"
                 + Path.Combine(Root, "srv") + "' >/dev/null 2>&1\"") { UseShellExecute = false });
             for (var sw = Stopwatch.StartNew(); !Accepts(); Thread.Sleep(50))
                 if (server.HasExited || sw.ElapsedMilliseconds > 10000)
@@ -54,15 +58,26 @@ namespace Tests
             try { using (new TcpClient("127.0.0.1", 1273)) return true; } catch (SocketException) { return false; }
         }
 
-        // Sends a command as the pages do (marshalled FTP_CMD_INFO) and waits for the next result.
-        public FTP.FTP_CMD_INFO Run(FTP.Status code, string data)
+        // Sends a command as the pages do (marshalled FTP_CMD_INFO).
+        public void Send(FTP.Status code, string data)
         {
             var c = new FTP.FTP_CMD_INFO { code = code, data = data };
             IntPtr p = Marshal.AllocHGlobal(Marshal.SizeOf(c));
             try { Marshal.StructureToPtr(c, p, false); FTP.Command(p); }
             finally { Marshal.FreeHGlobal(p); }
-            Assert.True(Out.TryTake(out var r, 10000), code + " gave no event");
+        }
+
+        public FTP.FTP_CMD_INFO Next(string what)
+        {
+            Assert.True(Out.TryTake(out var r, 10000), what + " gave no event");
             return r;
+        }
+
+        // Sends a command and waits for the next result.
+        public FTP.FTP_CMD_INFO Run(FTP.Status code, string data)
+        {
+            Send(code, data);
+            return Next(code.ToString());
         }
 
         // FldChk starts a new worker each time, so the probe runs once and its result is kept.
@@ -134,6 +149,57 @@ namespace Tests
                 Assert.Equal(FTP.Status.cbAviFAL, r.code);
                 Assert.Equal("20240501_120000", r.data);
                 Assert.False(File.Exists("20240501_120000.avi"));
+            });
+        }
+
+        // 012's start and list flow: a new top list, a sub list, the folder reloads, a clip and a missing clip.
+        [Fact]
+        public void UiRemoteOperations_ListsAndClips()
+        {
+            InWork(() =>
+            {
+                fx.Probe();
+                Assert.Equal(FTP.Status.NewRoot, fx.Run(FTP.Status.rmCheckDir24, "127.0.0.1").code);
+                // The list has not changed, so the next check answers nothing and Inform01's answers come next.
+                fx.Send(FTP.Status.rmCheckDir24, "127.0.0.1");
+                Assert.Equal(FTP.Status.cbInform01, fx.Run(FTP.Status.Inform01, "CD").code);
+                var r = fx.Next("Inform01 list");
+                Assert.Equal(FTP.Status.WantFile, r.code);
+                Assert.Equal("CDroot.lst", r.data);
+                Assert.StartsWith("24-05-01_10-00-00_001A-ZIN.AVI", File.ReadAllText("CDroot.lst"));
+
+                Assert.Equal(FTP.Status.RmFtpOK, fx.Run(FTP.Status.rmSlowTick, "127.0.0.1").code);
+                Assert.Equal("AB", File.ReadAllText("folder.lst"));
+                Assert.Equal(FTP.Status.RmFtpOK, fx.Run(FTP.Status.ws_reDn, "127.0.0.1").code);
+
+                r = fx.Run(FTP.Status.Download, "CD24-05-01_10-00-00_001A-ZIN");
+                Assert.Equal(FTP.Status.NextAviWant, r.code);
+                Assert.Equal("24-05-01_10-00-00_001A-ZIN.avi", r.data);
+                Assert.Equal("cd-clip", File.ReadAllText(r.data));
+                r = fx.Run(FTP.Status.rmAviGet_Start, "CD24-05-01_10-05-00_002A-ZIN");
+                Assert.Equal(FTP.Status.AviFail, r.code);
+                Assert.Equal("24-05-01_10-05-00_002A-ZIN", r.data);
+            });
+        }
+
+        // An unreachable top list gives RmFtpOnError; a list 012 rejects is deleted on the device and answered with NewRTLst.
+        [Fact]
+        public void UiRemoteOperations_ListErrors()
+        {
+            InWork(() =>
+            {
+                fx.Probe();
+                string top = Path.Combine(fx.Root, "srv", "sd0p1", "FenvaTor", "root.lst");
+                File.Move(top, top + ".bak");
+                try { Assert.Equal(FTP.Status.RmFtpOnError, fx.Run(FTP.Status.rmCheckDir24, "127.0.0.1").code); }
+                finally { File.Move(top + ".bak", top); }
+
+                string bad = Path.Combine(fx.Root, "srv", "sd0p1", "FenvaTor", "EF", "root.lst");
+                Directory.CreateDirectory(Path.GetDirectoryName(bad));
+                File.WriteAllText(bad, "not-a-list");
+                Assert.Equal(FTP.Status.cbDelRotSCS, fx.Run(FTP.Status.wordList_Null, "EF").code);
+                Assert.Equal(FTP.Status.NewRTLst, fx.Next("wordList_Null").code);
+                Assert.False(File.Exists(bad));
             });
         }
     }

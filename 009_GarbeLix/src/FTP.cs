@@ -130,6 +130,10 @@ namespace GarbeLix
         /// </summary>
         public static byte deviceType = 0;          // "0": FenvaTor   "1": Lookout   "2": SC2_IP
         protected internal static String sFwVer = null;
+        /// <summary>
+        /// The top root.lst that rmCheckDir24 saw last.
+        /// </summary>
+        protected internal static String sChkRoot = null;
 
         /// <summary>
         /// DnloadFile replaces this with the current request's completion event, so a timer that
@@ -983,13 +987,33 @@ namespace GarbeLix
                         }
 
                     }
+                    co.state ^= FTP.Status.DelRotFile;
                     ftpcmd.code = Result;
                     ftpcmd.data = "root.lst";
                     StatusInvoker(null, new fEventArgs { Info = ftpcmd });
+                    // A list that 012 could not read (wordList_Null) is deleted so that the device
+                    // writes it anew, and the page is told so with NewRTLst.
+                    if ((co.state & FTP.Status.wordList_Null) == FTP.Status.wordList_Null)
+                    {
+                        co.state ^= FTP.Status.wordList_Null;
+                        if (Result == FTP.Status.cbDelRotSCS)
+                        {
+                            ftpcmd.code = FTP.Status.NewRTLst;
+                            StatusInvoker(null, new fEventArgs { Info = ftpcmd });
+                        }
+                    }
                 }
                 else if ((co.state & FTP.Status.DnRotFile) == FTP.Status.DnRotFile || (co.state & FTP.Status.ReDnRotFile) == FTP.Status.ReDnRotFile)
                 {
                     Result = FTP.Status.cbRotFAL;
+
+                    // Inform01 is acknowledged before its list is fetched.
+                    if ((co.state & FTP.Status.Inform01) == FTP.Status.Inform01)
+                    {
+                        co.state ^= FTP.Status.Inform01;
+                        ftpcmd.code = FTP.Status.cbInform01;
+                        StatusInvoker(null, new fEventArgs { Info = ftpcmd });
+                    }
 
                     // The reported file name is root.lst at the top level, or co.data followed by
                     // "root.lst" for a sub-folder. For example, data "AB" gives "ABroot.lst".
@@ -1193,6 +1217,23 @@ namespace GarbeLix
 
                     }
                 }
+                else if ((co.state & FTP.Status.rmCheckDir24) == FTP.Status.rmCheckDir24)
+                {
+                    // Fetches the top root.lst as chkroot.lst. A failure reports RmFtpOnError, and a
+                    // list that differs from the one seen last reports NewRoot.
+                    co.state ^= FTP.Status.rmCheckDir24;
+                    Result = DnloadFile(co.HostIP, 1273, (deviceType == 1 ? "sd0p1\\Lookout\\" : "sd0p1\\FenvaTor\\") + "root.lst", "chkroot.lst");
+                    ftpcmd.code = (Result == FTP.Status.cbRotSCS) ? FTP.Status.idle : FTP.Status.RmFtpOnError;
+                    if ((Result == FTP.Status.cbRotSCS) && (File.ReadAllText("chkroot.lst") != sChkRoot))
+                    {
+                        sChkRoot = File.ReadAllText("chkroot.lst");
+                        ftpcmd.code = FTP.Status.NewRoot;
+                    }
+                    if (ftpcmd.code != FTP.Status.idle)
+                    {
+                        StatusInvoker(null, new fEventArgs { Info = ftpcmd });
+                    }
+                }
 
                 // Runs after every pass to release the buffers and streams dropped by the transfer
                 // above.
@@ -1304,6 +1345,34 @@ namespace GarbeLix
                 return;
             }
 
+            // The names 012 sends run the transfers below: clips as DnAviFile, folder reloads as
+            // Dn2Fld, list fetches as ReDnRotFile and the slow start as Initialize. Inform01 and
+            // wordList_Null keep their own bit beside the request, and the worker adds their answer.
+            switch (ftpcmd.code)
+            {
+                case FTP.Status.Download: case FTP.Status.EXT: case FTP.Status.DOWNLOAD_FILE:
+                case FTP.Status._dnfile: case FTP.Status.rmAviGet_Start:
+                    ftpcmd.code = FTP.Status.DnAviFile;
+                    break;
+                case FTP.Status.DOWN: case FTP.Status.ws_reDn: case FTP.Status.ListRoot: case FTP.Status._ux_DnFile:
+                    ftpcmd.code = FTP.Status.Dn2Fld;
+                    break;
+                case FTP.Status.Inform01:
+                    co.state |= FTP.Status.Inform01;
+                    ftpcmd.code = FTP.Status.ReDnRotFile;
+                    break;
+                case FTP.Status.ws_lstDn: case FTP.Status.rmCheckDir25:
+                    ftpcmd.code = FTP.Status.ReDnRotFile;
+                    break;
+                case FTP.Status.wordList_Null:
+                    co.state |= FTP.Status.wordList_Null;
+                    ftpcmd.code = FTP.Status.DelRotFile;
+                    break;
+                case FTP.Status.rmSlowTick:
+                    ftpcmd.code = FTP.Status.Initialize;
+                    break;
+            }
+
             if ((ftpcmd.code == FTP.Status.Initialize) || (ftpcmd.code == FTP.Status.Initialize2))
             {
                 co.HostIP = ftpcmd.data;
@@ -1347,6 +1416,12 @@ namespace GarbeLix
                 }
                 co.state |= ftpcmd.code;
                 co.data = ftpcmd.data;
+                RpbProcEvtDone.Set();
+            }
+            else if (ftpcmd.code == FTP.Status.rmCheckDir24)
+            {
+                co.HostIP = ftpcmd.data;
+                co.state |= ftpcmd.code;
                 RpbProcEvtDone.Set();
             }
             else if (ftpcmd.code == FTP.Status.DnAviFile)

@@ -114,7 +114,9 @@ namespace GarbeLix
                     if (sys.lCmdPool.Count > 0)
                     {
                         char[] delimiterChars = { ',' };
-                        string[] data = sys.lCmdPool[0].Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
+                        // An empty entry (011's SetDelay "") waits one second and names the file
+                        // being browsed, from which 011 looks for the next file to verify.
+                        string[] data = String.IsNullOrEmpty(sys.lCmdPool[0]) ? new string[] { AES.poobj.BrwfName, "1" } : sys.lCmdPool[0].Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
                         OutputDebugString(data[1]);
                         int tt = Convert.ToInt32(data[1]) * 1000;
                         // The wait ends early if Command sets timeEvtDone, for example on stop or
