@@ -67,9 +67,13 @@ namespace Tests
             finally { Marshal.FreeHGlobal(p); }
         }
 
+        // Under Mono, a worker's GC.WaitForPendingFinalizers can stay blocked while the other worker
+        // waits in it too, until another collection runs; the short waits collect in between.
         public FTP.FTP_CMD_INFO Next(string what)
         {
-            Assert.True(Out.TryTake(out var r, 10000), what + " gave no event");
+            FTP.FTP_CMD_INFO r = default(FTP.FTP_CMD_INFO);
+            for (int i = 0; i < 100 && !Out.TryTake(out r, 100); i++) GC.Collect();
+            Assert.True(r.code != FTP.Status.idle, what + " gave no event");
             return r;
         }
 
