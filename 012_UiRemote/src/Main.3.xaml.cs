@@ -349,10 +349,11 @@ namespace UiRemote
                 {
                     DateTime newest = DateTime.ParseExact(ie.gs.rds.AllFile[0].Substring(2, 12), "yyMMddHHmmss", CultureInfo.CurrentCulture);
                     // Waits until the next five-minute boundary after the newest clip, plus twice
-                    // the number in its last three characters. For example, minute 12 second 40
-                    // with a suffix of 005 gives 2*60 + 20 + 10 = 150 seconds.
+                    // the number in the three digits after its stamp (FTP entries end in the
+                    // letter code). For example, minute 12 second 40 with 005 gives
+                    // 2*60 + 20 + 10 = 150 seconds.
                     int waitSeconds = (4 - newest.Minute % 5) * 60 + (60 - newest.Second)
-                        + Convert.ToInt32(ie.gs.rds.AllFile[0].Substring(ie.gs.rds.AllFile[0].Length - 3)) * 2;
+                        + Convert.ToInt32(ie.gs.rds.AllFile[0].Substring(14, 3)) * 2;
                     // With set01m, waits under 15 seconds are raised to 18.
                     if ((ie.gs.state & bState.set01m) == bState.set01m && waitSeconds < 15) waitSeconds = 18;
                     OutLog("        >>>>>>>>1 [ _RotWait_(" + waitSeconds.ToString() + ")SecTick ]");

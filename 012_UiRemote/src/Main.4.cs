@@ -219,10 +219,15 @@ namespace UiRemote
 
         /// <summary>
         /// The device flushed its root list: the folder clock fetches the lists again once the ip
-        /// is known (_Fld_Tick stops it).
+        /// is known (_Fld_Tick stops it). The locked-clip check that saw the flush ends here.
         /// </summary>
         protected internal void DoFldClock()
         {
+            if (AviLckClock != null)
+            {
+                AviLckClock.Stop();
+                AviLckClock = null;
+            }
             FldClock = new DispatcherTimer();
             FldClock.Interval = TimeSpan.FromMilliseconds(2500);
             FldClock.Tick += new EventHandler(_25Fld_Tick);
@@ -231,7 +236,8 @@ namespace UiRemote
         }
 
         /// <summary>
-        /// A clip is still locked by the recorder: the folder is checked again every 3 s.
+        /// A clip is still locked by the recorder: the folder is checked again every 3 s until
+        /// the root list changes (NewRoot, DoFldClock).
         /// </summary>
         protected internal void ReCheckClock()
         {

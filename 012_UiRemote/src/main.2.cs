@@ -602,7 +602,9 @@ namespace UiRemote
 
          
 
-         int k = rds.AllFile.FindIndex(x => x.Substring(15, 19) == rs.Info.data.Substring(0, 19));
+         // The clip's name without its dashes and underscores is the entry after its 2-character
+         // prefix (entries are 21 characters).
+         int k = rds.AllFile.FindIndex(x => x.Substring(2) == Path.GetFileNameWithoutExtension(rs.Info.data).Replace("-", "").Replace("_", ""));
 
          // Index 0 is the newest entry, so there is nothing newer to fetch. For any other match,
          // the entry just before it (k - 1) is fetched next.
@@ -615,7 +617,7 @@ namespace UiRemote
             ke = -1;
 
             if (!string.IsNullOrEmpty(gcd.CurWantPFile))
-               ke = rds.AllFile.FindIndex(x => x.Substring(15, 19) == gcd.CurWantPFile.Substring(9, 19));
+               ke = rds.AllFile.FindIndex(x => x.Substring(2) == gcd.CurWantPFile.Replace("-", "").Replace("_", ""));
 
             r1 = -1;
 
