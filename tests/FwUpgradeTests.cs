@@ -59,9 +59,9 @@ namespace Tests
             l.Start();
             int port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
-            // -w lets the anonymous user write; exec keeps the pid for Kill.
+            // -w lets the anonymous user write; exec keeps the pid for Kill. Own cwd: see STNetFtp.
             var ftpd = Process.Start(new ProcessStartInfo("/bin/sh", "-c \"exec /usr/bin/python3 -m pyftpdlib -w -i 127.0.0.1 -p "
-                + port + " -d '" + srv + "' >/dev/null 2>&1\"") { UseShellExecute = false });
+                + port + " -d '" + srv + "' >/dev/null 2>&1\"") { UseShellExecute = false, WorkingDirectory = srv });
             try
             {
                 for (int i = 0; i < 50; i++)

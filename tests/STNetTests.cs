@@ -33,8 +33,9 @@ namespace Tests
             Port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             // exec keeps the pid for Kill; no redirected pipes, so no reader threads in this process.
+            // pyftpdlib reads its cwd at start; the inherited one may be GarbeLixFtpTests' work folder, deleted meanwhile.
             ftpd = Process.Start(new ProcessStartInfo("/bin/sh", "-c \"exec /usr/bin/python3 -m pyftpdlib -i 127.0.0.1 -p "
-                + Port + " -d '" + Root + "' >/dev/null 2>&1\"") { UseShellExecute = false });
+                + Port + " -d '" + Root + "' >/dev/null 2>&1\"") { UseShellExecute = false, WorkingDirectory = Root });
             for (int i = 0; i < 50; i++)
             {
                 try { using (new TcpClient("127.0.0.1", Port)) return; } catch (SocketException) { Thread.Sleep(100); }
