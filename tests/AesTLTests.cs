@@ -16,23 +16,27 @@ namespace Tests
         static readonly byte[] Plain = Encoding.ASCII.GetBytes("RIFF\0\0\0\0AVI LIST" + new string('x', 5000));
 
         // Test side of the format in AesTL.cs: AES-128-ECB/PKCS7 body keyed by the '#'-padded password,
-        // then 84 bytes with the digits at scrambled offsets and 55 AA AA 55 at the end.
-        static string WriteClip(string pwd)
+        // then 84 bytes with the digits at scrambled offsets and 55 AA AA 55 at the end. The clip
+        // tests of AES, RmAES and MediaModule make their protected clips with it too.
+        internal static byte[] Protect(byte[] plain, string pwd)
         {
-            byte[] body;
             using (var aes = Aes.Create())
             {
                 aes.Mode = CipherMode.ECB;
                 aes.Key = Encoding.ASCII.GetBytes(pwd.PadRight(16, '#'));
-                body = aes.CreateEncryptor().TransformFinalBlock(Plain, 0, Plain.Length);
+                var t = new byte[84];
+                int[] pos = { 33, 47, 42, 37, 32, 36, 45, 34, 39, 38, 43, 41 };
+                for (int i = 0; i < pwd.Length; i++) t[pos[i]] = (byte)pwd[i];
+                t[80] = 0x55; t[81] = 0xAA; t[82] = 0xAA; t[83] = 0x55;
+                return aes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length).Concat(t).ToArray();
             }
-            var t = new byte[84];
-            int[] pos = { 33, 47, 42, 37, 32, 36, 45, 34, 39, 38, 43, 41 };
-            for (int i = 0; i < pwd.Length; i++) t[pos[i]] = (byte)pwd[i];
-            t[80] = 0x55; t[81] = 0xAA; t[82] = 0xAA; t[83] = 0x55;
+        }
+
+        static string WriteClip(string pwd)
+        {
             string dir = Path.Combine(Path.GetTempPath(), "aestl-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            File.WriteAllBytes(Path.Combine(dir, Key + ".avi"), body.Concat(t).ToArray());
+            File.WriteAllBytes(Path.Combine(dir, Key + ".avi"), Protect(Plain, pwd));
             return dir;
         }
 

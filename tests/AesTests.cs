@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using System.Text;
 using GarbeLix;
 using Microsoft.WindowsAPICodePack.Shell;
@@ -69,21 +68,6 @@ namespace Tests
             return list("RIFF", "AVI ", hdrl.Concat(movi).ToArray());
         }
 
-        // As tests/AesTLTests.cs: AES-128-ECB body keyed by the '#'-padded password, 84-byte trailer.
-        static byte[] Protect(byte[] plain, string pwd)
-        {
-            using (var aes = Aes.Create())
-            {
-                aes.Mode = CipherMode.ECB;
-                aes.Key = Encoding.ASCII.GetBytes(pwd.PadRight(16, '#'));
-                var t = new byte[84];
-                int[] pos = { 33, 47, 42, 37, 32, 36, 45, 34, 39, 38, 43, 41 };
-                for (int i = 0; i < pwd.Length; i++) t[pos[i]] = (byte)pwd[i];
-                t[80] = 0x55; t[81] = 0xAA; t[82] = 0xAA; t[83] = 0x55;
-                return aes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length).Concat(t).ToArray();
-            }
-        }
-
         // 011's cbNonePwd / cbDecryptAviEnd handlers: tenths of a second and fps from the shell properties.
         static void Measure(string avi)
         {
@@ -112,7 +96,7 @@ namespace Tests
         public void ProtectedClip_WrongPasswordRetries_RightOneDecryptsAndCutsParts()
         {
             byte[] plain = Avi(1950);
-            File.WriteAllBytes(Path.Combine(dir, Name + ".avi"), Protect(plain, "246810"));
+            File.WriteAllBytes(Path.Combine(dir, Name + ".avi"), AesTLTests.Protect(plain, "246810"));
 
             Send(AES.state.cbVerifyFile, Name + "*");
             Assert.Equal(AES.state.cbPwdRequest, Next().code);
@@ -153,7 +137,7 @@ namespace Tests
         [Fact]
         public void ProtectedClipUnderFloor_NonePwd_NoPasswordAsked()
         {
-            byte[] clip = Protect(Avi(100), "246810");
+            byte[] clip = AesTLTests.Protect(Avi(100), "246810");
             Assert.True(clip.Length < 6300604);
             File.WriteAllBytes(Path.Combine(dir, Name + ".avi"), clip);
 

@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using System.Text;
 using MediaModule;
 using Xunit;
@@ -72,22 +71,11 @@ namespace Tests
             return f;
         }
 
-        // AesTL clip format: AES-128-ECB/PKCS7 body (key = password padded with '#'), 84-byte trailer.
+        // AesTL clip format (AesTLTests.Protect).
         string Protected(string name, int n, string pwd)
         {
-            byte[] body;
-            using (Aes aes = Aes.Create())
-            {
-                aes.Mode = CipherMode.ECB;
-                aes.Key = Encoding.ASCII.GetBytes(pwd.PadRight(16, '#'));
-                body = aes.CreateEncryptor().TransformFinalBlock(Avi(n), 0, 8192);
-            }
-            byte[] t = new byte[84];
-            int[] pos = { 33, 47, 42, 37, 32, 36, 45, 34, 39, 38, 43, 41 };
-            for (int i = 0; i < pwd.Length; i++) t[pos[i]] = (byte)pwd[i];
-            t[80] = 0x55; t[81] = 0xAA; t[82] = 0xAA; t[83] = 0x55;
             string f = Path.Combine(clips, name);
-            File.WriteAllBytes(f, body.Concat(t).ToArray());
+            File.WriteAllBytes(f, AesTLTests.Protect(Avi(n), pwd));
             return f;
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using GarbeLix;
@@ -66,25 +65,10 @@ namespace Tests
             return chunk("RIFF", Encoding.ASCII.GetBytes("AVI ").Concat(list("hdrl", chunk("avih", avih))).Concat(list("movi", movi)).ToArray());
         }
 
-        // The clip format of TalveNia.AesTL (see AesTLTests).
+        // The clip format of TalveNia.AesTL (AesTLTests.Protect).
         void WriteClip(string name, string pwd)
         {
-            byte[] body = Avi(name);
-            if (pwd != null)
-            {
-                using (var aes = Aes.Create())
-                {
-                    aes.Mode = CipherMode.ECB;
-                    aes.Key = Encoding.ASCII.GetBytes(pwd.PadRight(16, '#'));
-                    body = aes.CreateEncryptor().TransformFinalBlock(body, 0, body.Length);
-                }
-                var t = new byte[84];
-                int[] pos = { 33, 47, 42, 37, 32, 36, 45, 34, 39, 38, 43, 41 };
-                for (int i = 0; i < pwd.Length; i++) t[pos[i]] = (byte)pwd[i];
-                t[80] = 0x55; t[81] = 0xAA; t[82] = 0xAA; t[83] = 0x55;
-                body = body.Concat(t).ToArray();
-            }
-            File.WriteAllBytes(Path.Combine(dir, name + ".avi"), body);
+            File.WriteAllBytes(Path.Combine(dir, name + ".avi"), pwd == null ? Avi(name) : AesTLTests.Protect(Avi(name), pwd));
         }
 
         string InAvi(string file) { return Path.Combine(dir, "AVI", file); }
