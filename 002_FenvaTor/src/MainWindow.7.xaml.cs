@@ -320,7 +320,7 @@ namespace FenvaTor
                 // module for its MAC list and then its SSID (ParserSockCmd's WiTagClick branch).
                 else if (WiTab.IsSelected && !string.IsNullOrEmpty(FenveniaObj.strIPAddr))
                 {
-                    if (string.Compare(strTagPassword, FenvaTor.Properties.Settings.Default.WiSysTagPwd) != 0 && (FenvaTor.Properties.Settings.Default.NoPwdNeededTag == false) && ((string.Compare(StructVendor.G1.cmd3.fw_version.Substring(1), "2000") < 0) || (string.Compare(StructVendor.G1.cmd3.fw_version.Substring(1), "3000") >= 0)))
+                    if (string.Compare(strTagPassword, FenvaTor.Properties.Settings.Default.WiSysTagPwd) != 0 && !string.IsNullOrEmpty(StructVendor.G1.cmd3.fw_version) && (FenvaTor.Properties.Settings.Default.NoPwdNeededTag == false) && ((string.Compare(StructVendor.G1.cmd3.fw_version.Substring(1), "2000") < 0) || (string.Compare(StructVendor.G1.cmd3.fw_version.Substring(1), "3000") >= 0)))
                         WiFiPagePwdPromptMSG.WiFiTag(wndHelper.Handle, FenvaTor.Properties.Settings.Default.LanguageDict, FenvaTor.Properties.Settings.Default.WiSysTagPwd);
                     RmStatusType |= StatusType.WiTagClick;
                     if (FenveniaObj.s != null) { sock.ManualResetFunc(FenveniaObj.s); FenveniaObj.s = null; }

@@ -716,7 +716,8 @@ namespace UiLocal
                                 // names that are 19 characters once separators and the extension
                                 // are stripped.
                                 SetMSG(msg); // Open h264 again!
-                                GarbeLix.AES.poobj.BrwfName = strNowBrwfName = GarbeLix.AES.lstfiles[(x + 1) % GarbeLix.AES.lstfiles.Count].VerifyfileName;
+                                GarbeLix.AES.poobj.BrwfName = GarbeLix.AES.lstfiles[(x + 1) % GarbeLix.AES.lstfiles.Count].VerifyfileName;
+                                strNowBrwfName = GarbeLix.AES.poobj.BrwfName.Replace("-", "").Replace("_", "");
                                 if (GarbeLix.AES.poobj.BrwfName.Replace("-", "").Replace("_", "").Replace(".", "").Replace("avi", "").Replace("AVI", "").Length == 19)
                                 {
                                     if (!File.Exists(GarbeLix.AES.poobj.appDataPath + "\\x1\\" + GarbeLix.AES.lstfiles[(x + 2) % GarbeLix.AES.lstfiles.Count].VerifyfileName.Replace("-", "").Replace("_", "") + "_0000.h264"))

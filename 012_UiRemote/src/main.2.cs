@@ -528,10 +528,9 @@ namespace UiRemote
                   {
                      File.Delete(fl);
                      
-                     // The 12-digit date in the downloaded name starts at index 9. Example:
-                     // "dnY-2019041…" shifted by the "20" century maps to the list date at index
-                     // 2.
-                     int i = rds.AllFile.FindIndex(x => x.Substring(2, 12) == rs.Info.data.Substring(9, 12));
+                     // The clicked clip's name without its dashes and underscores is the entry
+                     // after its 2-character prefix.
+                     int i = rds.AllFile.FindIndex(x => x.Substring(2) == gcd.CurWantPFile.Replace("-", "").Replace("_", ""));
                      
                      if (i >= 0)
                      {

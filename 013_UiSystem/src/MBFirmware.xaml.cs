@@ -455,6 +455,10 @@ namespace UiSystem
                             if (CheckFileInTar(tarPath, "do_sngl_update.sh"))
                             {
                                OutLog("tar file: (with) do_sngl_update... ");
+
+                               T1.Visibility = Visibility.Hidden;
+                               UpgradeRunBtn.Visibility = Visibility.Visible;
+                               UpgradeRunBtn.IsEnabled = true;
                             }
                             else
                             {
@@ -478,8 +482,8 @@ namespace UiSystem
                                     }
                                 }
                             }
-                            // Only this path shows OK. The extracted file is deleted afterwards,
-                            // and a failed delete is only logged and does not block the upgrade.
+                            // The extracted file is deleted after OK is shown, and a failed delete
+                            // is only logged and does not block the upgrade.
                             if (existFlg) {
                                 OutLog("gz file: (with) do_sngl_update... ");
 
