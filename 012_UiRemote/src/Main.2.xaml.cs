@@ -199,93 +199,7 @@ namespace UiRemote
 				{
 					if (string.Compare(words[0], this.RmGv.pwd.DnFilePwd) == 0)
 					{
-						base.Dispatcher.BeginInvoke(new Action(delegate()
-						{
-							if ((this.state & bState.rmPwdCancelEvt) == bState.rmPwdCancelEvt)
-							{
-								this.state ^= bState.rmPwdCancelEvt;
-							}
-							this.state |= bState.rmDnPwdEvt;
-							this.DnPmt.ParameterInit(this.RmGv);
-							this.gcd.tmpCurWantPF = TL.CutSFile;
-							this.gcd.CurWantPFile = TL.CutSFile;
-							if ((this.state & bState.rmFtpMode) == bState.rmFtpMode)
-							{
-								// With no local .avi for the cut start yet, it fetches the file.
-								// The cut start index must be valid in AllFile.
-								if (!File.Exists(this.RmGv.Path.AppData + "\\" + TL.CutSFile + ".avi") && this.Slide.CutS >= 0)
-								{
-									OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (1) ~~~~~");
-									this.state |= bState.rmDnSEdtNothFile;
-									this.ProcessFtpLIB(FTP.Status.rmAviGet_Start, this.rds.AllFile[this.Slide.CutS].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-"));
-									return;
-								}
-								if (File.Exists(this.RmGv.Path.AppData + "\\" + TL.CutSFile + ".avi") && !File.Exists(this.RmGv.Path.AppData + "\\AVI\\" + TL.CutSFile + ".avi"))
-								{
-									OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (2) ~~~~~");
-									this.Password.Visibility = Visibility.Visible;
-									this.Password.ParameterInit(this.RmGv, 0);
-									this.state |= bState.rmDnSEdtNothFile;
-									// Re-sends the last wanted file after the same bounded waits
-									// as date selection: at most 6 × 50 ms for the event and 9 ×
-									// 100 ms for the folder download.
-									if (!string.IsNullOrEmpty(this.gcd.LastWantDnAvi))
-									{
-										byte b = 0;
-										while (Main.WaitForSingleObject(this.gcd.hLiEvt, 50U) != 258U && b < 6)
-										{
-											Thread.Sleep(50);
-											b += 1;
-										}
-										b = 0;
-										while ((this.state & bState.rmDn2Fld) == bState.rmDn2Fld && b < 9)
-										{
-											Thread.Sleep(100);
-											b += 1;
-										}
-										this.ProcessFtpLIB(FTP.Status.rmAviGet_Start, this.gcd.LastWantDnAvi);
-										this.gcd.LastWantDnAvi = null;
-									}
-									return;
-								}
-								else if (File.Exists(this.RmGv.Path.AppData + "\\AVI\\" + TL.CutSFile + ".h264") && string.IsNullOrEmpty(RmAES.StfName))
-								{
-									OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (3) ~~~~~");
-									this.ProcessRmAesLIB(RmAES.Status.rmCutRun_v2, TL.CutSFile);
-									return;
-								}
-								else
-								{
-									if (!File.Exists(this.RmGv.Path.AppData + "\\AVI\\" + TL.CutSFile + ".h264"))
-									{
-										this.state |= bState.rmDnSEdtNothFile;
-										OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (4) ~~~~~");
-										return;
-									}
-									if (!string.IsNullOrEmpty(this.gcd.LastWantDnAvi))
-									{
-										OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (5) ~~~~~");
-										byte b = 0;
-										while (Main.WaitForSingleObject(this.gcd.hLiEvt, 50U) != 258U && b < 6)
-										{
-											Thread.Sleep(50);
-											b += 1;
-										}
-										b = 0;
-										while ((this.state & bState.rmDn2Fld) == bState.rmDn2Fld && b < 9)
-										{
-											Thread.Sleep(100);
-											b += 1;
-										}
-										this.ProcessFtpLIB(FTP.Status.rmAviGet_Start, this.gcd.LastWantDnAvi);
-										this.gcd.LastWantDnAvi = null;
-										return;
-									}
-								}
-								OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (6) ~~~~~");
-								return;
-							}
-						}), new object[0]);
+						base.Dispatcher.BeginInvoke(new Action(this.DnFilePwdPass), new object[0]);
 					}
 					else if (this.Calendar.Visibility == Visibility.Hidden)
 					{
@@ -422,6 +336,96 @@ namespace UiRemote
 						rpbInfo = rpbInfo
 					});
 				}), new object[0]);
+			}
+		}
+
+		// A right download password, or none when RmGv.pwd.DnFilePwdChk is set: the download
+		// prompt starts and the cut start is fetched, decrypted or cut, whichever comes next.
+		protected internal void DnFilePwdPass()
+		{
+			if ((this.state & bState.rmPwdCancelEvt) == bState.rmPwdCancelEvt)
+			{
+				this.state ^= bState.rmPwdCancelEvt;
+			}
+			this.state |= bState.rmDnPwdEvt;
+			this.DnPmt.ParameterInit(this.RmGv);
+			this.gcd.tmpCurWantPF = TL.CutSFile;
+			this.gcd.CurWantPFile = TL.CutSFile;
+			if ((this.state & bState.rmFtpMode) == bState.rmFtpMode)
+			{
+				// With no local .avi for the cut start yet, it fetches the file.
+				// The cut start index must be valid in AllFile.
+				if (!File.Exists(this.RmGv.Path.AppData + "\\" + TL.CutSFile + ".avi") && this.Slide.CutS >= 0)
+				{
+					OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (1) ~~~~~");
+					this.state |= bState.rmDnSEdtNothFile;
+					this.ProcessFtpLIB(FTP.Status.rmAviGet_Start, this.rds.AllFile[this.Slide.CutS].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-"));
+					return;
+				}
+				if (File.Exists(this.RmGv.Path.AppData + "\\" + TL.CutSFile + ".avi") && !File.Exists(this.RmGv.Path.AppData + "\\AVI\\" + TL.CutSFile + ".avi"))
+				{
+					OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (2) ~~~~~");
+					this.Password.Visibility = Visibility.Visible;
+					this.Password.ParameterInit(this.RmGv, 0);
+					this.state |= bState.rmDnSEdtNothFile;
+					// Re-sends the last wanted file after the same bounded waits
+					// as date selection: at most 6 × 50 ms for the event and 9 ×
+					// 100 ms for the folder download.
+					if (!string.IsNullOrEmpty(this.gcd.LastWantDnAvi))
+					{
+						byte b = 0;
+						while (Main.WaitForSingleObject(this.gcd.hLiEvt, 50U) != 258U && b < 6)
+						{
+							Thread.Sleep(50);
+							b += 1;
+						}
+						b = 0;
+						while ((this.state & bState.rmDn2Fld) == bState.rmDn2Fld && b < 9)
+						{
+							Thread.Sleep(100);
+							b += 1;
+						}
+						this.ProcessFtpLIB(FTP.Status.rmAviGet_Start, this.gcd.LastWantDnAvi);
+						this.gcd.LastWantDnAvi = null;
+					}
+					return;
+				}
+				else if (File.Exists(this.RmGv.Path.AppData + "\\AVI\\" + TL.CutSFile + ".h264") && string.IsNullOrEmpty(RmAES.StfName))
+				{
+					OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (3) ~~~~~");
+					this.ProcessRmAesLIB(RmAES.Status.rmCutRun_v2, TL.CutSFile);
+					return;
+				}
+				else
+				{
+					if (!File.Exists(this.RmGv.Path.AppData + "\\AVI\\" + TL.CutSFile + ".h264"))
+					{
+						this.state |= bState.rmDnSEdtNothFile;
+						OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (4) ~~~~~");
+						return;
+					}
+					if (!string.IsNullOrEmpty(this.gcd.LastWantDnAvi))
+					{
+						OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (5) ~~~~~");
+						byte b = 0;
+						while (Main.WaitForSingleObject(this.gcd.hLiEvt, 50U) != 258U && b < 6)
+						{
+							Thread.Sleep(50);
+							b += 1;
+						}
+						b = 0;
+						while ((this.state & bState.rmDn2Fld) == bState.rmDn2Fld && b < 9)
+						{
+							Thread.Sleep(100);
+							b += 1;
+						}
+						this.ProcessFtpLIB(FTP.Status.rmAviGet_Start, this.gcd.LastWantDnAvi);
+						this.gcd.LastWantDnAvi = null;
+						return;
+					}
+				}
+				OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (6) ~~~~~");
+				return;
 			}
 		}
 

@@ -337,5 +337,101 @@ namespace UiRemote
             public ai ie;
             public List<string> DelmyLst;
         }
+
+        // The list entry of a dashed clip name: the name without its dashes and underscores is the
+        // entry after its 2-character prefix. -1 when the name is empty or not listed.
+        int CutIndex(string name)
+        {
+            if (string.IsNullOrEmpty(name) || rds.AllFile == null) return -1;
+            return rds.AllFile.FindIndex(x => x.Substring(2) == name.Replace("-", "").Replace("_", ""));
+        }
+
+        /// <summary>
+        /// Start may change only while End is checked. Unchecked, the clip shown becomes the cut
+        /// start; checked again, the start is cleared.
+        /// </summary>
+        private void ClipStartBtn_Click(object sender, RoutedEventArgs e)
+        {
+            if (ClipEndBtn.IsChecked == false)
+            {
+                ClipStartBtn.IsChecked = false;
+                return;
+            }
+            Slide.CutS = ClipStartBtn.IsChecked == false ? CutIndex(gcd.CurWantPFile) : -1;
+            if (Slide.CutS >= 0)
+                gcd.tmpCutSF = TL.CutSFile = gcd.CurWantPFile;
+            else
+                ClipStartBtn.IsChecked = true;
+            Slide.SetCutMarks();
+        }
+
+        /// <summary>
+        /// End is refused while Download is unchecked, and held checked while Start is checked.
+        /// Unchecked, the clip picked on the slider (or else the clip shown) becomes the cut end
+        /// when it is newer than the start, as EvsaVan's slider requires; checked again, the end
+        /// is cleared.
+        /// </summary>
+        private void ClipEndBtn_Click(object sender, RoutedEventArgs e)
+        {
+            if (DownloadBtn.IsChecked == false)
+            {
+                ClipEndBtn.IsChecked = false;
+                return;
+            }
+            if (ClipStartBtn.IsChecked == true)
+            {
+                ClipEndBtn.IsChecked = true;
+                return;
+            }
+            string name = string.IsNullOrEmpty(TL.CutEFile) ? gcd.CurWantPFile : TL.CutEFile;
+            Slide.CutE = ClipEndBtn.IsChecked == false ? CutIndex(name) : -1;
+            // Index 0 is the newest entry, so the end must lie below the start.
+            if (Slide.CutE >= 0 && Slide.CutE < Slide.CutS)
+                gcd.tmpCutEF = TL.CutEFile = name;
+            else
+            {
+                Slide.CutE = -1;
+                ClipEndBtn.IsChecked = true;
+            }
+            Slide.SetCutMarks();
+        }
+
+        /// <summary>
+        /// Download acts only when Start and End are both unchecked. Unchecked, it asks for the
+        /// download password, or goes on at once when none is needed (RmGv.pwd.DnFilePwdChk).
+        /// </summary>
+        private void DownloadBtn_Click(object sender, RoutedEventArgs e)
+        {
+            if (ClipEndBtn.IsChecked == true || ClipStartBtn.IsChecked == true)
+            {
+                DownloadBtn.IsChecked = true;
+                return;
+            }
+            if (DownloadBtn.IsChecked != false)
+                return;
+            // The download prompt counts from the start entry down to the end entry.
+            TL.nStartId = Slide.CutS;
+            TL.nEndID = Slide.CutE;
+            if (RmGv.pwd.DnFilePwdChk)
+            {
+                state |= bState.rmfirstTime;
+                DnFilePwdPass();
+            }
+            else
+            {
+                Password.Visibility = Visibility.Visible;
+                Password.ParameterInit(RmGv, 1);
+            }
+        }
+
+        /// <summary>
+        /// A press on the list range or the date opens the calendar while a list is loaded and no
+        /// download runs.
+        /// </summary>
+        private void DateText_PreviewMouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            if (rds.AllFile != null && rds.AllFile.Count > 0 && DownloadBtn.IsChecked != false)
+                Calendar.Visibility = Visibility.Visible;
+        }
     }
 }

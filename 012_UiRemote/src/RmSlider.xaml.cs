@@ -127,6 +127,33 @@ namespace UiRemote
             pl.Visibility = Visibility.Visible;
         }
 
+        /// <summary>
+        /// Shows the clip marks as the cursor is placed: the start mark at entry CutS, the end mark
+        /// at the end of entry CutE, and the range between them. A mark at -1 is hidden.
+        /// </summary>
+        public void SetCutMarks()
+        {
+            bool s = PlaceMark(StartShears, StartMarker, CutS, 0);
+            bool e = PlaceMark(EndShears, EndMarker, CutE, ClipSec);
+            ShearsMaskRange.Visibility = s && e ? Visibility.Visible : Visibility.Hidden;
+            if (!(s && e)) return;
+            Canvas.SetLeft(ShearsMaskRange, Canvas.GetLeft(StartMarker));
+            ShearsMaskRange.Width = Math.Max(0, Canvas.GetLeft(EndMarker) - Canvas.GetLeft(StartMarker));
+        }
+
+        bool PlaceMark(UIElement shears, UIElement marker, int index, double sec)
+        {
+            bool on = sd.AllFile != null && index >= 0 && index < sd.AllFile.Count;
+            shears.Visibility = marker.Visibility = on ? Visibility.Visible : Visibility.Hidden;
+            if (on)
+            {
+                double x = X(EntryTime(sd.AllFile[index]).AddSeconds(sec));
+                Canvas.SetLeft(marker, x);
+                Canvas.SetLeft(shears, x);
+            }
+            return on;
+        }
+
         double BarWidth()
         {
             return Bar.ActualWidth > 0 ? Bar.ActualWidth : ActualWidth;
