@@ -175,10 +175,8 @@ namespace UiRemote
             an n = new an();
             n.io = m;
             n.SS1 = SS1;
-            n.ke = -1;
             n.r1 = -1;
-            if (!string.IsNullOrEmpty(gcd.CurWantPFile))
-                n.ke = rds.AllFile.FindIndex(x => x.Substring(2) == gcd.CurWantPFile.Replace("-", "").Replace("_", ""));
+            n.ke = EntryIndex(gcd.CurWantPFile);
             if (n.ke >= 0 && m.k > 0)
                 n.r1 = n.ke - m.k;
             n.iq();
@@ -340,7 +338,7 @@ namespace UiRemote
 
         // The list entry of a dashed clip name: the name without its dashes and underscores is the
         // entry after its 2-character prefix. -1 when the name is empty or not listed.
-        int CutIndex(string name)
+        int EntryIndex(string name)
         {
             if (string.IsNullOrEmpty(name) || rds.AllFile == null) return -1;
             return rds.AllFile.FindIndex(x => x.Substring(2) == name.Replace("-", "").Replace("_", ""));
@@ -357,7 +355,7 @@ namespace UiRemote
                 ClipStartBtn.IsChecked = false;
                 return;
             }
-            Slide.CutS = ClipStartBtn.IsChecked == false ? CutIndex(gcd.CurWantPFile) : -1;
+            Slide.CutS = ClipStartBtn.IsChecked == false ? EntryIndex(gcd.CurWantPFile) : -1;
             if (Slide.CutS >= 0)
                 gcd.tmpCutSF = TL.CutSFile = gcd.CurWantPFile;
             else
@@ -384,7 +382,7 @@ namespace UiRemote
                 return;
             }
             string name = string.IsNullOrEmpty(TL.CutEFile) ? gcd.CurWantPFile : TL.CutEFile;
-            Slide.CutE = ClipEndBtn.IsChecked == false ? CutIndex(name) : -1;
+            Slide.CutE = ClipEndBtn.IsChecked == false ? EntryIndex(name) : -1;
             // Index 0 is the newest entry, so the end must lie below the start.
             if (Slide.CutE >= 0 && Slide.CutE < Slide.CutS)
                 gcd.tmpCutEF = TL.CutEFile = name;

@@ -528,9 +528,7 @@ namespace UiRemote
                   {
                      File.Delete(fl);
                      
-                     // The clicked clip's name without its dashes and underscores is the entry
-                     // after its 2-character prefix.
-                     int i = rds.AllFile.FindIndex(x => x.Substring(2) == gcd.CurWantPFile.Replace("-", "").Replace("_", ""));
+                     int i = EntryIndex(gcd.CurWantPFile);
                      
                      if (i >= 0)
                      {
@@ -613,10 +611,7 @@ namespace UiRemote
             int ke;
             int r1;
 
-            ke = -1;
-
-            if (!string.IsNullOrEmpty(gcd.CurWantPFile))
-               ke = rds.AllFile.FindIndex(x => x.Substring(2) == gcd.CurWantPFile.Replace("-", "").Replace("_", ""));
+            ke = EntryIndex(gcd.CurWantPFile);
 
             r1 = -1;
 
