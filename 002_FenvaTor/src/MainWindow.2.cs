@@ -190,7 +190,7 @@ namespace FenvaTor
 				structByte[9] = (byte)0x00;
 
 				string strStrSSIDText = SSIDText.Text.Replace(" ", "' '");
-				Array.Copy(Encoding.ASCII.GetBytes(strStrSSIDText), 0, structByte, 10, Encoding.ASCII.GetBytes(strStrSSIDText).Length);
+				Array.Copy(Encoding.ASCII.GetBytes(strStrSSIDText), 0, structByte, 10, Math.Min(Encoding.ASCII.GetBytes(strStrSSIDText).Length, 43 - 10));
 
 				Array.Copy(Encoding.ASCII.GetBytes(SSIDPWDText1.Password.ToString()), 0, structByte, 43, Encoding.ASCII.GetBytes(SSIDPWDText1.Password.ToString()).Length);
 				MacAdd_Click(null, null);
