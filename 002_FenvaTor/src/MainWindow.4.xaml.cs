@@ -272,7 +272,7 @@ namespace FenvaTor
                 if (CntObj.netChgCnt > 0)
                 {
                     if (CntObj.netChgCnt == 3) { CntObj.netChgCnt = 0; NetWork_RouteChange(); }
-                    CntObj.netChgCnt++;
+                    else CntObj.netChgCnt++;
                 }
                 #endregion
             }
