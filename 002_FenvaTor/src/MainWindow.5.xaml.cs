@@ -470,7 +470,7 @@ namespace FenvaTor
                              CultureInfo.InvariantCulture);
                         dt = dt.AddMinutes(1440);
 
-                        siObj.f.cmd = RmpbObj.SDfName + ";" + dt.ToString("yy-MM-dd_HH-mm-ss") + RmpbObj.WantPlayfName.Substring(17);
+                        siObj.f.cmd = RmpbObj.SDfName + ";" + dt.ToString("yy-MM-dd_HH-mm-ss") + RmpbObj.WantPlayfName.Substring(RmpbObj.WantPlayfName.Length - 9);
                         ProcessFtpLIB(siObj.f);
 
                         RmFlashDraw.Visibility = Visibility.Visible;
@@ -506,7 +506,7 @@ namespace FenvaTor
                              CultureInfo.InvariantCulture);
                         dt = dt.AddMinutes(-1440);
 
-                        siObj.f.cmd = RmpbObj.SDfName + ";" + dt.ToString("yy-MM-dd_HH-mm-ss") + RmpbObj.WantPlayfName.Substring(17);
+                        siObj.f.cmd = RmpbObj.SDfName + ";" + dt.ToString("yy-MM-dd_HH-mm-ss") + RmpbObj.WantPlayfName.Substring(RmpbObj.WantPlayfName.Length - 9);
                         ProcessFtpLIB(siObj.f);
 
                         RmFlashDraw.Visibility = Visibility.Visible;
@@ -688,7 +688,7 @@ namespace FenvaTor
                     }
                     else if (string.Compare("Net2MainWeb80211", data[0]) == 0) {
                         OutputDebugString("ssid password received");
-                        SSIDPWDText.Password = SSIDPWDText1.Password = data[1];
+                        SSIDPWDText.Password = SSIDPWDText1.Password = (data.Length > 1) ? data[1] : "";
                     }
                     else if (string.Compare("Mp2MainDelete", data[0]) == 0){   // Teriminal EXIT
                         OutputDebugString(Marshal.PtrToStringUni(cs.lpData));
@@ -953,9 +953,9 @@ namespace FenvaTor
                                 strDetialInfo = strDetialInfo.Substring(0, nIdx - 11);
 
                                 nIdx = strDetialInfo.LastIndexOf("Time sync. ") + 11;
-                                nLen = strDetialInfo.Substring(nIdx).IndexOf("*");
-                                words = strDetialInfo.Substring(nIdx, nLen).
-                                Split(new string[] { "_", "'", " ", ";" }, StringSplitOptions.RemoveEmptyEntries);
+                                nLen = (nIdx > 10) ? strDetialInfo.Substring(nIdx).IndexOf("*") : 0;
+                                words = (nIdx > 10) ? strDetialInfo.Substring(nIdx, nLen).
+                                Split(new string[] { "_", "'", " ", ";" }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
 
                                 if (words.Length > 5)
                                 {
@@ -965,12 +965,12 @@ namespace FenvaTor
                                 }
                                 else
                                 {
-                                    strDetialInfo = strDetialInfo.Substring(0, nIdx - 11);
+                                    strDetialInfo = strDetialInfo.Substring(0, Math.Max(nIdx - 11, 0));
 
                                     nIdx = strDetialInfo.LastIndexOf("Time sync. ") + 11;
-                                    nLen = strDetialInfo.Substring(nIdx).IndexOf("*");
-                                    words = strDetialInfo.Substring(nIdx, nLen).
-                                    Split(new string[] { "_", "'", " ", ";" }, StringSplitOptions.RemoveEmptyEntries);
+                                    nLen = (nIdx > 10) ? strDetialInfo.Substring(nIdx).IndexOf("*") : 0;
+                                    words = (nIdx > 10) ? strDetialInfo.Substring(nIdx, nLen).
+                                    Split(new string[] { "_", "'", " ", ";" }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
                                     if (words.Length > 5)
                                     {
                                         RmpbObj.GpsInfo =
@@ -1001,8 +1001,15 @@ namespace FenvaTor
                                 OutputDebugString("#### event file delete error! \r\n");
                             }
                         }
-                        File.Move(Talnono.strAppData + "\\event.txt",
-                            strVideoSavePath + "\\" + StructVendor.G1.cmd6.siteNo + "_" + StructVendor.G1.cmd6.camName + "\\event.txt");
+                        try
+                        {
+                            File.Move(Talnono.strAppData + "\\event.txt",
+                                strVideoSavePath + "\\" + StructVendor.G1.cmd6.siteNo + "_" + StructVendor.G1.cmd6.camName + "\\event.txt");
+                        }
+                        catch
+                        {
+                            OutputDebugString("#### event file move error! \r\n");
+                        }
                     }
 
                     if (string.Compare("cbDnlogSCS", data[0]) == 0)
