@@ -615,8 +615,10 @@ namespace FenvaTor
                 string[] arrayVal = sResult.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
                 IPAddress gwIp;
                 int idx = 0;
+                int skip = 0;
                 foreach (string s in arrayVal)
                 {
+                    if (skip > 0) { skip--; idx++; continue; }
                     if (String.Compare(s, gw) == 0 && sResult.Contains(gwAdr))
                     {
                         if (String.Compare(arrayVal[idx + 1], gw) == 0 && String.Compare(arrayVal[idx + 2], gwAdr) == 0)
@@ -659,9 +661,9 @@ namespace FenvaTor
                             OutputDebugString("route change: " + arrayVal[idx + 2]);
                             if (File.Exists(vbo)) File.Delete(vbo);
                             rtn = 1;
-                            // The tokens just used are skipped. Together with the increment below,
-                            // idx moves 5 positions in total.
-                            idx = idx + 4;
+                            // The tokens just used are skipped. idx still advances once for each
+                            // skipped token, so it keeps matching the position of s.
+                            skip = 4;
                         }
                     }
                     // idx has to stay equal to the position of s in arrayVal, because the
