@@ -602,9 +602,10 @@ namespace FenvaTor
                     this.ST2MediaProcess("mNoPwdNeededUpdate,,123456");
                 }
 
-                // fw_version.Substring(1) assumes that fw_version has been loaded. The ",1" suffix
-                // is passed along with the version.
-                this.ProcessAesLIB(TalveNia.AesTL.StatusAES.ChgPwdForceAES, StructVendor.G1.cmd3.fw_version.Substring(1) + ",1");
+                // Nothing is sent while fw_version has not been loaded. The ",1" suffix is passed
+                // along with the version.
+                if (!string.IsNullOrEmpty(StructVendor.G1.cmd3.fw_version))
+                    this.ProcessAesLIB(TalveNia.AesTL.StatusAES.ChgPwdForceAES, StructVendor.G1.cmd3.fw_version.Substring(1) + ",1");
             }
 
             // A video password of 1 to 5 characters shows error 1. A password of 6 to 12
