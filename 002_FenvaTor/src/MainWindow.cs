@@ -350,10 +350,12 @@ namespace FenvaTor {
                     siObj.m.cmd = "0";
                     OutputDebugString("         2.[AddressChangedCallback2] : Disable network card ");
                     if (falObj.State == (uint)EN_FAL_STATUS.en_FNotAllow_Live) {
-                        ProcessAesLIB(AesTL.StatusAES.STOP_LIVE, SSIDText.Text);
-                        WiTab.IsEnabled = false;
-                        SysTab.IsEnabled = false;
-                        LocTab.IsEnabled = false;
+                        Dispatcher.Invoke(new Action(() => {
+                            ProcessAesLIB(AesTL.StatusAES.STOP_LIVE, SSIDText.Text);
+                            WiTab.IsEnabled = false;
+                            SysTab.IsEnabled = false;
+                            LocTab.IsEnabled = false;
+                        }));
                     }
                 }
                 siObj.m.code = (uint)EN_MSG_CMD.en_MSG_DISABLE_NET_CARD;
@@ -401,7 +403,7 @@ namespace FenvaTor {
 
                 copyData = new PrilaVia.COPYDATASTRUCT();
                 copyData.dwData = IntPtr.Zero;
-                copyData.cbData = (pBytes.Length + 1) * 2;
+                copyData.cbData = pBytes.Length + 2;
                 copyData.lpData = Marshal.StringToCoTaskMemUni(Encoding.Unicode.GetString(pBytes));
                 NativeMethods.SendMessage(ptrMediaHwnd, NativeMethods.WM_COPYDATA, (UIntPtr)0, ref copyData);
                 // The string buffer is only needed for the duration of the synchronous
