@@ -194,7 +194,7 @@ namespace FenvaTor
             public short bMacFunc;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = SSID_LEN + 1)]
             public byte[] ssid;
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst = SSID_PW_LEN)]
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = SSID_PW_LEN + 1)]
             public byte[] ssidpassword;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = MAC_LIST_SIZE)]
             public byte[] macData;
