@@ -120,19 +120,18 @@ namespace FenvaTor
             // it here keeps the status out of the final field.
             string strsum = cmd.Substring(cmd.Length - 4, 4).Replace("SCS", "").Replace("BSY", "").Replace("FAL", "").Replace("NSP", "").Replace("PGO", "").Replace("PED", "").Replace("ZRO", "");
             string strtmp = cmd.Substring(0, cmd.Length - 4) + strsum;
-            // Only the first 15 characters are dropped, using the length of the stripped copy;
-            // status words anywhere in the rest are removed as well. A reply shorter than 17
+            // Only the first 15 characters of the stripped copy are dropped; status words
+            // anywhere in the rest are removed as well. A reply shorter than 17
             // characters is ignored, so at least two characters of payload remain.
-            strtmp = cmd.Substring(15, strtmp.Length - 15).Replace("SCS", "").Replace("BSY", "").Replace("FAL", "").Replace("NSP", "").Replace("PGO", "").Replace("PED", "").Replace("ZRO", "");
+            strtmp = strtmp.Substring(15, strtmp.Length - 15).Replace("SCS", "").Replace("BSY", "").Replace("FAL", "").Replace("NSP", "").Replace("PGO", "").Replace("PED", "").Replace("ZRO", "");
             string[] stringSeparators = new string[] { ":", "\n" };
             // Fields are split on ':' and newline, and empty fields are dropped, so an empty value
             // between two colons shifts every later index down by one. Index 0 is the group ("01",
             // "03", "04") and index 1 is the command digit.
             string[] itemCollection = strtmp.Split(stringSeparators, StringSplitOptions.RemoveEmptyEntries);
 
-            // Indexing [1] throws if the payload yields fewer than two fields; the null or empty
-            // test does not guard against that.
-            if (string.IsNullOrEmpty(itemCollection[1]))
+            // A payload with fewer than two fields, or an empty command field, returns 0.
+            if (itemCollection.Length < 2 || string.IsNullOrEmpty(itemCollection[1]))
                 return ret;
             // An ordinal-culture string comparison: any command text sorting after "9" is rejected
             // unless it is "A" or "a", so multi-character values such as "10" still pass because
