@@ -80,15 +80,14 @@ namespace FenvaTor
                     // There might be more data, so store the data received so far.
                     state.sb.Append(Encoding.ASCII.GetString(state.buffer, 0, bytesRead));
 
-                    // The next receive is posted before this chunk is forwarded, so another
-                    // callback can run while the window is still being messaged.
-                    client.BeginReceive(state.buffer, 0, TcpStateObject.BufferSize, SocketFlags.None,
-                        new AsyncCallback(ReceiveCallback), state);
+                    // The next receive is posted after this chunk is forwarded, so the buffer
+                    // is not reused while the window is still being messaged.
                     strGatwayIP = ((IPEndPoint)client.RemoteEndPoint).Address.ToString();
                     // The payload starts after the 6-byte header, three 16-bit fields. The count
-                    // passed is bytesRead, not bytesRead - 6.
-                    IntPtr pnt = Marshal.StringToHGlobalAuto(Encoding.UTF8.GetString(state.buffer, 6, bytesRead));
-                    IntPtr Len = new IntPtr(Encoding.UTF8.GetString(state.buffer, 6, bytesRead).Length);
+                    // passed is bytesRead, not bytesRead - 6, which the length checks in
+                    // ParserSockData expect; it stops at the end of the buffer.
+                    IntPtr pnt = Marshal.StringToHGlobalAuto(Encoding.UTF8.GetString(state.buffer, 6, Math.Min(bytesRead, TcpStateObject.BufferSize - 6)));
+                    IntPtr Len = new IntPtr(Encoding.UTF8.GetString(state.buffer, 6, Math.Min(bytesRead, TcpStateObject.BufferSize - 6)).Length);
                     // SendMessage blocks until the window handles the message. The window gets the
                     // HGLOBAL pointer and the character count, and this method never frees the
                     // pointer.
@@ -97,6 +96,8 @@ namespace FenvaTor
                     pnt = Marshal.StringToHGlobalAuto(Encoding.Unicode.GetString(state.buffer, 0, 6));
                     Len = new IntPtr(Encoding.Unicode.GetString(state.buffer, 0, 6).Length);
                     SendMessage(nHwnd, SOCK_CMD, pnt, Len);
+                    client.BeginReceive(state.buffer, 0, TcpStateObject.BufferSize, SocketFlags.None,
+                        new AsyncCallback(ReceiveCallback), state);
                 }
                 else
                 {
