@@ -243,7 +243,7 @@ namespace PrilaVia {
         /// <param name="flags">action to take</param>
         /// <returns>returns true on success</returns>
         [DllImport("User32.dll")]
-        public extern static bool SetLayeredWindowAttributes(IntPtr handle, ulong colorKey, byte alpha, long flags);
+        public extern static bool SetLayeredWindowAttributes(IntPtr handle, uint colorKey, byte alpha, uint flags);
         #endregion
         
         [DllImport("User32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
