@@ -237,7 +237,7 @@ namespace BravoLor
                 {
                     dwData = wndHelper.Handle,
                     lpData = Marshal.StringToCoTaskMemUni(Encoding.Unicode.GetString(bytes)),
-                    cbData = (bytes.Length + 1) * 2
+                    cbData = bytes.Length + 2
                 };
 
                 SendMessage(ptrMainWnd, WM_COPYDATA, 0, ref data);
@@ -333,7 +333,7 @@ namespace BravoLor
                                 OutputDebugString(" FileWithPwd! => (" + VPwd + ")");
                                 VPwd = Encoding.ASCII.GetString(srcFB).Substring(0, i);
 
-                                if (PlayerObj.listPoolPassword.FindIndex(x => x.Contains(VPwd)) < 0)
+                                if (PlayerObj.listPoolPassword.FindIndex(x => x == VPwd) < 0)
                                 {
                                     OutputDebugString(" FileWithPwdFail!");
                                     Header = (byte)AviFileFormat.WithPwdFail;
@@ -440,7 +440,7 @@ namespace BravoLor
                             string VPwd = Encoding.ASCII.GetString(srcFB).Substring(0, i);
                             if (String.Compare(VideoBoxPwdContent, VPwd) == 0)
                             {
-                                if (PlayerObj.listPoolPassword.FindIndex(x => x.Contains(VPwd)) < 0)
+                                if (PlayerObj.listPoolPassword.FindIndex(x => x == VPwd) < 0)
                                     PlayerObj.listPoolPassword.Add(VPwd);
 
                                 bRet = (byte)AviFileFormat.WithPwdSuccessful;
@@ -934,7 +934,7 @@ namespace BravoLor
                             {
                                 bNoPwdNeeded = true;
 
-                                if (PlayerObj.listPoolPassword.FindIndex(x => x.Contains("123456")) < 0)
+                                if (PlayerObj.listPoolPassword.FindIndex(x => x == "123456") < 0)
                                 {
                                     PlayerObj.listPoolPassword.Add("123456");
                                     fCmd.code = MediaModule.timerCnt.mode.brwFormat;
@@ -942,7 +942,7 @@ namespace BravoLor
                                     ProcessTcLIB(fCmd);
                                 }
 
-                                if (PlayerObj.listPoolPassword.FindIndex(x => x.Contains("12345678")) < 0)
+                                if (PlayerObj.listPoolPassword.FindIndex(x => x == "12345678") < 0)
                                 {
                                     PlayerObj.listPoolPassword.Add("12345678");
                                     fCmd.code = MediaModule.timerCnt.mode.brwFormat;
@@ -956,7 +956,7 @@ namespace BravoLor
                                 if (words.Length > 5)
                                 {
                                     OutputDebugString("mInitialParam pool password received");
-                                    if (PlayerObj.listPoolPassword.FindIndex(x => x.Contains(words[2])) < 0)
+                                    if (PlayerObj.listPoolPassword.FindIndex(x => x == words[2]) < 0)
                                         PlayerObj.listPoolPassword.Add(words[2]);
 
                                 }
@@ -965,7 +965,7 @@ namespace BravoLor
                         else if (0 == String.Compare("mNoPwdNeededUpdate", words[0]))
                         {
                             bNoPwdNeeded = true;
-                            if (PlayerObj.listPoolPassword.FindIndex(x => x.Contains(words[1])) < 0)
+                            if (PlayerObj.listPoolPassword.FindIndex(x => x == words[1]) < 0)
                             {
                                 PlayerObj.listPoolPassword.Add(words[1]);
                                 fCmd.code = MediaModule.timerCnt.mode.brwFormat;
@@ -1205,7 +1205,11 @@ namespace BravoLor
             }
             mPlayer.Pause();
             Status |= StatusMedia.BackwardMode;
-            PlayerObj.fSpeedRatio = Convert.ToDouble((1.0 / PlayerObj.VideoFps).ToString("f3"));
+            if (PlayerObj.VideoFps <= 0)
+                LoAviManagerProc(File.Exists(strAppData + "\\AVI\\" + Path.GetFileName(PlayerObj.strBrwVideoFile)) ?
+                                 strAppData + "\\AVI\\" + Path.GetFileName(PlayerObj.strBrwVideoFile) : PlayerObj.strBrwVideoFile);
+            if (PlayerObj.VideoFps > 0)
+                PlayerObj.fSpeedRatio = Convert.ToDouble((1.0 / PlayerObj.VideoFps).ToString("f3"));
             mPlayer.SpeedRatio = PlayerObj.fSpeedRatio;
 
             nBackwardTotalSecs = mPlayer.Position.TotalMilliseconds;
@@ -1382,7 +1386,7 @@ namespace BravoLor
         private void SnapBtn_Click(object sender, RoutedEventArgs e)
         {
             Status |= StatusMedia.SnapShotMode;
-            string tsFile = Path.GetFileName(PlayerObj.strBrwVideoFile).Replace(".avi", "");
+            string tsFile = Regex.Replace(Path.GetFileName(PlayerObj.strBrwVideoFile), "\\.avi", "", RegexOptions.IgnoreCase);
             if (tsFile.Length - tsFile.LastIndexOf("_") == 5)
                 tsFile = tsFile.Substring(0, tsFile.Length - 5);
             else if (tsFile.Length - tsFile.LastIndexOf("_") == 9 && tsFile.Length != 17)
