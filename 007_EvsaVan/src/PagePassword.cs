@@ -62,7 +62,7 @@ namespace EvsaVan
                 Byte[] bytes = System.Text.Encoding.Unicode.GetBytes(InPwdBox.Password);
                 cs.dwData = IntPtr.Zero;
                 cs.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(bytes));
-                cs.cbData = (bytes.Length + 1) * 2;                
+                cs.cbData = bytes.Length + 2;                
                 Win.SendMessage(mObj.MainHandle, 74u, 0x0BB00200u, ref cs);
                 Marshal.FreeCoTaskMem(cs.lpData);
             }
