@@ -69,9 +69,9 @@ namespace EvsaVan
 
             cds.dwData = IntPtr.Zero;
             cds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(tmpBytes));
-            // Same size rule as the control panel: bytes of the UTF-16 password plus one, doubled;
+            // Size is the bytes of the UTF-16 password plus the two-byte terminator;
             // an empty password gives 2.
-            cds.cbData = (tmpBytes.Length + 1) * 2;
+            cds.cbData = tmpBytes.Length + 2;
 
             Win.SendMessage(gObj.MainHandle, WM_COPYDATA, 0x0F800100u, ref cds);
 
@@ -95,7 +95,7 @@ namespace EvsaVan
 
             cds.dwData = IntPtr.Zero;
             cds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(tmpBytes));
-            cds.cbData = (tmpBytes.Length + 1) * 2;
+            cds.cbData = tmpBytes.Length + 2;
 
             Win.SendMessage(gObj.MainHandle, WM_COPYDATA, 0x0F800100u, ref cds);
 
@@ -115,7 +115,7 @@ namespace EvsaVan
 
                 cds.dwData = IntPtr.Zero;
                 cds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(tmpBytes));
-                cds.cbData = (tmpBytes.Length + 1) * 2;
+                cds.cbData = tmpBytes.Length + 2;
 
                 Win.SendMessage(gObj.MainHandle, WM_COPYDATA, 0x0F800100u, ref cds);
 
