@@ -72,7 +72,7 @@ namespace EvsaVan
             // The unmanaged copy must stay alive until SendMessage returns. SendMessage blocks
             // until then, so it is freed immediately afterwards.
             pMsg.lpData = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(Encoding.Unicode.GetString(bData));
-            pMsg.cbData = (bData.Length + 1) * 2;
+            pMsg.cbData = bData.Length + 2;
 
             Win.SendMessage(gObj.MainHandle, 0x4a, 0x0BB01000u, ref pMsg);
             System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pMsg.lpData);
@@ -85,7 +85,7 @@ namespace EvsaVan
             byte[] bData = Encoding.Unicode.GetBytes(RmVideoPassBox.Password);
             pMsg.dwData = IntPtr.Zero;
             pMsg.lpData = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(Encoding.Unicode.GetString(bData));
-            pMsg.cbData = (bData.Length + 1) * 2;
+            pMsg.cbData = bData.Length + 2;
 
             Win.SendMessage(gObj.MainHandle, 0x4a, 0x0BB01000u, ref pMsg);
             System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pMsg.lpData);
@@ -104,7 +104,7 @@ namespace EvsaVan
                 byte[] bData = Encoding.Unicode.GetBytes(RmVideoPassBox.Password);
                 pMsg.dwData = System.IntPtr.Zero;
                 pMsg.lpData = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(Encoding.Unicode.GetString(bData));
-                pMsg.cbData = (bData.Length + 1) * 2;
+                pMsg.cbData = bData.Length + 2;
 
                 Win.SendMessage(gObj.MainHandle, 0x4a, 0x0BB01000u, ref pMsg);
                 System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pMsg.lpData);
