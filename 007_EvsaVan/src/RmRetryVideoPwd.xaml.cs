@@ -60,7 +60,7 @@ namespace EvsaVan
             byte[] bData = Encoding.Unicode.GetBytes("CancelPwd");
             pMsg.dwData = IntPtr.Zero;
             pMsg.lpData = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(Encoding.Unicode.GetString(bData));
-            pMsg.cbData = (bData.Length + 1) * 2;
+            pMsg.cbData = bData.Length + 2;
 
             Win.SendMessage(gObj.MainHandle, 0x4a, 0x0BB02000u, ref pMsg);
             System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pMsg.lpData);
@@ -82,7 +82,7 @@ namespace EvsaVan
 
             pMsg.dwData = IntPtr.Zero;
             pMsg.lpData = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(Encoding.Unicode.GetString(bData));
-            pMsg.cbData = (bData.Length + 1) * 2;
+            pMsg.cbData = bData.Length + 2;
 
             Win.SendMessage(gObj.MainHandle, 0x4a, 0x0BB02000u, ref pMsg);
             System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pMsg.lpData);
