@@ -68,14 +68,14 @@ namespace EvsaVan
             if (strYMD.Contains(dt.AddDays(25).ToString("yy-MM-dd"))) Week5Day3.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week5Day3.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
             if (strYMD.Contains(dt.AddDays(26).ToString("yy-MM-dd"))) Week5Day4.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week5Day4.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
             if (strYMD.Contains(dt.AddDays(27).ToString("yy-MM-dd"))) Week5Day5.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week5Day5.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
-            if (strYMD.Contains(dt.AddDays(28).ToString("yy-MM-dd"))) Week5Day6.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week5Day6.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
-            if (strYMD.Contains(dt.AddDays(29).ToString("yy-MM-dd"))) Week5Day7.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week5Day7.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
+            if (dt.AddDays(28).Month == dt.Month && strYMD.Contains(dt.AddDays(28).ToString("yy-MM-dd"))) Week5Day6.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week5Day6.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
+            if (dt.AddDays(29).Month == dt.Month && strYMD.Contains(dt.AddDays(29).ToString("yy-MM-dd"))) Week5Day7.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week5Day7.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
 
             // Offset 30 is the 31st cell counted from dt, and it is the last cell checked against
             // the list. Counting confirms it: 2 cells in week one, plus 4 full weeks of 7, plus 1
-            // cell here, gives 31 cells. Each checked cell is tested only by its date string, not
-            // by whether the date still lies in dt's month.
-            if (strYMD.Contains(dt.AddDays(30).ToString("yy-MM-dd"))) Week6Day1.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week6Day1.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
+            // cell here, gives 31 cells. Cells from offset 28 on are also checked to still lie in
+            // dt's month, since shorter months end before them.
+            if (dt.AddDays(30).Month == dt.Month && strYMD.Contains(dt.AddDays(30).ToString("yy-MM-dd"))) Week6Day1.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week6Day1.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
             // The cells after offset 30 are trailing fillers. They are always greyed, with no
             // lookup in strYMD.
             Week6Day2.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
