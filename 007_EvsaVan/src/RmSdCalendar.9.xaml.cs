@@ -39,6 +39,8 @@ namespace EvsaVan
             dtYMD = new DateTime();
             dtYMDH = new DateTime();
             strSrhDateTime = null;
+            strYearMonth = null;
+            strYMD = null;
             string str = null;
             if (String.Compare(iObj.Language, "US") == 0)
                 iObj.dict.Source = new Uri("/EvsaVan;component/StringRes.xaml", UriKind.Relative);
@@ -195,8 +197,8 @@ namespace EvsaVan
 
                 OutputDebugString("ymd => " + strYMD);
             }
-            // Both the month list and the day list are built only once, while strYearMonth is
-            // still empty. Later calls reuse them even when a different SDfName is passed in.
+            // Both the month list and the day list are rebuilt from SDfName each time the panel
+            // opens.
             nYMPos = 0;
             // The panel always opens on the first month in strYearMonth (nYMPos 0), which is the
             // month of the last record in SDfName. Each month takes 5 characters, "yy-MM", so
