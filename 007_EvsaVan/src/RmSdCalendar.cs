@@ -445,7 +445,7 @@ namespace EvsaVan
             // reads through WM_COPYDATA. This memory is not managed by the garbage collector and
             // must be released explicitly.
             cds.lpData = Marshal.StringToCoTaskMemUni(Encoding.Unicode.GetString(strDataTempBytes)); ;
-            cds.cbData = (strDataTempBytes.Length + 1) * 2;
+            cds.cbData = strDataTempBytes.Length + 2;
 
             // SendMessage is synchronous and does not return until the main window has handled
             // WM_COPYDATA. The receiver may only read lpData while handling that message.
