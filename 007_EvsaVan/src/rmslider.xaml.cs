@@ -559,7 +559,7 @@ namespace EvsaVan
                 // unmanaged memory. cbData counts the characters plus a terminator at 2 bytes
                 // each, so "1" gives 4 bytes.
                 cpds.lpData  = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
-                cpds.cbData = (f.Length + 1) * 2;
+                cpds.cbData = f.Length + 2;
                 Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 16), ref cpds); 
             }
             else
@@ -577,7 +577,7 @@ namespace EvsaVan
                 EndMarker.Margin = new Thickness(0,0,0,0) ;
                 cpds.dwData  = IntPtr.Zero;
                 cpds.lpData  = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
-                cpds.cbData = (f.Length + 1) * 2;
+                cpds.cbData = f.Length + 2;
                 Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 16), ref cpds); 
                 
             }
@@ -727,7 +727,7 @@ namespace EvsaVan
                   RmLeftarrow.IsEnabled = false ;
                   byte[] f = System.Text.Encoding.Unicode.GetBytes("0");
                   cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
-                  cpds.cbData = (f.Length + 1) * 2;
+                  cpds.cbData = f.Length + 2;
                   
                   Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 2), ref cpds); 
             }
@@ -755,7 +755,7 @@ namespace EvsaVan
                
             byte[] f = System.Text.Encoding.Unicode.GetBytes("1");
             cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
-            cpds.cbData = (f.Length + 1) * 2;
+            cpds.cbData = f.Length + 2;
             
             // Tells the host the right arrow is usable again (message code base + 4, payload "1").
             Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 4), ref cpds); 
@@ -856,7 +856,7 @@ namespace EvsaVan
                RmLeftarrow.IsEnabled = false;
                f = System.Text.Encoding.Unicode.GetBytes("0");
                cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
-               cpds.cbData = (f.Length + 1) * 2;
+               cpds.cbData = f.Length + 2;
                 
                Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 2), ref cpds); 
             }
@@ -909,7 +909,7 @@ namespace EvsaVan
                   
               byte[] f = System.Text.Encoding.Unicode.GetBytes("1");
               cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
-              cpds.cbData = (f.Length + 1) * 2;
+              cpds.cbData = f.Length + 2;
               
               // 訊息告知遠端左箭頭被按下
               Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 4), ref cpds); 
@@ -1022,7 +1022,7 @@ namespace EvsaVan
                         RmLeftarrow.IsEnabled = false;
                         f = System.Text.Encoding.Unicode.GetBytes("0");
                         cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
-                        cpds.cbData = (f.Length + 1) * 2;
+                        cpds.cbData = f.Length + 2;
                     
                         Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 2), ref cpds); 
                     }
@@ -1058,7 +1058,7 @@ namespace EvsaVan
                RmLeftarrow.IsEnabled = false;
                f = System.Text.Encoding.Unicode.GetBytes("0");
                cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
-               cpds.cbData = (f.Length + 1) * 2;
+               cpds.cbData = f.Length + 2;
                 
                Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 2), ref cpds); 
              }
@@ -1205,7 +1205,7 @@ namespace EvsaVan
                
             byte[] f = System.Text.Encoding.Unicode.GetBytes("1");
             cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
-            cpds.cbData = (f.Length + 1) * 2;
+            cpds.cbData = f.Length + 2;
             
             Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 2), ref cpds); 
 
@@ -1237,7 +1237,7 @@ namespace EvsaVan
                RmRightarrow.IsEnabled = false;
                f = System.Text.Encoding.Unicode.GetBytes("0");
                cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
-               cpds.cbData = (f.Length + 1) * 2;
+               cpds.cbData = f.Length + 2;
                 
                Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 4), ref cpds); 
                
@@ -1323,7 +1323,7 @@ namespace EvsaVan
             RmLeftarrow.IsEnabled = true ;
             byte[] f = System.Text.Encoding.Unicode.GetBytes("1");
             cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
-            cpds.cbData = (f.Length + 1) * 2;
+            cpds.cbData = f.Length + 2;
             
             Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 2), ref cpds); 
 
@@ -1348,7 +1348,7 @@ namespace EvsaVan
                   RmRightarrow.IsEnabled = false;
                   f = System.Text.Encoding.Unicode.GetBytes("0");
                   cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
-                  cpds.cbData = (f.Length + 1) * 2;
+                  cpds.cbData = f.Length + 2;
                 
                   Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 4), ref cpds); 
                   
@@ -1532,7 +1532,7 @@ namespace EvsaVan
                 f = System.Text.Encoding.Unicode.GetBytes( iObj.WantPlayfName );
                 cpds.dwData  = (IntPtr)0;
                 cpds.lpData  = Marshal.StringToCoTaskMemUni( System.Text.Encoding.Unicode.GetString(f) );
-                cpds.cbData  = (f.Length + 1) * 2;
+                cpds.cbData  = f.Length + 2;
 
                 // The time stamp is sent to the host window via WM_COPYDATA with a code of its own
                 // (0x0BB04000). The memory is freed once SendMessage returns.
