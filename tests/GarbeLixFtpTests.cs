@@ -84,7 +84,7 @@ namespace Tests
             return Next(code.ToString());
         }
 
-        // FldChk starts a new worker each time, so the probe runs once and its result is kept.
+        // The probe runs once and its result is kept.
         public FTP.FTP_CMD_INFO Probe()
         {
             if (probe == null) probe = Run(FTP.Status.FldChk, "127.0.0.1");
@@ -204,6 +204,8 @@ namespace Tests
                 Assert.Equal(FTP.Status.cbDelRotSCS, fx.Run(FTP.Status.wordList_Null, "EF").code);
                 Assert.Equal(FTP.Status.NewRTLst, fx.Next("wordList_Null").code);
                 Assert.False(File.Exists(bad));
+                // The delete leaves no request behind, so a clip still comes down after it.
+                Assert.Equal(FTP.Status.NextAviWant, fx.Run(FTP.Status.Download, "CD24-05-01_10-00-00_001A-ZIN").code);
             });
         }
     }

@@ -757,6 +757,10 @@ namespace GarbeLix
             {
                 return FTP.Status.cbDelRotFAL;
             }
+            finally
+            {
+                FtpWeb = null;
+            }
         }
 
         /// <summary>
@@ -1197,6 +1201,7 @@ namespace GarbeLix
                         if (Result == FTP.Status.cbFldSCS)
                         {
                             OutLG("  FldChk-Event HostIP: " + co.HostIP + " , mode: FenvaTor machine");
+                            deviceType = 0;
                             ftpcmd.code = FTP.Status.cbDelFldFile;
                             ftpcmd.data = "0";
                             StatusInvoker(null, new fEventArgs { Info = ftpcmd });
@@ -1455,6 +1460,7 @@ namespace GarbeLix
                     try
                     {
                         ftpState.FileName = null;
+                        ftpState.OperationComplete.Set();
                         ftpState.OperationComplete.Dispose();
                         ftpState.OperationComplete.Close();
                         try
@@ -1592,12 +1598,14 @@ namespace GarbeLix
             }
             else if (ftpcmd.code == FTP.Status.FldChk)
             {
-                // A new worker is started on every FldChk, even if one already exists. The field
-                // then refers only to the newest one.
-                co.hRpbProc = new Thread(new ParameterizedThreadStart(fRmpbProc));
-                co.hRpbProc.Priority = ThreadPriority.Lowest;
-                co.hRpbProc.IsBackground = true;
-                co.hRpbProc.Start(RmpbPushInfo);
+                // The playback worker is started here only if none exists yet.
+                if (co.hRpbProc == null)
+                {
+                    co.hRpbProc = new Thread(new ParameterizedThreadStart(fRmpbProc));
+                    co.hRpbProc.Priority = ThreadPriority.Lowest;
+                    co.hRpbProc.IsBackground = true;
+                    co.hRpbProc.Start(RmpbPushInfo);
+                }
 
                 co.state |= ftpcmd.code;
                 co.HostIP = ftpcmd.data;
