@@ -175,12 +175,13 @@ namespace UiLocal
                     {
                         FileInfo MuAvi = new FileInfo(GarbeLix.AES.poobj.BrwFolderPath + "\\" + Args.info.data + ".avi");
                         // Sources shorter than HEADERSIZE bytes are removed from the list, and
-                        // verification moves on to the entry at the same index.
+                        // verification moves on to the entry at the same index, wrapping to 0.
                         if (MuAvi.Length < HEADERSIZE)
                         {
                             int y = GarbeLix.AES.lstfiles.FindIndex(v1 => v1.VerifyfileName == Args.info.data);
 
                             GarbeLix.AES.lstfiles.RemoveAt(y);
+                            y %= GarbeLix.AES.lstfiles.Count;
                             OutDebugLOG("fName: " + GarbeLix.AES.lstfiles[y].VerifyfileName);
                             ProcessAesLIB(GarbeLix.AES.state.cbVerifyFile, GarbeLix.AES.lstfiles[y].VerifyfileName);
                         }
