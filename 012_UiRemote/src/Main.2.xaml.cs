@@ -816,12 +816,12 @@ namespace UiRemote
 								{
 									// Keeps aFile0 at the later of the stored name and the current
 									// first entry, so it never moves back.
-									if (string.Compare(this.gcd.aFile0, this.rds.AllFile[0]) <= 0)
+									if (this.rds.AllFile.Count > 0 && string.Compare(this.gcd.aFile0, this.rds.AllFile[0]) <= 0)
 									{
 										this.gcd.aFile0 = this.rds.AllFile[0];
 									}
 								}
-								else
+								else if (this.rds.AllFile.Count > 0)
 								{
 									this.gcd.aFile0 = this.rds.AllFile[0];
 								}
