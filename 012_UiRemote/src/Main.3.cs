@@ -215,8 +215,8 @@ namespace UiRemote
                         this.ie.gs.state = this.ie.gs.state ^ bState.rmSBarUpdate;
                     // Every entry from trimIdx to the end is removed, which drops the oldest 234
                     // entries on a card larger than 20000, otherwise the oldest 58. For example,
-                    // 300 entries on a large card leave 66.
-                    int trimIdx = this.ie.gs.card.totalsapce > 20000U ? this.ie.gs.rds.AllFile.Count - 234 : this.ie.gs.rds.AllFile.Count - 58;
+                    // 300 entries on a large card leave 66. A shorter list keeps its newest entry.
+                    int trimIdx = Math.Max(1, this.ie.gs.card.totalsapce > 20000U ? this.ie.gs.rds.AllFile.Count - 234 : this.ie.gs.rds.AllFile.Count - 58);
                     while (trimIdx < this.ie.gs.rds.AllFile.Count)
                         this.ie.gs.rds.AllFile.RemoveAt(trimIdx);
                     byte cutReset = 0;
