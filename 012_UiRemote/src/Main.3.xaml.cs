@@ -71,11 +71,11 @@ namespace UiRemote
                         if ((DateTime.ParseExact(previous.Substring(2, 12), "yyMMddHHmmss", CultureInfo.CurrentCulture)
                             - DateTime.ParseExact(current.Substring(2, 12), "yyMMddHHmmss", CultureInfo.CurrentCulture)).TotalMinutes > 11d)
                         {
-                            // These branches read indices from AllFile, not from sorted. They
+                            // These branches read indices from sorted. They
                             // queue the single entry after the last break, or the tail entry when
                             // the break is at the end.
-                            if (lastGap >= 0 && lastGap + 1 == index) DelmyLst.Add(ie.gs.rds.AllFile[lastGap]);
-                            else if (ie.gs.rds.AllFile.Count - 1 == index) DelmyLst.Add(ie.gs.rds.AllFile[index]);
+                            if (lastGap >= 0 && lastGap + 1 == index) DelmyLst.Add(sorted[lastGap]);
+                            else if (ie.gs.rds.AllFile.Count - 1 == index) DelmyLst.Add(sorted[index]);
                             else
                             {
                                 // A break two from the end queues both tail entries and skips past
@@ -83,18 +83,18 @@ namespace UiRemote
                                 // being removed.
                                 if (ie.gs.rds.AllFile.Count - 2 == index)
                                 {
-                                    DelmyLst.Add(ie.gs.rds.AllFile[index]);
+                                    DelmyLst.Add(sorted[index]);
                                     index++;
-                                    DelmyLst.Add(ie.gs.rds.AllFile[index]);
-                                    previous = ie.gs.rds.AllFile[index];
+                                    DelmyLst.Add(sorted[index]);
+                                    previous = sorted[index];
                                     index++;
                                     continue;
                                 }
-                                if (index == 1) DelmyLst.Add(ie.gs.rds.AllFile[0]);
+                                if (index == 1) DelmyLst.Add(sorted[0]);
                                 else if (index == 2)
                                 {
-                                    DelmyLst.Add(ie.gs.rds.AllFile[0]);
-                                    DelmyLst.Add(ie.gs.rds.AllFile[1]);
+                                    DelmyLst.Add(sorted[0]);
+                                    DelmyLst.Add(sorted[1]);
                                 }
                             }
                             // lastGap stores the position of the latest break. The next break uses
@@ -116,8 +116,8 @@ namespace UiRemote
                                 if (sorted.Count > lastGap + 1) DelmyLst.Add(sorted[lastGap + 1]);
                                 if (sorted.Count > lastGap + 2) DelmyLst.Add(sorted[lastGap + 2]);
                             }
-                            else if (ie.gs.rds.AllFile.Count - 1 == index) DelmyLst.Add(ie.gs.rds.AllFile[index]);
-                            else if (index == 1) DelmyLst.Add(ie.gs.rds.AllFile[0]);
+                            else if (ie.gs.rds.AllFile.Count - 1 == index) DelmyLst.Add(sorted[index]);
+                            else if (index == 1) DelmyLst.Add(sorted[0]);
                             lastGap = index;
                         }
                         index++;
@@ -157,9 +157,9 @@ namespace UiRemote
                     int trimFrom;
                     // Removing from trimFrom to the end drops the oldest 963 entries, or 234
                     // entries on cards with total space of 100000 or less. For example, 1000
-                    // entries become 37.
-                    if (ie.gs.card.totalsapce > 100000u) trimFrom = ie.gs.rds.AllFile.Count - 963;
-                    else trimFrom = ie.gs.rds.AllFile.Count - 234;
+                    // entries become 37. A shorter list keeps its newest entry.
+                    if (ie.gs.card.totalsapce > 100000u) trimFrom = Math.Max(1, ie.gs.rds.AllFile.Count - 963);
+                    else trimFrom = Math.Max(1, ie.gs.rds.AllFile.Count - 234);
                     while (trimFrom < ie.gs.rds.AllFile.Count) ie.gs.rds.AllFile.RemoveAt(trimFrom);
                     byte rotUpdate = 0;
                     if (ie.gs.ClipStartBtn.IsChecked == false)
