@@ -158,10 +158,13 @@ namespace UiRemote
                                     if ((String.Compare(TL.CutEFile,Args.info.data) == 0) && (String.Compare(TL.CutEFile, gcd.DnEdtfName) == 0))
                                     {
                                         nPos = lfiles.FindIndex(s => s.AvifName == gcd.DnEdtfName);
-                                        ProcessRmAesLIB(RmAES.Status.AES_DNEEDIT, TL.CutEFile + "," + lfiles[nPos].fps.ToString());
-                                        DnPmt.RmDnCancelBtn.Visibility = Visibility.Hidden;
-                                        gcd.tmpCutNFId = 0;
-                                        gcd.CurWantPFile = TL.CutEFile;
+                                        if (nPos >= 0)
+                                        {
+                                            ProcessRmAesLIB(RmAES.Status.AES_DNEEDIT, TL.CutEFile + "," + lfiles[nPos].fps.ToString());
+                                            DnPmt.RmDnCancelBtn.Visibility = Visibility.Hidden;
+                                            gcd.tmpCutNFId = 0;
+                                            gcd.CurWantPFile = TL.CutEFile;
+                                        }
                                     }
                                     else
                                     {
@@ -180,7 +183,7 @@ namespace UiRemote
                                                     if (String.Compare(TL.CutEFile, SS1.Substring(2)) == 0)
                                                     {
                                                         gcd.LastWantDnAvi = null;
-                                                        ProcessRmAesLIB(RmAES.Status.AES_DNEEDIT, TL.CutEFile + "," + lfiles[k1].fps);
+                                                        ProcessRmAesLIB(RmAES.Status.AES_DNEEDIT, TL.CutEFile + "," + lfiles[k2].fps);
                                                         gcd.CurWantPFile = TL.CutEFile;
                                                     }
                                                     else
@@ -194,7 +197,7 @@ namespace UiRemote
                                                     {
                                                         gcd.DnEdtfName = null;
                                                         gcd.LastWantDnAvi = null;
-                                                        ProcessRmAesLIB(RmAES.Status.AES_DNEEDIT, TL.CutEFile + "," + lfiles[k1].fps);
+                                                        ProcessRmAesLIB(RmAES.Status.AES_DNEEDIT, TL.CutEFile + "," + lfiles[k2].fps);
                                                         gcd.CurWantPFile = TL.CutEFile;
                                                     }
                                                     else
@@ -259,6 +262,8 @@ namespace UiRemote
                                 if (DnPmt.RmDnOkayBtn.Visibility == Visibility.Hidden && DnPmt.Visibility==Visibility.Visible)
                                 {
                                     int nPos_End = rds.AllFile.FindIndex(x => x.Substring(2, 16) == Args.info.data.Replace("-", "").Replace("_", "").Replace(".avi", "").Substring(0, 16));
+                                    if (nPos_End < 0)
+                                        return;
                                     gcd.tmpCutNFId = nPos_End;
                                     OutLog("nStartId: " + TL.nStartId + ", nPos: " + nPos_End+ ", nEndID: "+TL.nEndID +", nf: "+rds.AllFile[nPos_End]);
                                     if (nPos_End <= TL.nStartId && nPos_End >= TL.nEndID)
@@ -272,10 +277,10 @@ namespace UiRemote
                                         if ((state & bState.rmWait5MinDnFld) == bState.rmWait5MinDnFld)
                                             state ^= bState.rmWait5MinDnFld;
                                         var str= DnPmt.Txt1.Content.ToString();
-                                        DnPmt.Txt1.Content = str.Substring(0, str.Length - 4) + ((TL.nStartId - nPos_End) * 100 / (TL.nStartId - TL.nEndID)).ToString().PadLeft(2, '0') + " %";
+                                        DnPmt.Txt1.Content = str.Substring(0, str.Length - 4) + ((TL.nStartId - nPos_End) * 100 / Math.Max(1, TL.nStartId - TL.nEndID)).ToString().PadLeft(2, '0') + " %";
                                         OutLog(str);
                                         var str2 = DnPmt.Txt2.Content.ToString();
-                                        DnPmt.Txt2.Content = str2.Substring(0, str2.Length - 4) + ((TL.nStartId - nPos_End) * 100 / (TL.nStartId - TL.nEndID)).ToString().PadLeft(2, '0') + " %";
+                                        DnPmt.Txt2.Content = str2.Substring(0, str2.Length - 4) + ((TL.nStartId - nPos_End) * 100 / Math.Max(1, TL.nStartId - TL.nEndID)).ToString().PadLeft(2, '0') + " %";
                                         if (TL.nStartId - nPos_End == 1)
                                         {
                                             mRp.code = 603979904;
@@ -544,10 +549,10 @@ namespace UiRemote
                                 Directory.CreateDirectory(RmGv.Path.VideoSave);
                             Commandline = string.Format("ffmpeg.exe -threads 3 -r \"{0}.00\" -i \"{1}\\rmpb\\{2}.h264\" -vcodec copy -an -y \"{3}\\rmpb\\{4}.avi\";{5}\\{6}.avi", words[1], RmGv.Path.AppData, words[0], RmGv.Path.AppData, words[0], RmGv.Path.VideoSave, words[0]);
                         }
-                        OutLog("  ===\"RmGv.Path.SubFolder: " + RmGv.Path.SubFolder +" - words[0]: " + words[0] + " - words[1]: " + words[1] + " - words[2]: "+words[2] +"\" ===  ");
+                        OutLog("  ===\"RmGv.Path.SubFolder: " + RmGv.Path.SubFolder +" - words[0]: " + words[0] + " - words[1]: " + words[1] + " - words[2]: "+(words.Length > 2 ? words[2] : "") +"\" ===  ");
                         OutLog("  ===\"gcd.CurWantPFile: " + gcd.CurWantPFile + "\" ===  ");
                         gcd.lsCmd.Add(Commandline + "\r\n");
-                        if (String.Compare(gcd.CurWantPFile, words[2]) == 0 && !((state & bState.ffmgProc) == bState.ffmgProc))
+                        if (words.Length > 2 && String.Compare(gcd.CurWantPFile, words[2]) == 0 && !((state & bState.ffmgProc) == bState.ffmgProc))
                         {
                             ProcessRmAesLIB(RmAES.Status.AES_DNEEDIT, "15");
                             if (gcd.lsCmd.Count > 0 && String.IsNullOrEmpty(RmAES.StfName))
@@ -581,7 +586,7 @@ namespace UiRemote
                             if (k2 >= 0)
                             {
                                 OutLog("k1: (" + k1 + ") ,k2: (" + k2 + ") SS1==CutEFile(End) ");
-                                ProcessRmAesLIB(RmAES.Status.AES_DNEEDIT, TL.CutEFile + "," + lfiles[k1].fps);
+                                ProcessRmAesLIB(RmAES.Status.AES_DNEEDIT, TL.CutEFile + "," + lfiles[k2].fps);
                                 gcd.DnEdtfName = Args.info.data;
                                 sTmpEdt = Args.info.data;
                                 cnt.edt = 0;
