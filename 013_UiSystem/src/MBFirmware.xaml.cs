@@ -445,14 +445,27 @@ namespace UiSystem
                 // Only ".gz", in any case, continues. Anything else gets the format message.
                 if (Path.GetExtension(ofd.FileName).Equals(".gz", StringComparison.OrdinalIgnoreCase))
                 {
-                    string tarPath = DecompressGZip(ofd.FileName);
+                    string tarPath = null;
+                    try {
+                        tarPath = DecompressGZip(ofd.FileName);
+                    }
+                    catch (Exception ex) {
+                        OutLog("gz file: decompress fail ! " + ex.Message);
+                    }
                     if (tarPath != null)
                     {
                         // A ".tar" result is checked for the script as an archive entry. Any other
                         // name is read as text and searched line by line.
                         if (Path.GetExtension(tarPath).Equals(".tar", StringComparison.OrdinalIgnoreCase))
                         {
-                            if (CheckFileInTar(tarPath, "do_sngl_update.sh"))
+                            bool inTar = false;
+                            try {
+                                inTar = CheckFileInTar(tarPath, "do_sngl_update.sh");
+                            }
+                            catch (Exception ex) {
+                                OutLog("tar file: read fail ! " + ex.Message);
+                            }
+                            if (inTar)
                             {
                                OutLog("tar file: (with) do_sngl_update... ");
 
@@ -463,7 +476,15 @@ namespace UiSystem
                             else
                             {
                                OutLog("tar file: (no) do_sngl_update ...");
-
+                               UpgradeRunBtn.IsEnabled = false;
+                               Grid.SetColumn(UpgradeCancelBtn, 10);
+                               T1.Visibility = Visibility.Visible;
+                               if (0 == string.Compare(strLang, "US")) {
+                                   T1.Content = "Abnormal file format";
+                               }
+                               else {
+                                   T1.Content = "異常なファイル形式";
+                               }
                                return;
                             }
                         }
