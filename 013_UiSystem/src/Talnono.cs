@@ -57,6 +57,7 @@ namespace UiSystem
             s = s.Replace("ZRO", "");
 
             string[] tmp = s.Split(Separate.colon, StringSplitOptions.RemoveEmptyEntries);
+            if (tmp.Length < 2) return it;
 
             // The letter group must be handled here, before the check below, because "A" sorts
             // after "9" and would return early.
@@ -90,6 +91,8 @@ namespace UiSystem
             // Stops letter ids from reaching Convert.ToByte below. After a matched "A" reply, this
             // returns 0x1A.
             if (String.Compare(tmp[1], "9") > 0) return it;
+            byte cmdId;
+            if (!byte.TryParse(tmp[1], out cmdId)) return it;
 
             if (tmp[0] == "01" && Convert.ToByte(tmp[1]) == 3)
             {//cmd3
