@@ -32,6 +32,22 @@ namespace UiSystem
         public StConfigure()
         {
             InitializeComponent();
+            YrCB.SelectionChanged += DateCB_SelectionChanged;
+            MnthCB.SelectionChanged += DateCB_SelectionChanged;
+        }
+
+        private void DateCB_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (YrCB.SelectedIndex < 0 || MnthCB.SelectedIndex < 0) return;
+            int days = DateTime.DaysInMonth(1970 + YrCB.SelectedIndex, MnthCB.SelectedIndex + 1);
+            if (DtCB.Items.Count == days) return;
+            int sel = DtCB.SelectedIndex;
+            DtCB.Items.Clear();
+            for (int i = 1; i <= days; i++)
+            {
+                DtCB.Items.Add(String.Format("{0}", i.ToString().PadLeft(2, '0')));
+            }
+            DtCB.SelectedIndex = Math.Min(sel, days - 1);
         }
 
 
@@ -583,8 +599,9 @@ namespace UiSystem
             MnthCB.SelectedIndex = DT0.Month - 1;
 
             /* #### Date ####  */
-            if (DtCB.Items.Count == 0)
+            if (DtCB.Items.Count != DateTime.DaysInMonth(1970 + YrCB.SelectedIndex, MnthCB.SelectedIndex + 1))
             {
+                DtCB.Items.Clear();
                 for (int i = 1; i <= DateTime.DaysInMonth(1970 + YrCB.SelectedIndex, MnthCB.SelectedIndex + 1); i++)
                 {
                     DtCB.Items.Add(String.Format("{0}", i.ToString().PadLeft(2, '0')));
