@@ -242,13 +242,14 @@ namespace UiWiFi
                                     {
                                         string strHex = Talnono.G5.cmd3.total_mac.Substring(i, 12);
                                         list.Add(strHex.Insert(2, ":").Insert(5, ":").Insert(8, ":").Insert(11, ":").Insert(14, ":"));
-                                        MacListView.Items.Add(new MacItem() { MacAddr = strHex.Insert(2, ":").Insert(5, ":").Insert(8, ":").Insert(11, ":").Insert(14, ":") });
                                     }
                                     macArray = null;
                                     macArray = list.ToArray();
                                     // macArray is kept sorted, so the joined string compared
                                     // against total_mac depends on order.
                                     Array.Sort(macArray);
+                                    foreach (string s in macArray)
+                                        MacListView.Items.Add(new MacItem() { MacAddr = s });
                                 }
                             }
                             if (!string.IsNullOrEmpty(WiGv.mac))
@@ -779,7 +780,7 @@ namespace UiWiFi
             // With PolicyCB index 1 selected, the entry equal to WiGv.mac cannot be removed.
             // WiGv.mac is held as bare hex digits (see UiUpdate) and is given colons here for the
             // comparison.
-            if ((string.Compare(WiGv.mac.Insert(2, ":").Insert(5, ":").Insert(8, ":").Insert(11, ":").Insert(14, ":"), list[index]) == 0) && (PolicyCB.SelectedIndex == 1))
+            if (!string.IsNullOrEmpty(WiGv.mac) && (string.Compare(WiGv.mac.Insert(2, ":").Insert(5, ":").Insert(8, ":").Insert(11, ":").Insert(14, ":"), list[index]) == 0) && (PolicyCB.SelectedIndex == 1))
                 return;
             MacListView.Items.RemoveAt(index);
             MacListView.Items.Refresh();
@@ -855,11 +856,11 @@ namespace UiWiFi
             string strHex = null, str = null;
             int nID = -1;
             strHex = MacText.Text.Replace(":", "");
-            // Accepts exactly 12 hex digits once colons are removed. The entry is stored as typed,
-            // and only 17-character entries (with colons) appear in MacListView.
+            // Accepts exactly 12 hex digits once colons are removed. The entry is stored with
+            // colons in the 17-character form that MacListView shows.
             if (Regex.IsMatch(strHex, @"^[a-fA-F0-9]*$") && (strHex.Length == 12))
             {
-                str = MacText.Text;
+                str = strHex.Insert(2, ":").Insert(5, ":").Insert(8, ":").Insert(11, ":").Insert(14, ":");
                 if (!string.IsNullOrEmpty(str))
                 {
                     {
