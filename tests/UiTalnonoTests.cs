@@ -34,6 +34,9 @@ namespace Tests
             Assert.Equal(0x16, LiTalnono.GetParam("Talnono_GetCMD:01:6:SITE01:CAM1", "", -1));
             Assert.Equal("SITE01", LiTalnono.G1.cmd6.siteNo);
             Assert.Equal("CAM1", LiTalnono.G1.cmd6.camName);
+            // A status word and newline at the end stay out of the last field.
+            Assert.Equal(0x16, LiTalnono.GetParam("Talnono_GetCMD:01:6:SITE02:CAM2SCS\n", "", -1));
+            Assert.Equal("CAM2", LiTalnono.G1.cmd6.camName);
         }
 
         [Fact]

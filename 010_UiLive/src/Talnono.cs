@@ -61,11 +61,11 @@ namespace UiLive
 
             string strsum = cmd.Substring(cmd.Length - 4, 4).Replace("SCS", "").Replace("BSY", "").Replace("FAL", "").Replace("NSP", "").Replace("PGO", "").Replace("PED", "").Replace("ZRO", "");
             string strtmp = cmd.Substring(0, cmd.Length - 4) + strsum;
-            strtmp = cmd.Substring(15, strtmp.Length - 15).Replace("SCS", "").Replace("BSY", "").Replace("FAL", "").Replace("NSP", "").Replace("PGO", "").Replace("PED", "").Replace("ZRO", "");
+            strtmp = strtmp.Substring(15, strtmp.Length - 15).Replace("SCS", "").Replace("BSY", "").Replace("FAL", "").Replace("NSP", "").Replace("PGO", "").Replace("PED", "").Replace("ZRO", "");
             string[] stringSeparators = new string[] { ":", "\n" };
             string[] itemCollection = strtmp.Split(stringSeparators, StringSplitOptions.RemoveEmptyEntries);
 
-            if (string.IsNullOrEmpty(itemCollection[1]))
+            if (itemCollection.Length < 2 || string.IsNullOrEmpty(itemCollection[1]))
                 return ret;
             if (string.Compare(itemCollection[1], "9") > 0 && itemCollection[1] != "A" && itemCollection[1] != "a")
                 return ret;

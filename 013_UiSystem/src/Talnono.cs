@@ -44,10 +44,9 @@ namespace UiSystem
             f10 = f10.Replace("ZRO", "");
 
             string s = cmd.Substring(0, cmd.Length - 4) + f10;
-            // Reads from cmd, not s, with the length of s, so the characters removed from the tail
-            // are cut off. For example, if "xSCS" shrinks to "x", the last three characters of cmd
-            // are dropped.
-            s = cmd.Substring(15, s.Length - 15);
+            // Reads from s, so the status word stripped from the tail stays out. For example,
+            // "x:5SCS\n" ends in "x:5\n".
+            s = s.Substring(15, s.Length - 15);
             s = s.Replace("SCS", "");
             s = s.Replace("BSY", "");
             s = s.Replace("FAL", "");
