@@ -289,9 +289,9 @@ namespace EvsaVan
 
                 cds.dwData = IntPtr.Zero;
                 cds.lpData = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(tmpBytes));
-                // cbData counts the payload bytes plus a terminator, doubled; for "1" that is (2 +
-                // 1) * 2 = 6 bytes.
-                cds.cbData = (tmpBytes.Length + 1) * 2;
+                // cbData counts the payload bytes plus the two-byte terminator; for "1" that is 2 +
+                // 2 = 4 bytes.
+                cds.cbData = tmpBytes.Length + 2;
                 // The toggle state arrives as "1" when unchecked and "0" when checked, with the
                 // wParam value selecting the Start command.
                 Win.SendMessage(gObj.MainHandle, WM_COPYDATA, 0x0BB08000u, ref cds);
@@ -332,7 +332,7 @@ namespace EvsaVan
 
                     cds.dwData = IntPtr.Zero;
                     cds.lpData = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(tmpBytes));
-                    cds.cbData = (tmpBytes.Length + 1) * 2;
+                    cds.cbData = tmpBytes.Length + 2;
                     Win.SendMessage(gObj.MainHandle, WM_COPYDATA, 0x0BB10000u, ref cds);
                 }
             }
@@ -364,7 +364,7 @@ namespace EvsaVan
 
                 cds.dwData = IntPtr.Zero;
                 cds.lpData = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(tmpBytes));
-                cds.cbData = (tmpBytes.Length + 1) * 2;
+                cds.cbData = tmpBytes.Length + 2;
                 Win.SendMessage(gObj.MainHandle, WM_COPYDATA, 0x0BB20000u, ref cds);
             }
         }
