@@ -174,20 +174,20 @@ namespace EvsaVan
             else
                 Week5Day1.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
 
-            if (strYMD.Contains(dt.AddDays(28).ToString("yy-MM-dd")))
+            if (dt.AddDays(28).Month == dt.Month && strYMD.Contains(dt.AddDays(28).ToString("yy-MM-dd")))
                 Week5Day2.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255));
             else
                 Week5Day2.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
 
-            if (strYMD.Contains(dt.AddDays(29).ToString("yy-MM-dd")))
+            if (dt.AddDays(29).Month == dt.Month && strYMD.Contains(dt.AddDays(29).ToString("yy-MM-dd")))
                 Week5Day3.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255));
             else
                 Week5Day3.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
 
             // Offset 30 is the 31st day and the last cell that is checked. In a month shorter than
-            // 31 days, offsets past its end give dates in the next month. Those cells are still
-            // painted near-white if strYMD holds those dates.
-            if (strYMD.Contains(dt.AddDays(30).ToString("yy-MM-dd")))
+            // 31 days, offsets past its end give dates in the next month, and those cells stay
+            // grey.
+            if (dt.AddDays(30).Month == dt.Month && strYMD.Contains(dt.AddDays(30).ToString("yy-MM-dd")))
                 Week5Day4.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255));
             else
                 Week5Day4.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));

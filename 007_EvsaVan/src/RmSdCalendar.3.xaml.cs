@@ -151,17 +151,17 @@ namespace EvsaVan {
                 Week5Day2.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0xFF, 0xFE, 0xFF));
             else
                 Week5Day2.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0x5B, 0x5B, 0x5B));
-            if (strYMD.Contains(dt.AddDays(28).ToString("yy-MM-dd")))
+            if (dt.AddDays(28).Month == dt.Month && strYMD.Contains(dt.AddDays(28).ToString("yy-MM-dd")))
                 Week5Day3.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0xFF, 0xFE, 0xFF));
             else
                 Week5Day3.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0x5B, 0x5B, 0x5B));
-            if (strYMD.Contains(dt.AddDays(29).ToString("yy-MM-dd")))
+            if (dt.AddDays(29).Month == dt.Month && strYMD.Contains(dt.AddDays(29).ToString("yy-MM-dd")))
                 Week5Day4.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0xFF, 0xFE, 0xFF));
             else
                 Week5Day4.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0x5B, 0x5B, 0x5B));
             // Offset 30 is the last date checked. When dt is the 1st, this is day 31, the highest
-            // day a month can have. The check runs whatever the month's actual length.
-            if (strYMD.Contains(dt.AddDays(30).ToString("yy-MM-dd")))
+            // day a month can have. A day past the month's end stays grey.
+            if (dt.AddDays(30).Month == dt.Month && strYMD.Contains(dt.AddDays(30).ToString("yy-MM-dd")))
                 Week5Day5.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0xFF, 0xFE, 0xFF));
             else
                 Week5Day5.Foreground = new SolidColorBrush(Color.FromArgb(0xFF, 0x5B, 0x5B, 0x5B));

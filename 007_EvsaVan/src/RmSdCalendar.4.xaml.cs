@@ -174,20 +174,20 @@ namespace EvsaVan
             else
                 Week5Day3.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
 
-            if (strYMD.Contains(dt.AddDays(28).ToString("yy-MM-dd")))
+            if (dt.AddDays(28).Month == dt.Month && strYMD.Contains(dt.AddDays(28).ToString("yy-MM-dd")))
                 Week5Day4.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255));
             else
                 Week5Day4.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
 
-            if (strYMD.Contains(dt.AddDays(29).ToString("yy-MM-dd")))
+            if (dt.AddDays(29).Month == dt.Month && strYMD.Contains(dt.AddDays(29).ToString("yy-MM-dd")))
                 Week5Day5.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255));
             else
                 Week5Day5.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
 
             // Offset 30 is the 31st, the last possible day of a month, so this is the last cell
-            // that is checked. In shorter months, offsets 28 to 30 fall in the next month. Those
-            // cells still turn bright if strYMD holds that next-month date.
-            if (strYMD.Contains(dt.AddDays(30).ToString("yy-MM-dd")))
+            // that is checked. In shorter months, offsets 28 to 30 fall in the next month, and
+            // those cells stay grey.
+            if (dt.AddDays(30).Month == dt.Month && strYMD.Contains(dt.AddDays(30).ToString("yy-MM-dd")))
                 Week5Day6.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255));
             else
                 Week5Day6.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));

@@ -15,8 +15,7 @@ namespace EvsaVan
         /// Colours the day cells for a month whose first day is a Thursday. dt must be that first
         /// day; Week1Day5 is its cell, so Day1..Day7 run Sunday to Saturday and Day5 is Thursday.
         /// Cell n after Week1Day5 shows dt.AddDays(n), e.g. Week3Day1 is dt + 10, the 11th. Only 31
-        /// cells (dt through dt + 30) are tested, so for a 30-day month the Week5Day7 cell still
-        /// checks the next month's first day.
+        /// cells (dt through dt + 30) are tested, and those past the month's last day stay grey.
         /// </summary>
         protected internal void SetDayFistDayThursdayFRG(DateTime dt)
         {
@@ -176,12 +175,12 @@ namespace EvsaVan
             else
                 Week5Day4.Foreground = new SolidColorBrush(Color.FromArgb((byte)255, (byte)91, (byte)91, (byte)91));
 
-            if (strYMD.Contains(dt.AddDays(28).ToString("yy-MM-dd")))
+            if (dt.AddDays(28).Month == dt.Month && strYMD.Contains(dt.AddDays(28).ToString("yy-MM-dd")))
                 Week5Day5.Foreground = new SolidColorBrush(Color.FromArgb((byte)255, (byte)255, (byte)254, (byte)255));
             else
                 Week5Day5.Foreground = new SolidColorBrush(Color.FromArgb((byte)255, (byte)91, (byte)91, (byte)91));
 
-            if (strYMD.Contains(dt.AddDays(29).ToString("yy-MM-dd")))
+            if (dt.AddDays(29).Month == dt.Month && strYMD.Contains(dt.AddDays(29).ToString("yy-MM-dd")))
                 Week5Day6.Foreground = new SolidColorBrush(Color.FromArgb((byte)255, (byte)255, (byte)254, (byte)255));
             else
                 Week5Day6.Foreground = new SolidColorBrush(Color.FromArgb((byte)255, (byte)91, (byte)91, (byte)91));
@@ -189,7 +188,7 @@ namespace EvsaVan
             // Week5Day7 is dt + 30, the 31st, the last day any month can have. For shorter months,
             // days past the month's end are still coloured by whether their key is listed, not
             // forced to grey.
-            if (strYMD.Contains(dt.AddDays(30).ToString("yy-MM-dd")))
+            if (dt.AddDays(30).Month == dt.Month && strYMD.Contains(dt.AddDays(30).ToString("yy-MM-dd")))
                 Week5Day7.Foreground = new SolidColorBrush(Color.FromArgb((byte)255, (byte)255, (byte)254, (byte)255));
             else
                 Week5Day7.Foreground = new SolidColorBrush(Color.FromArgb((byte)255, (byte)91, (byte)91, (byte)91));

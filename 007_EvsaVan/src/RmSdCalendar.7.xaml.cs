@@ -14,9 +14,8 @@ namespace EvsaVan
     {
         /// <summary>
         /// Colours the 42-cell grid for a month whose first day (dt) falls on Saturday, the last
-        /// column of the first row. Only offsets 0 to 30 from dt are ever checked, so months
-        /// shorter than 31 days still test the cells after their last day, and any match on those
-        /// next-month dates is coloured light too.
+        /// column of the first row. Only offsets 0 to 30 from dt are ever checked, and in months
+        /// shorter than 31 days the cells after their last day stay grey.
         /// </summary>
         protected internal void SetDayFistDaySaturdayFRG(DateTime dt)
         {
@@ -154,18 +153,18 @@ namespace EvsaVan
                 Week5Day6.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255));
             else
                 Week5Day6.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
-            if (strYMD.Contains(dt.AddDays(28).ToString("yy-MM-dd")))
+            if (dt.AddDays(28).Month == dt.Month && strYMD.Contains(dt.AddDays(28).ToString("yy-MM-dd")))
                 Week5Day7.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255));
             else
                 Week5Day7.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
 
             // Week6Day2 is dt + 30, the 31st of the month. This is the last cell that is looked
             // up.
-            if (strYMD.Contains(dt.AddDays(29).ToString("yy-MM-dd")))
+            if (dt.AddDays(29).Month == dt.Month && strYMD.Contains(dt.AddDays(29).ToString("yy-MM-dd")))
                 Week6Day1.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255));
             else
                 Week6Day1.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
-            if (strYMD.Contains(dt.AddDays(30).ToString("yy-MM-dd")))
+            if (dt.AddDays(30).Month == dt.Month && strYMD.Contains(dt.AddDays(30).ToString("yy-MM-dd")))
                 Week6Day2.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255));
             else
                 Week6Day2.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));

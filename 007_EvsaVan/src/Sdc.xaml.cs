@@ -65,9 +65,9 @@ namespace EvsaVan
 
             // Offset 30 is the last date looked up in strYMD. Cells after Week5Day3 are never
             // matched against the list.
-            if (this.strYMD.Contains(dt.AddDays(28).ToString("yy-MM-dd"))) Week5Day1.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week5Day1.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
-            if (this.strYMD.Contains(dt.AddDays(29).ToString("yy-MM-dd"))) Week5Day2.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week5Day2.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
-            if (this.strYMD.Contains(dt.AddDays(30).ToString("yy-MM-dd"))) Week5Day3.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week5Day3.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
+            if (dt.AddDays(28).Month == dt.Month && this.strYMD.Contains(dt.AddDays(28).ToString("yy-MM-dd"))) Week5Day1.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week5Day1.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
+            if (dt.AddDays(29).Month == dt.Month && this.strYMD.Contains(dt.AddDays(29).ToString("yy-MM-dd"))) Week5Day2.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week5Day2.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
+            if (dt.AddDays(30).Month == dt.Month && this.strYMD.Contains(dt.AddDays(30).ToString("yy-MM-dd"))) Week5Day3.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 254, 255)); else Week5Day3.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
             // From here on, cells are set to grey without any lookup. They stay grey even when
             // strYMD holds the dates they would fall on, for example dt plus 31 days at Week5Day4.
             Week5Day4.Foreground = new SolidColorBrush(Color.FromArgb(255, 91, 91, 91));
