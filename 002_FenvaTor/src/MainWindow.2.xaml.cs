@@ -1451,7 +1451,7 @@ namespace FenvaTor
                                     // Each space in the SSID is wrapped as "' '" before it is
                                     // written.
                                     string cgiSsid = this.SSIDText.Text.Replace(" ", "' '");
-                                    Array.Copy(Encoding.ASCII.GetBytes(cgiSsid), 0, arr, 10, Encoding.ASCII.GetBytes(cgiSsid).Length);
+                                    Array.Copy(Encoding.ASCII.GetBytes(cgiSsid), 0, arr, 10, Math.Min(Encoding.ASCII.GetBytes(cgiSsid).Length, 33));
                                     Array.Copy(Encoding.ASCII.GetBytes(SSIDPWDText1.Password.ToString()), 0, arr, 10 + 33, Encoding.ASCII.GetBytes(SSIDPWDText1.Password.ToString()).Length);
 
                                     // Running the MAC button handler first refreshes macArray from
