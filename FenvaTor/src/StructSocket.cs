@@ -214,7 +214,7 @@ namespace FenvaTor
 
         #endregion
 
-        // S_MSG.cmdType of the requests (MainWindow.8.xaml.cs writes the same 1)
+        // S_MSG.cmdType of the requests (MainWindow.SettingsButtons.cs writes the same 1)
         public enum EMSG_CMD_TYPE { USER_DOWN_LOAD_CMD = 1 }
         public static _SOCKET_MSG S_MSG;
         public static _SOCKET_HEAD S_HAD;

@@ -201,7 +201,7 @@ namespace FenvaTor
 
             wiConfigure = 0x01000000,
         }
-        /// <summary>RmStatus bits under the names MainWindow.3.xaml.cs uses</summary>
+        /// <summary>RmStatus bits under the names MainWindow.FtpAesEvents.cs uses</summary>
         protected internal enum StatusRMPB : uint
         {
             FileDnLoad = (uint)RmStatus.DnLoadING,
