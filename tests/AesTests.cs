@@ -11,8 +11,8 @@ using Xunit;
 
 namespace Tests
 {
-    // GarbeLix.AES as UiLocal (011) drives it: commands marshalled as ProcessAesLIB does, results
-    // from DataPushOut, fps and duration put in lstfiles from the AVI as 011's handlers read them.
+    // GarbeLix.AES as UiLocal drives it: commands marshalled as ProcessAesLIB does, results
+    // from DataPushOut, fps and duration put in lstfiles from the AVI as UiLocal's handlers read them.
     public class AesTests : IDisposable
     {
         const string Name = "24-05-01_10-00-00_0001-001", Stripped = "2405011000000001001";
@@ -68,7 +68,7 @@ namespace Tests
             return list("RIFF", "AVI ", hdrl.Concat(movi).ToArray());
         }
 
-        // 011's cbNonePwd / cbDecryptAviEnd handlers: tenths of a second and fps from the shell properties.
+        // UiLocal's cbNonePwd / cbDecryptAviEnd handlers: tenths of a second and fps from the shell properties.
         static void Measure(string avi)
         {
             ShellFile f = ShellFile.FromFilePath(avi);

@@ -28,7 +28,7 @@ namespace Tests
         [InlineData("CmdDnd2Srh", R2, "DnCalcEndPos", "2")]
         public void JoinedName_RunsTheOldSearch(string name, string target, string result, string expected)
         {
-            fx.Run(ftpTL.mode.CmdPlySrh, List + ";" + R0); // sets the record layout, as 002 does first
+            fx.Run(ftpTL.mode.CmdPlySrh, List + ";" + R0); // sets the record layout, as FenvaTor does first
             var r = fx.Run((ftpTL.mode)Enum.Parse(typeof(ftpTL.mode), name), List + ";" + target);
             Assert.Equal((ftpTL.mode)Enum.Parse(typeof(ftpTL.mode), result), r.code);
             Assert.Equal(expected, r.cmd);

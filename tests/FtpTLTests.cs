@@ -21,7 +21,7 @@ namespace Tests
             Lib.Initialize(Path.Combine(Path.GetTempPath(), "ftpTL-" + Guid.NewGuid().ToString("N")));
         }
 
-        // Sends a command the way 002's ProcessFtpLIB does and returns the first pushed result.
+        // Sends a command the way FenvaTor's ProcessFtpLIB does and returns the first pushed result.
         public ftpTL.FTP_CMD_INFO Run(ftpTL.mode code, string cmd)
         {
             var f = new ftpTL.FTP_CMD_INFO { code = code, Affiexs = "", cmd = cmd };
@@ -56,7 +56,7 @@ namespace Tests
         [Fact]
         public void DnCalcStartAndEndPos_PushIndexes()
         {
-            fx.Run(ftpTL.mode.PlaySrhPrefileByTime, List + ";" + R0); // sets the record layout, as 002 does first
+            fx.Run(ftpTL.mode.PlaySrhPrefileByTime, List + ";" + R0); // sets the record layout, as FenvaTor does first
             var s = fx.Run(ftpTL.mode.DnCalcStartPos, List + ";24-05-01_10-00-30_0001-000");
             Assert.Equal(ftpTL.mode.DnCalcStartPos, s.code);
             Assert.Equal("1", s.cmd);

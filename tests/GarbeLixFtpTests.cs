@@ -33,7 +33,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(fv, "AB", "root.lst"), "ab-list");
             File.WriteAllBytes(Path.Combine(fv, "20240501_100000.avi"), new byte[3000]);
             File.WriteAllText(Path.Combine(fv, "AB", "20240501_110000.avi"), "ab-clip");
-            // A sub folder as 012 reads it: a list of dashed clip names and one of its clips.
+            // A sub folder as UiRemote reads it: a list of dashed clip names and one of its clips.
             Directory.CreateDirectory(Path.Combine(fv, "CD"));
             File.WriteAllText(Path.Combine(fv, "CD", "root.lst"), "24-05-01_10-00-00_001A-ZIN.AVI\r\n24-05-01_10-05-00_002A-ZIN.AVI\r\n");
             File.WriteAllText(Path.Combine(fv, "CD", "24-05-01_10-00-00_001A-ZIN.avi"), "cd-clip");
@@ -156,7 +156,7 @@ namespace Tests
             });
         }
 
-        // 012's start and list flow: a new top list, a sub list, the folder reloads, a clip and a missing clip.
+        // UiRemote's start and list flow: a new top list, a sub list, the folder reloads, a clip and a missing clip.
         [Fact]
         public void UiRemoteOperations_ListsAndClips()
         {
@@ -186,7 +186,7 @@ namespace Tests
             });
         }
 
-        // An unreachable top list gives RmFtpOnError; a list 012 rejects is deleted on the device and answered with NewRTLst.
+        // An unreachable top list gives RmFtpOnError; a list UiRemote rejects is deleted on the device and answered with NewRTLst.
         [Fact]
         public void UiRemoteOperations_ListErrors()
         {

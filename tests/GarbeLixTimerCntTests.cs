@@ -18,7 +18,7 @@ namespace Tests
             finally { Marshal.FreeHGlobal(p); }
         }
 
-        // 011's sequence: cbStart, SetDelay "" on Prev/Next, SetTimeout "800" after a stop.
+        // UiLocal's sequence: cbStart, SetDelay "" on Prev/Next, SetTimeout "800" after a stop.
         [Fact]
         public void UiLocalSequence_SetDelayGivesActionForBrowsedFile_SetTimeoutGivesTimeout()
         {

@@ -11,7 +11,7 @@ using S = GarbeLix.RmAES.Status;
 
 namespace Tests
 {
-    // GarbeLix.RmAES as UiRemote (012) drives it: ProcessRmAesLIB and ReceivedRmAesData.
+    // GarbeLix.RmAES as UiRemote drives it: ProcessRmAesLIB and ReceivedRmAesData.
     public class RmAesTests : IDisposable
     {
         const string A = "24-05-01_10-00-00_0001-001", B = "24-05-01_10-01-00_0001-001";
@@ -34,7 +34,7 @@ namespace Tests
 
         void Received(object s, EventArgs e) { got.Add(((RmAES.RmAesEventArgs)e).info); }
 
-        // As 012's ProcessRmAesLIB sends it.
+        // As UiRemote's ProcessRmAesLIB sends it.
         static void Send(S code, string data)
         {
             RmAES.AES_CMD_INFO info;
@@ -89,7 +89,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PlainClip_DecryptedAtOnce_ThenH264EndWhen012ListsIt()
+        public void PlainClip_DecryptedAtOnce_ThenH264EndWhenUiRemoteListsIt()
         {
             WriteClip(A, null);
             Send(S.DECRYPT_FILE, A + ".avi");
@@ -120,7 +120,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ClearFile_IsDoneWhen012sPollOfHFileProcEnds()
+        public void ClearFile_IsDoneWhenUiRemotePollOfHFileProcEnds()
         {
             WriteClip(A, null);
             WriteClip(B, null);

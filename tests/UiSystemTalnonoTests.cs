@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    // UiSystem.Talnono.GetParam on "Talnono_GetCMD:" reply lines, called as 010/014 call their copy:
+    // UiSystem.Talnono.GetParam on "Talnono_GetCMD:" reply lines, called as UiLive and UiWiFi call their copy:
     // GetParam(m.cmd, "", -1).
     public class UiSystemTalnonoTests
     {

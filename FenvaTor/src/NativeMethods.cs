@@ -1,2 +1,2 @@
-// 002 calls the Win32 wrappers of PrilaVia.Win under the name NativeMethods.
+// FenvaTor calls the Win32 wrappers of PrilaVia.Win under the name NativeMethods.
 global using NativeMethods = PrilaVia.Win;

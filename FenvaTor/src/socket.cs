@@ -84,8 +84,8 @@ namespace FenvaTor
                     // is not reused while the window is still being messaged.
                     strGatwayIP = ((IPEndPoint)client.RemoteEndPoint).Address.ToString();
                     // The payload starts after the 6-byte header, three 16-bit fields. The count
-                    // passed is bytesRead, not bytesRead - 6, which the length checks in
-                    // ParserSockData expect; it stops at the end of the buffer.
+                    // passed is bytesRead, so 6 bytes past the chunk go along, as the length checks
+                    // in ParserSockData expect; it stops at the end of the buffer.
                     IntPtr pnt = Marshal.StringToHGlobalAuto(Encoding.UTF8.GetString(state.buffer, 6, Math.Min(bytesRead, TcpStateObject.BufferSize - 6)));
                     IntPtr Len = new IntPtr(Encoding.UTF8.GetString(state.buffer, 6, Math.Min(bytesRead, TcpStateObject.BufferSize - 6)).Length);
                     // SendMessage blocks until the window handles the message. The window gets the

@@ -17,7 +17,7 @@ using FenvaTor2.Properties;
 namespace FenvaTor2
 {
     /// <summary>
-    /// The host of the pages 010-014: fills UI.Var, pushes it into the pages and acts on what
+    /// The host of the pages UiLive to UiWiFi: fills UI.Var, pushes it into the pages and acts on what
     /// they report through cbDataOut.
     /// </summary>
     public partial class MainWindow : Window

@@ -10,7 +10,7 @@ using TalveNia;
 namespace GarbeLix
 {
     /// <summary>
-    /// Local clip decrypt and verify for UiLocal (011). The clip format, password check and
+    /// Local clip decrypt and verify for UiLocal. The clip format, password check and
     /// decryption are TalveNia.AesTL's; AES adds the file list, the verify flow, lengths and parts.
     ///
     /// Commands (data) and results, all pushed on AES's worker thread:
@@ -92,7 +92,7 @@ namespace GarbeLix
 
         public static event EventHandler DataPushOut;
 
-        /// <summary>Sources shorter than this are not verified (011's HEADERSIZE).</summary>
+        /// <summary>Sources shorter than this are not verified (UiLocal's HEADERSIZE).</summary>
         const long HEADERSIZE = 6300604L;
         const int TAB_PLAYBACK = 4;
         const int PartSeconds = 32;

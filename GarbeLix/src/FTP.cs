@@ -72,7 +72,7 @@ namespace GarbeLix
 
             DelRotFile = 0x40000000,
             appExit = 0x80000000,
-            // The names 012 uses: aliases of the codes above where 012's handling matches them,
+            // The names UiRemote uses: aliases of the codes above where UiRemote's handling matches them,
             // and the newer operations and results above bit 31.
             RmFtpOK = cbFldSCS,
             WantFile = cbRotSCS,
@@ -995,7 +995,7 @@ namespace GarbeLix
                     ftpcmd.code = Result;
                     ftpcmd.data = "root.lst";
                     StatusInvoker(null, new fEventArgs { Info = ftpcmd });
-                    // A list that 012 could not read (wordList_Null) is deleted so that the device
+                    // A list that UiRemote could not read (wordList_Null) is deleted so that the device
                     // writes it anew, and the page is told so with NewRTLst.
                     if ((co.state & FTP.Status.wordList_Null) == FTP.Status.wordList_Null)
                     {
@@ -1350,7 +1350,7 @@ namespace GarbeLix
                 return;
             }
 
-            // The names 012 sends run the transfers below: clips as DnAviFile, folder reloads as
+            // The names UiRemote sends run the transfers below: clips as DnAviFile, folder reloads as
             // Dn2Fld, list fetches as ReDnRotFile and the slow start as Initialize. Inform01 and
             // wordList_Null keep their own bit beside the request, and the worker adds their answer.
             switch (ftpcmd.code)

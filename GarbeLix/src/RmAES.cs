@@ -10,10 +10,10 @@ using TalveNia;
 namespace GarbeLix
 {
     /// <summary>
-    /// Decrypt and cut of the clips UiRemote (012) downloads. Decryption hands on to TalveNia.AesTL.
+    /// Decrypt and cut of the clips UiRemote downloads. Decryption hands on to TalveNia.AesTL.
     /// A downloaded clip AppData\<name>.avi is decrypted to AppData\AVI\<name>.avi, and the video
     /// frames of that AVI are written to AppData\AVI\<name>.h264. A cut joins the .h264 of its clips
-    /// into AppData\rmpb\<first>.h264, which 012 hands to ffmpeg.
+    /// into AppData\rmpb\<first>.h264, which UiRemote hands to ffmpeg.
     /// Every command runs in order on sys.hFileProc; results come back through DataPushOut.
     /// </summary>
     public static class RmAES
@@ -53,7 +53,7 @@ namespace GarbeLix
         public static event EventHandler DataPushOut;
 
         /// <summary>
-        /// The folder 012 calls RmGv.Path.AppData; the host sets it (FenvaTor2 keeps its clips in
+        /// The folder UiRemote calls RmGv.Path.AppData; the host sets it (FenvaTor2 keeps its clips in
         /// %AppData%\FenvaTor, as UiLocal's AES paths show).
         /// </summary>
         public static string AppData = Environment.ExpandEnvironmentVariables("%AppData%") + "\\FenvaTor";
@@ -77,7 +77,7 @@ namespace GarbeLix
         }
 
         /// <summary>
-        /// Takes one command. The caller frees pInfo on return, so it is copied here. 012 polls
+        /// Takes one command. The caller frees pInfo on return, so it is copied here. UiRemote polls
         /// sys.hFileProc after CLEAR_FILE, rmFileNameChg and dnMp3 while it runs, so for these
         /// Command returns only once the worker has taken the command.
         /// </summary>
@@ -157,7 +157,7 @@ namespace GarbeLix
                         if (listPending.Count == 1) Push(Status.AES_ENC, name);
                     }
                     break;
-                // The password typed in 012's prompt, or "all-pass" when the user keeps no prompt.
+                // The password typed in UiRemote's prompt, or "all-pass" when the user keeps no prompt.
                 case Status.AES_KPPWD:
                 case Status.rmMasking2AES:
                     if (data == "all-pass") bAllPass = true;
@@ -182,7 +182,7 @@ namespace GarbeLix
                         }
                     }
                     break;
-                // 012 has the clip in its list: its .h264 is there to play or cut.
+                // UiRemote has the clip in its list: its .h264 is there to play or cut.
                 case Status.AES_DNSCS:
                     if (File.Exists(H264Path(data))) Push(Status.AES_END, data);
                     break;
@@ -244,7 +244,7 @@ namespace GarbeLix
                             if (data == "" || !Path.GetFileName(f).StartsWith(data))
                                 try { File.Delete(f); } catch (IOException) { }
                     break;
-                // The cut marks were cleared by 012.
+                // The cut marks were cleared by UiRemote.
                 case Status.ClearClip:
                 case Status._lx_Rep_mj:
                 case Status.AutoRotate:
@@ -324,7 +324,7 @@ namespace GarbeLix
             return n;
         }
 
-        // A part of the cut starts with name; StfName holds its date, as 012 compares it.
+        // A part of the cut starts with name; StfName holds its date, as UiRemote compares it.
         static void CutBegin(string name, int fps)
         {
             string dir = Path.Combine(AppData, "rmpb");
@@ -349,7 +349,7 @@ namespace GarbeLix
             sCutLast = name;
         }
 
-        // "<part>,<fps>,<last>": 012 runs ffmpeg on rmpb\<part>.h264; a last with '&' is a part
+        // "<part>,<fps>,<last>": UiRemote runs ffmpeg on rmpb\<part>.h264; a last with '&' is a part
         // before the end.
         static void CutClose(string last)
         {

@@ -64,7 +64,7 @@ namespace GarbeLix
             /// comparison.
             /// </summary>
             appExit = 32769,
-            // The names 011 uses.
+            // The names UiLocal uses.
             cbStart = Initialize,
             SetDelay = delay,
             SetTimeout = stop,
@@ -114,8 +114,8 @@ namespace GarbeLix
                     if (sys.lCmdPool.Count > 0)
                     {
                         char[] delimiterChars = { ',' };
-                        // An empty entry (011's SetDelay "") waits one second and names the file
-                        // being browsed, from which 011 looks for the next file to verify.
+                        // An empty entry (UiLocal's SetDelay "") waits one second and names the file
+                        // being browsed, from which UiLocal looks for the next file to verify.
                         string[] data = String.IsNullOrEmpty(sys.lCmdPool[0]) ? new string[] { AES.poobj.BrwfName, "1" } : sys.lCmdPool[0].Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
                         OutputDebugString(data[1]);
                         int tt = Convert.ToInt32(data[1]) * 1000;

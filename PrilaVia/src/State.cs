@@ -1,7 +1,7 @@
 namespace PrilaVia {
     /// <summary>
     /// Values 0 to 16 are sequential codes. From RmlstReady up, each value is a single bit from 32
-    /// through 32768; the page codes of 010-012 take the bits above it, so the enum is a ulong.
+    /// through 32768; the page codes of UiLive, UiLocal and UiRemote take the bits above it, so the enum is a ulong.
     /// </summary>
     public enum State : ulong {
         idle = 0,
@@ -32,7 +32,7 @@ namespace PrilaVia {
         SC2IP = 8192,
         RootlstErr = 16384,
         Exit = 32768,
-        // Page codes that 010, 011 and 012 send to the host; the four that the host already
+        // Page codes that UiLive, UiLocal and UiRemote send to the host; the four that the host already
         // knows under another name are aliases of that value.
         MAIN_USER_PAGE = LiSNCN,
         cbLocalSnapData = LoSnapEND,

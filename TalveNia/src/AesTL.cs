@@ -9,7 +9,7 @@
 //    DataPushOut when it starts, so subscribe first. Results are pushed on the worker thread.
 // 
 // Files: a clip "<key>.avi" in the app-data folder (%AppData%\FenvaTor) is decrypted to "<key>.h264"
-// beside it (the name 002 looks for), a plain clip is copied there.
+// beside it (the name FenvaTor looks for), a plain clip is copied there.
 // 
 // Clip file format (encrypted clip):
 //   [ body ][ trailer, 84 bytes ]

@@ -71,9 +71,8 @@ namespace UiRemote
                         if ((DateTime.ParseExact(previous.Substring(2, 12), "yyMMddHHmmss", CultureInfo.CurrentCulture)
                             - DateTime.ParseExact(current.Substring(2, 12), "yyMMddHHmmss", CultureInfo.CurrentCulture)).TotalMinutes > 11d)
                         {
-                            // These branches read indices from sorted. They
-                            // queue the single entry after the last break, or the tail entry when
-                            // the break is at the end.
+                            // These branches read indices from sorted. They queue the single entry
+                            // after the last break, or the tail entry when the break is at the end.
                             if (lastGap >= 0 && lastGap + 1 == index) DelmyLst.Add(sorted[lastGap]);
                             else if (ie.gs.rds.AllFile.Count - 1 == index) DelmyLst.Add(sorted[index]);
                             else
