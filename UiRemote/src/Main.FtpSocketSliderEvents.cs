@@ -623,7 +623,7 @@ namespace UiRemote
 
             SS1 = rds.AllFile[k - 1].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
 
-            Dispatcher.BeginInvoke(new Action(() => { Rownd(SS1, gcd.hRunEvt); }));
+            Dispatcher.BeginInvoke(new Action(() => { FetchNextClip(SS1, gcd.hRunEvt); }));
 
          } // AAA  if (k > 0)
       }

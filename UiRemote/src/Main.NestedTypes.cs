@@ -79,41 +79,41 @@ namespace UiRemote
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
         protected internal delegate void cbMSG(RmMSG m);
 
-        private sealed partial class aj
+        private sealed partial class RootListPass
         {
-            internal void ij()
+            internal void RunUnsorted()
             {
                 string fileName;
                 int delIdx;
-                if (this.ie.gs.rds.AllFile.Count > 1)
+                if (this.pageRef.page.rds.AllFile.Count > 1)
                 {
-                    Main.OutLog(" >>>>>>>>>> root.lst aFile.Count: " + this.ie.gs.rds.AllFile.Count.ToString() + ", sf: " + this.ie.gs.rds.AllFile[this.ie.gs.rds.AllFile.Count - 1].Substring(2) + ", ef: " + this.ie.gs.rds.AllFile[0].Substring(2));
-                    if (!string.IsNullOrEmpty(this.ie.gs.gcd.aFile0))
+                    Main.OutLog(" >>>>>>>>>> root.lst aFile.Count: " + this.pageRef.page.rds.AllFile.Count.ToString() + ", sf: " + this.pageRef.page.rds.AllFile[this.pageRef.page.rds.AllFile.Count - 1].Substring(2) + ", ef: " + this.pageRef.page.rds.AllFile[0].Substring(2));
+                    if (!string.IsNullOrEmpty(this.pageRef.page.gcd.aFile0))
                     {
                         // The cached predicate reads gcd.aFile0 each time it runs, so it stays
                         // current even though it is built only once.
-                        if (this.ie.gy == null)
-                            this.ie.gy = w => w == this.ie.gs.gcd.aFile0;
+                        if (this.pageRef.isFile0 == null)
+                            this.pageRef.isFile0 = w => w == this.pageRef.page.gcd.aFile0;
                         // If the remembered first file has disappeared from the device list, the
                         // list is treated as stale. The previous root list is restored, and a
                         // fresh download into the folder is requested instead of continuing.
-                        if (this.ie.gs.rds.AllFile.FindIndex(this.ie.gy) < 0)
+                        if (this.pageRef.page.rds.AllFile.FindIndex(this.pageRef.isFile0) < 0)
                         {
-                            Main.OutLog(" <<<<  ~ gcd.aFile0: " + this.ie.gs.gcd.aFile0 + " isn't found ~  >>>>");
+                            Main.OutLog(" <<<<  ~ gcd.aFile0: " + this.pageRef.page.gcd.aFile0 + " isn't found ~  >>>>");
                             PrilaVia.RMPB_INFO rmpb_info = new PrilaVia.RMPB_INFO();
                             rmpb_info.code = PrilaVia.State._rm_GET_FILELIST;
                             rmpb_info.data = "2";
-                            this.ie.gs.cbDataOut(null, new PrilaVia.MainPageEventArgs { rpbInfo = rmpb_info });
-                            if (this.ie.gs.oldRtLst.Count > 0)
+                            this.pageRef.page.cbDataOut(null, new PrilaVia.MainPageEventArgs { rpbInfo = rmpb_info });
+                            if (this.pageRef.page.oldRtLst.Count > 0)
                             {
-                                this.ie.gs.rds.AllFile.Clear();
+                                this.pageRef.page.rds.AllFile.Clear();
                                 // This replaces the list reference with oldRtLst rather than
                                 // copying it, so both names now point at the same list.
-                                this.ie.gs.rds.AllFile = this.ie.gs.oldRtLst;
-                                this.ie.gs.state = this.ie.gs.state | bState.rmClrAFiles;
+                                this.pageRef.page.rds.AllFile = this.pageRef.page.oldRtLst;
+                                this.pageRef.page.state = this.pageRef.page.state | bState.rmClrAFiles;
                             }
-                            this.ie.gs.state = this.ie.gs.state | bState.rmDn2Fld;
-                            this.ie.gs.ProcessFtpLIB(FTP.Status._ux_DnFile, this.ie.gs.RmGv.ip);
+                            this.pageRef.page.state = this.pageRef.page.state | bState.rmDn2Fld;
+                            this.pageRef.page.ProcessFtpLIB(FTP.Status._ux_DnFile, this.pageRef.page.RmGv.ip);
                             return;
                         }
                     }
@@ -123,7 +123,7 @@ namespace UiRemote
                     // Entries are only collected into DelmyLst here. Removing from AllFile inside
                     // this foreach would invalidate the enumerator, so removal waits until after
                     // the loop.
-                    foreach (string a_file in this.ie.gs.rds.AllFile)
+                    foreach (string a_file in this.pageRef.page.rds.AllFile)
                     {
                         if (string.IsNullOrEmpty(prevFile))
                         {
@@ -140,52 +140,52 @@ namespace UiRemote
                             if ((DateTime.ParseExact(prevFile.Substring(2, 12), "yyMMddHHmmss", CultureInfo.CurrentCulture) - DateTime.ParseExact(a_file.Substring(2, 12), "yyMMddHHmmss", CultureInfo.CurrentCulture)).TotalMinutes > 11.0)
                             {
                                 if (gapPos >= 0 && gapPos + 1 == pos)
-                                    this.DelmyLst.Add(this.ie.gs.rds.AllFile[gapPos]);
-                                else if (this.ie.gs.rds.AllFile.Count - 1 == pos)
-                                    this.DelmyLst.Add(this.ie.gs.rds.AllFile[pos]);
-                                else if (this.ie.gs.rds.AllFile.Count - 2 == pos)
+                                    this.DelmyLst.Add(this.pageRef.page.rds.AllFile[gapPos]);
+                                else if (this.pageRef.page.rds.AllFile.Count - 1 == pos)
+                                    this.DelmyLst.Add(this.pageRef.page.rds.AllFile[pos]);
+                                else if (this.pageRef.page.rds.AllFile.Count - 2 == pos)
                                 {
-                                    this.DelmyLst.Add(this.ie.gs.rds.AllFile[pos]);
+                                    this.DelmyLst.Add(this.pageRef.page.rds.AllFile[pos]);
                                     // With exactly two entries left after the gap, both are
                                     // marked. The loop then jumps past them so neither is tested
                                     // again.
                                     int index = pos + 1;
-                                    this.DelmyLst.Add(this.ie.gs.rds.AllFile[index]);
-                                    prevFile = this.ie.gs.rds.AllFile[index];
+                                    this.DelmyLst.Add(this.pageRef.page.rds.AllFile[index]);
+                                    prevFile = this.pageRef.page.rds.AllFile[index];
                                     pos = index + 1;
                                     continue;
                                 }
                                 else if (pos == 1)
-                                    this.DelmyLst.Add(this.ie.gs.rds.AllFile[0]);
+                                    this.DelmyLst.Add(this.pageRef.page.rds.AllFile[0]);
                                 else if (pos == 2)
                                 {
-                                    this.DelmyLst.Add(this.ie.gs.rds.AllFile[0]);
-                                    this.DelmyLst.Add(this.ie.gs.rds.AllFile[1]);
+                                    this.DelmyLst.Add(this.pageRef.page.rds.AllFile[0]);
+                                    this.DelmyLst.Add(this.pageRef.page.rds.AllFile[1]);
                                 }
                                 gapPos = pos;
                             }
                             else if ((DateTime.ParseExact(a_file.Substring(2, 12), "yyMMddHHmmss", CultureInfo.CurrentCulture) - DateTime.ParseExact(prevFile.Substring(2, 12), "yyMMddHHmmss", CultureInfo.CurrentCulture)).TotalMinutes > 240.0)
                             {
                                 if (gapPos >= 0 && gapPos + 1 == pos)
-                                    this.DelmyLst.Add(this.ie.gs.rds.AllFile[gapPos]);
+                                    this.DelmyLst.Add(this.pageRef.page.rds.AllFile[gapPos]);
                                 else if (gapPos >= 0 && gapPos + 2 == pos)
                                 {
-                                    this.DelmyLst.Add(this.ie.gs.rds.AllFile[gapPos]);
-                                    if (this.ie.gs.rds.AllFile.Count > gapPos + 1)
-                                        this.DelmyLst.Add(this.ie.gs.rds.AllFile[gapPos + 1]);
+                                    this.DelmyLst.Add(this.pageRef.page.rds.AllFile[gapPos]);
+                                    if (this.pageRef.page.rds.AllFile.Count > gapPos + 1)
+                                        this.DelmyLst.Add(this.pageRef.page.rds.AllFile[gapPos + 1]);
                                 }
                                 else if (gapPos >= 0 && gapPos + 3 == pos)
                                 {
-                                    this.DelmyLst.Add(this.ie.gs.rds.AllFile[gapPos]);
-                                    if (this.ie.gs.rds.AllFile.Count > gapPos + 1)
-                                        this.DelmyLst.Add(this.ie.gs.rds.AllFile[gapPos + 1]);
-                                    if (this.ie.gs.rds.AllFile.Count > gapPos + 2)
-                                        this.DelmyLst.Add(this.ie.gs.rds.AllFile[gapPos + 2]);
+                                    this.DelmyLst.Add(this.pageRef.page.rds.AllFile[gapPos]);
+                                    if (this.pageRef.page.rds.AllFile.Count > gapPos + 1)
+                                        this.DelmyLst.Add(this.pageRef.page.rds.AllFile[gapPos + 1]);
+                                    if (this.pageRef.page.rds.AllFile.Count > gapPos + 2)
+                                        this.DelmyLst.Add(this.pageRef.page.rds.AllFile[gapPos + 2]);
                                 }
-                                else if (this.ie.gs.rds.AllFile.Count - 1 == pos)
-                                    this.DelmyLst.Add(this.ie.gs.rds.AllFile[pos]);
+                                else if (this.pageRef.page.rds.AllFile.Count - 1 == pos)
+                                    this.DelmyLst.Add(this.pageRef.page.rds.AllFile[pos]);
                                 else if (pos == 1)
-                                    this.DelmyLst.Add(this.ie.gs.rds.AllFile[0]);
+                                    this.DelmyLst.Add(this.pageRef.page.rds.AllFile[0]);
                                 gapPos = pos;
                             }
                             ++pos;
@@ -199,9 +199,9 @@ namespace UiRemote
                     // present gives -1 and is skipped.
                     foreach (string s4 in this.DelmyLst)
                     {
-                        delIdx = this.ie.gs.rds.AllFile.FindIndex(x4 => x4 == s4);
+                        delIdx = this.pageRef.page.rds.AllFile.FindIndex(x4 => x4 == s4);
                         if (delIdx >= 0)
-                            this.ie.gs.rds.AllFile.RemoveAt(delIdx);
+                            this.pageRef.page.rds.AllFile.RemoveAt(delIdx);
                     }
                     this.DelmyLst.Clear();
                 }
@@ -209,48 +209,48 @@ namespace UiRemote
                 int wantIdx;
                 // Trimming runs only in overwrite mode with download checked. It also needs either
                 // a pending status-bar update or 20 or less free space on the card.
-                if (((this.ie.gs.state & bState.rmSBarUpdate) == bState.rmSBarUpdate || this.ie.gs.card.avialable_size <= 20U) && (this.ie.gs.state & bState.rmOwMode) == bState.rmOwMode && this.ie.gs.DownloadBtn.IsChecked.GetValueOrDefault())
+                if (((this.pageRef.page.state & bState.rmSBarUpdate) == bState.rmSBarUpdate || this.pageRef.page.card.avialable_size <= 20U) && (this.pageRef.page.state & bState.rmOwMode) == bState.rmOwMode && this.pageRef.page.DownloadBtn.IsChecked.GetValueOrDefault())
                 {
-                    if ((this.ie.gs.state & bState.rmSBarUpdate) == bState.rmSBarUpdate)
-                        this.ie.gs.state = this.ie.gs.state ^ bState.rmSBarUpdate;
+                    if ((this.pageRef.page.state & bState.rmSBarUpdate) == bState.rmSBarUpdate)
+                        this.pageRef.page.state = this.pageRef.page.state ^ bState.rmSBarUpdate;
                     // Every entry from trimIdx to the end is removed, which drops the oldest 234
                     // entries on a card larger than 20000, otherwise the oldest 58. For example,
                     // 300 entries on a large card leave 66. A shorter list keeps its newest entry.
-                    int trimIdx = Math.Max(1, this.ie.gs.card.totalsapce > 20000U ? this.ie.gs.rds.AllFile.Count - 234 : this.ie.gs.rds.AllFile.Count - 58);
-                    while (trimIdx < this.ie.gs.rds.AllFile.Count)
-                        this.ie.gs.rds.AllFile.RemoveAt(trimIdx);
+                    int trimIdx = Math.Max(1, this.pageRef.page.card.totalsapce > 20000U ? this.pageRef.page.rds.AllFile.Count - 234 : this.pageRef.page.rds.AllFile.Count - 58);
+                    while (trimIdx < this.pageRef.page.rds.AllFile.Count)
+                        this.pageRef.page.rds.AllFile.RemoveAt(trimIdx);
                     byte cutReset = 0;
-                    bool? clipStart = this.ie.gs.ClipStartBtn.IsChecked;
+                    bool? clipStart = this.pageRef.page.ClipStartBtn.IsChecked;
                     if (clipStart == false)
                     {
                         // Cut file names are stripped of '-', '_' and ".avi", and their first 16
                         // characters are matched against list characters 2..17. This ignores the
                         // 2-character prefix.
-                        int cutSIdx = this.ie.gs.rds.AllFile.FindIndex(a1 => a1.Substring(2, 16) == TL.CutSFile.Replace("-", "").Replace("_", "").Replace(".avi", "").Substring(0, 16));
+                        int cutSIdx = this.pageRef.page.rds.AllFile.FindIndex(a1 => a1.Substring(2, 16) == TL.CutSFile.Replace("-", "").Replace("_", "").Replace(".avi", "").Substring(0, 16));
                         // The clip start file is gone from the list. The start, end and download
                         // buttons are rechecked, the cut marks are reset to -1, and the start mark
                         // is moved to a file that still exists.
                         if (cutSIdx < 0)
                         {
                             cutReset = 1;
-                            this.ie.gs.DownloadBtn.IsChecked = true;
-                            this.ie.gs.ClipEndBtn.IsChecked = true;
-                            this.ie.gs.ClipStartBtn.IsChecked = true;
-                            this.ie.gs.ProcessRmAesLIB(RmAES.Status._lx_Rep_mj, "");
-                            this.ie.gs.Slide.CutS = -1;
-                            this.ie.gs.Slide.CutE = -1;
+                            this.pageRef.page.DownloadBtn.IsChecked = true;
+                            this.pageRef.page.ClipEndBtn.IsChecked = true;
+                            this.pageRef.page.ClipStartBtn.IsChecked = true;
+                            this.pageRef.page.ProcessRmAesLIB(RmAES.Status._lx_Rep_mj, "");
+                            this.pageRef.page.Slide.CutS = -1;
+                            this.pageRef.page.Slide.CutE = -1;
                             if (!string.IsNullOrEmpty(TL.CutEFile))
                             {
-                                int index = this.ie.gs.rds.AllFile.FindIndex(a1 => a1.Substring(2, 16) == TL.CutEFile.Replace("-", "").Replace("_", "").Replace(".avi", "").Substring(0, 16));
+                                int index = this.pageRef.page.rds.AllFile.FindIndex(a1 => a1.Substring(2, 16) == TL.CutEFile.Replace("-", "").Replace("_", "").Replace(".avi", "").Substring(0, 16));
                                 if (index >= 0)
                                 {
                                     // The old end file still exists, so it becomes the new start
                                     // and the play position.
-                                    this.ie.gs.gcd.tmpCutSF = fileName = TL.CutEFile;
+                                    this.pageRef.page.gcd.tmpCutSF = fileName = TL.CutEFile;
                                     TL.CutSFile = fileName;
-                                    this.ie.gs.gcd.CurWantPFile = fileName;
-                                    this.ie.gs.gcd.strPlaySIdxFN = this.ie.gs.rds.AllFile[index].Substring(2);
-                                    this.ie.gs.Slide.SetCursorPos(index, 0);
+                                    this.pageRef.page.gcd.CurWantPFile = fileName;
+                                    this.pageRef.page.gcd.strPlaySIdxFN = this.pageRef.page.rds.AllFile[index].Substring(2);
+                                    this.pageRef.page.Slide.SetCursorPos(index, 0);
                                 }
                                 else
                                 {
@@ -258,193 +258,193 @@ namespace UiRemote
                                     // dashed form. Dashes go after year and month, '_' after day,
                                     // dashes after hour and minute, '_' after seconds, and a dash
                                     // 4 characters later. Substring(2) then drops the prefix.
-                                    string dashName = this.ie.gs.rds.AllFile[this.ie.gs.rds.AllFile.Count - 1].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
-                                    this.ie.gs.gcd.strPlaySIdxFN = this.ie.gs.rds.AllFile[this.ie.gs.rds.AllFile.Count - 1].Substring(2);
-                                    this.ie.gs.gcd.tmpCutSF = fileName = dashName.Substring(2);
+                                    string dashName = this.pageRef.page.rds.AllFile[this.pageRef.page.rds.AllFile.Count - 1].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
+                                    this.pageRef.page.gcd.strPlaySIdxFN = this.pageRef.page.rds.AllFile[this.pageRef.page.rds.AllFile.Count - 1].Substring(2);
+                                    this.pageRef.page.gcd.tmpCutSF = fileName = dashName.Substring(2);
                                     TL.CutSFile = fileName;
-                                    this.ie.gs.gcd.CurWantPFile = fileName;
-                                    int endIdx = this.ie.gs.rds.AllFile.FindIndex(a1 => a1.Substring(2, 16) == TL.CutEFile.Replace("-", "").Replace("_", "").Replace(".avi", "").Substring(0, 16));
-                                    this.ie.gs.Slide.SetCursorPos(endIdx, 0);
+                                    this.pageRef.page.gcd.CurWantPFile = fileName;
+                                    int endIdx = this.pageRef.page.rds.AllFile.FindIndex(a1 => a1.Substring(2, 16) == TL.CutEFile.Replace("-", "").Replace("_", "").Replace(".avi", "").Substring(0, 16));
+                                    this.pageRef.page.Slide.SetCursorPos(endIdx, 0);
                                 }
                             }
                             else
                             {
-                                string dashName = this.ie.gs.rds.AllFile[this.ie.gs.rds.AllFile.Count - 1].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
-                                this.ie.gs.gcd.tmpCutSF = fileName = dashName.Substring(2);
+                                string dashName = this.pageRef.page.rds.AllFile[this.pageRef.page.rds.AllFile.Count - 1].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
+                                this.pageRef.page.gcd.tmpCutSF = fileName = dashName.Substring(2);
                                 TL.CutSFile = fileName;
-                                this.ie.gs.gcd.CurWantPFile = fileName;
+                                this.pageRef.page.gcd.CurWantPFile = fileName;
                             }
-                            this.ie.gs.ProcessRmAesLIB(RmAES.Status._lx_Rep_file, this.ie.gs.gcd.CurWantPFile);
+                            this.pageRef.page.ProcessRmAesLIB(RmAES.Status._lx_Rep_file, this.pageRef.page.gcd.CurWantPFile);
                             // All cut marks and the mask are hidden because the clip selection has
                             // just been discarded.
-                            this.ie.gs.Slide.EndShears.Visibility = Visibility.Hidden;
-                            this.ie.gs.Slide.EndMarker.Visibility = Visibility.Hidden;
-                            this.ie.gs.Slide.StartShears.Visibility = Visibility.Hidden;
-                            this.ie.gs.Slide.StartMarker.Visibility = Visibility.Hidden;
-                            this.ie.gs.Slide.ShearsMaskRange.Visibility = Visibility.Hidden;
-                            this.ie.gs.Slide.UpdateDefaultStyle();
-                            if ((this.ie.gs.state & bState.rmDnPwdEvt) == bState.rmDnPwdEvt)
-                                this.ie.gs.state = this.ie.gs.state ^ bState.rmDnPwdEvt;
-                            this.ie.gs.gcd.DnEdtfName = "";
-                            this.ie.gs.gcd.tmpCurWantPF = null;
-                            this.ie.gs.gcd.tmpCutNFId = 0;
+                            this.pageRef.page.Slide.EndShears.Visibility = Visibility.Hidden;
+                            this.pageRef.page.Slide.EndMarker.Visibility = Visibility.Hidden;
+                            this.pageRef.page.Slide.StartShears.Visibility = Visibility.Hidden;
+                            this.pageRef.page.Slide.StartMarker.Visibility = Visibility.Hidden;
+                            this.pageRef.page.Slide.ShearsMaskRange.Visibility = Visibility.Hidden;
+                            this.pageRef.page.Slide.UpdateDefaultStyle();
+                            if ((this.pageRef.page.state & bState.rmDnPwdEvt) == bState.rmDnPwdEvt)
+                                this.pageRef.page.state = this.pageRef.page.state ^ bState.rmDnPwdEvt;
+                            this.pageRef.page.gcd.DnEdtfName = "";
+                            this.pageRef.page.gcd.tmpCurWantPF = null;
+                            this.pageRef.page.gcd.tmpCutNFId = 0;
                             // The end cut is cleared in both gcd and TL so they stay in step.
-                            this.ie.gs.gcd.tmpCutEF = fileName = "";
+                            this.pageRef.page.gcd.tmpCutEF = fileName = "";
                             TL.CutEFile = fileName;
-                            this.ie.gs.mRe.code = 723517440U;
-                            this.ie.gs.mRe.cmd = "0";
-                            Main.SetMSG(this.ie.gs.mRe);
-                            if (this.ie.gs.lfiles.Count > 0)
+                            this.pageRef.page.mRe.code = 723517440U;
+                            this.pageRef.page.mRe.cmd = "0";
+                            Main.SetMSG(this.pageRef.page.mRe);
+                            if (this.pageRef.page.lfiles.Count > 0)
                             {
-                                this.ie.gs.lfiles.Clear();
+                                this.pageRef.page.lfiles.Clear();
                                 Main.OutLog("lfiles clear[3]");
                             }
-                            this.ie.gs.ProcessRmAesLIB(RmAES.Status._lx_Stamp, "1");
-                            this.ie.gs.mRp.code = 553648130U;
-                            Main.SetCMD(this.ie.gs.mRp);
+                            this.pageRef.page.ProcessRmAesLIB(RmAES.Status._lx_Stamp, "1");
+                            this.pageRef.page.mRp.code = 553648130U;
+                            Main.SetCMD(this.pageRef.page.mRp);
                         }
                     }
                     // The slider's rotation values are refreshed only after a cut reset, once all
                     // the buttons and marks above have been set.
                     if (cutReset == 1)
-                        this.ie.gs.Slide.RotUpdateVarTemp();
+                        this.pageRef.page.Slide.RotUpdateVarTemp();
                 }
                 PrilaVia.RMPB_INFO rmpb_info1 = new PrilaVia.RMPB_INFO();
                 rmpb_info1.code = PrilaVia.State._rm_UIUPDATE_RATE;
                 rmpb_info1.data = "FTP";
-                this.ie.gs.cbDataOut(null, new PrilaVia.MainPageEventArgs { rpbInfo = rmpb_info1 });
-                this.ie.gs.gcd.aFile0 = "";
-                if ((this.ie.gs.state & bState.rmWait5MinDnFld) == bState.rmWait5MinDnFld)
-                    this.ie.gs.state = this.ie.gs.state ^ bState.rmWait5MinDnFld;
-                if ((this.ie.gs.state & bState.rmDn2Fld) == bState.rmDn2Fld)
+                this.pageRef.page.cbDataOut(null, new PrilaVia.MainPageEventArgs { rpbInfo = rmpb_info1 });
+                this.pageRef.page.gcd.aFile0 = "";
+                if ((this.pageRef.page.state & bState.rmWait5MinDnFld) == bState.rmWait5MinDnFld)
+                    this.pageRef.page.state = this.pageRef.page.state ^ bState.rmWait5MinDnFld;
+                if ((this.pageRef.page.state & bState.rmDn2Fld) == bState.rmDn2Fld)
                 {
                     // ReNewFldING is cleared before ReInialize so the slider is rebuilt from the
                     // new list.
-                    if ((this.ie.gs.Slide.state & RmSlider.rState.ReNewFldING) == RmSlider.rState.ReNewFldING)
-                        this.ie.gs.Slide.state ^= RmSlider.rState.ReNewFldING;
-                    this.ie.gs.Slide.ReInialize(this.ie.gs.rds);
-                    if (!string.IsNullOrEmpty(this.ie.gs.gcd.strPlaySIdxFN) && !string.IsNullOrEmpty(this.ie.gs.gcd.CurWantPFile))
+                    if ((this.pageRef.page.Slide.state & RmSlider.rState.ReNewFldING) == RmSlider.rState.ReNewFldING)
+                        this.pageRef.page.Slide.state ^= RmSlider.rState.ReNewFldING;
+                    this.pageRef.page.Slide.ReInialize(this.pageRef.page.rds);
+                    if (!string.IsNullOrEmpty(this.pageRef.page.gcd.strPlaySIdxFN) && !string.IsNullOrEmpty(this.pageRef.page.gcd.CurWantPFile))
                     {
                         // These predicates are cached once but read gcd fields on each call, so
                         // later changes to CurWantPFile and strPlaySIdxFN are still seen.
-                        if (this.ie.gz == null)
-                            this.ie.gz = x => x.Substring(2, 16) == this.ie.gs.gcd.CurWantPFile.Replace("_", "").Replace("-", "").Substring(0, 16);
-                        wantIdx = this.ie.gs.rds.AllFile.FindIndex(this.ie.gz);
-                        if (this.ie.ha == null)
-                            this.ie.ha = x => x.Substring(2, 16) == this.ie.gs.gcd.strPlaySIdxFN.Substring(0, 16);
-                        this.ie.gs.gcd.v.PlayStartIndex = this.ie.gs.rds.AllFile.FindIndex(this.ie.ha);
-                        Main.OutLog("<<< 1. gcd.v.PlayStartIndex : " + this.ie.gs.gcd.v.PlayStartIndex.ToString() + " >>> gcd.CurWantPFile : " + this.ie.gs.gcd.CurWantPFile);
+                        if (this.pageRef.isWantFile == null)
+                            this.pageRef.isWantFile = x => x.Substring(2, 16) == this.pageRef.page.gcd.CurWantPFile.Replace("_", "").Replace("-", "").Substring(0, 16);
+                        wantIdx = this.pageRef.page.rds.AllFile.FindIndex(this.pageRef.isWantFile);
+                        if (this.pageRef.isPlayStart == null)
+                            this.pageRef.isPlayStart = x => x.Substring(2, 16) == this.pageRef.page.gcd.strPlaySIdxFN.Substring(0, 16);
+                        this.pageRef.page.gcd.v.PlayStartIndex = this.pageRef.page.rds.AllFile.FindIndex(this.pageRef.isPlayStart);
+                        Main.OutLog("<<< 1. gcd.v.PlayStartIndex : " + this.pageRef.page.gcd.v.PlayStartIndex.ToString() + " >>> gcd.CurWantPFile : " + this.pageRef.page.gcd.CurWantPFile);
                         // If the play start file is gone, play starts from the oldest entry and
                         // its name is stored without the prefix.
-                        if (this.ie.gs.gcd.v.PlayStartIndex < 0)
+                        if (this.pageRef.page.gcd.v.PlayStartIndex < 0)
                         {
-                            this.ie.gs.gcd.v.PlayStartIndex = this.ie.gs.rds.AllFile.Count - 1;
-                            this.ie.gs.gcd.strPlaySIdxFN = this.ie.gs.rds.AllFile[this.ie.gs.gcd.v.PlayStartIndex].Substring(2);
+                            this.pageRef.page.gcd.v.PlayStartIndex = this.pageRef.page.rds.AllFile.Count - 1;
+                            this.pageRef.page.gcd.strPlaySIdxFN = this.pageRef.page.rds.AllFile[this.pageRef.page.gcd.v.PlayStartIndex].Substring(2);
                         }
                         // Auto-play is scheduled when it was requested, or when the wanted file
                         // cannot be found. The 1-second clock is created only once; later calls
                         // reuse the running one.
-                        if ((this.ie.gs.state & bState.rmDn2FldAutoPlay) == bState.rmDn2FldAutoPlay || wantIdx < 0)
+                        if ((this.pageRef.page.state & bState.rmDn2FldAutoPlay) == bState.rmDn2FldAutoPlay || wantIdx < 0)
                         {
-                            if ((this.ie.gs.state & bState.rmDn2FldAutoPlay) == bState.rmDn2FldAutoPlay)
-                                this.ie.gs.state = this.ie.gs.state ^ bState.rmDn2FldAutoPlay;
-                            if (this.ie.gs.AutoPlayClock == null)
+                            if ((this.pageRef.page.state & bState.rmDn2FldAutoPlay) == bState.rmDn2FldAutoPlay)
+                                this.pageRef.page.state = this.pageRef.page.state ^ bState.rmDn2FldAutoPlay;
+                            if (this.pageRef.page.AutoPlayClock == null)
                             {
-                                this.ie.gs.AutoPlayClock = new DispatcherTimer();
-                                this.ie.gs.AutoPlayClock.Interval = TimeSpan.FromSeconds(1.0);
-                                this.ie.gs.AutoPlayClock.Tick += new EventHandler(this.ie.gs._AutoPlay_Tick);
-                                this.ie.gs.AutoPlayClock.Start();
+                                this.pageRef.page.AutoPlayClock = new DispatcherTimer();
+                                this.pageRef.page.AutoPlayClock.Interval = TimeSpan.FromSeconds(1.0);
+                                this.pageRef.page.AutoPlayClock.Tick += new EventHandler(this.pageRef.page._AutoPlay_Tick);
+                                this.pageRef.page.AutoPlayClock.Start();
                             }
                         }
                         else if (wantIdx >= 0)
                         {
-                            isChecked = this.ie.gs.ClipStartBtn.IsChecked;
+                            isChecked = this.pageRef.page.ClipStartBtn.IsChecked;
                             if (isChecked.GetValueOrDefault())
-                                this.ie.gs.Slide.SetCursorPos(wantIdx, 0);
+                                this.pageRef.page.Slide.SetCursorPos(wantIdx, 0);
                             // The cursor track is drawn only after the first load.
-                            if ((this.ie.gs.state & bState.rmfirstTime) != bState.rmfirstTime)
-                                this.ie.gs.Slide.SetCursorTrack(this.ie.gs.gcd.v.PlayStartIndex, wantIdx);
+                            if ((this.pageRef.page.state & bState.rmfirstTime) != bState.rmfirstTime)
+                                this.pageRef.page.Slide.SetCursorTrack(this.pageRef.page.gcd.v.PlayStartIndex, wantIdx);
                             // A remembered download is started only while the download prompt is
                             // hidden. It is then cleared so it runs once.
-                            if (!string.IsNullOrEmpty(this.ie.gs.gcd.LastWantDnAvi) && this.ie.gs.DnPmt.Visibility == Visibility.Hidden)
+                            if (!string.IsNullOrEmpty(this.pageRef.page.gcd.LastWantDnAvi) && this.pageRef.page.DnPmt.Visibility == Visibility.Hidden)
                             {
-                                this.ie.gs.ProcessFtpLIB(FTP.Status._dnfile, this.ie.gs.gcd.LastWantDnAvi);
-                                this.ie.gs.gcd.LastWantDnAvi = null;
+                                this.pageRef.page.ProcessFtpLIB(FTP.Status._dnfile, this.pageRef.page.gcd.LastWantDnAvi);
+                                this.pageRef.page.gcd.LastWantDnAvi = null;
                             }
                         }
                     }
-                    else if ((this.ie.gs.state & bState.rmDn2FldAutoPlay) == bState.rmDn2FldAutoPlay)
+                    else if ((this.pageRef.page.state & bState.rmDn2FldAutoPlay) == bState.rmDn2FldAutoPlay)
                     {
-                        this.ie.gs.state = this.ie.gs.state ^ bState.rmDn2FldAutoPlay;
-                        if (this.ie.gs.AutoPlayClock == null)
+                        this.pageRef.page.state = this.pageRef.page.state ^ bState.rmDn2FldAutoPlay;
+                        if (this.pageRef.page.AutoPlayClock == null)
                         {
-                            this.ie.gs.AutoPlayClock = new DispatcherTimer();
-                            this.ie.gs.AutoPlayClock.Interval = TimeSpan.FromSeconds(1.0);
-                            this.ie.gs.AutoPlayClock.Tick += new EventHandler(this.ie.gs._AutoPlay_Tick);
-                            this.ie.gs.AutoPlayClock.Start();
+                            this.pageRef.page.AutoPlayClock = new DispatcherTimer();
+                            this.pageRef.page.AutoPlayClock.Interval = TimeSpan.FromSeconds(1.0);
+                            this.pageRef.page.AutoPlayClock.Tick += new EventHandler(this.pageRef.page._AutoPlay_Tick);
+                            this.pageRef.page.AutoPlayClock.Start();
                         }
                     }
                     PrilaVia.RMPB_INFO rmpb_info2 = new PrilaVia.RMPB_INFO();
                     rmpb_info2.code = PrilaVia.State._rm_GET_FILELIST;
                     rmpb_info2.data = "3";
-                    this.ie.gs.cbDataOut(null, new PrilaVia.MainPageEventArgs { rpbInfo = rmpb_info2 });
+                    this.pageRef.page.cbDataOut(null, new PrilaVia.MainPageEventArgs { rpbInfo = rmpb_info2 });
                     // The rmDn2Fld flag is known to be set here, so XOR clears it.
-                    this.ie.gs.state = this.ie.gs.state ^ bState.rmDn2Fld;
+                    this.pageRef.page.state = this.pageRef.page.state ^ bState.rmDn2Fld;
                 }
                 else
                 {
                     // Without a folder download pending, a new 40 ms tick clock is created on
                     // every call.
-                    this.ie.gs.TickClock = new DispatcherTimer();
-                    this.ie.gs.TickClock.Interval = TimeSpan.FromMilliseconds(40.0);
-                    this.ie.gs.TickClock.Tick += new EventHandler(this.ie.gs._5S_Tick);
-                    this.ie.gs.TickClock.Start();
+                    this.pageRef.page.TickClock = new DispatcherTimer();
+                    this.pageRef.page.TickClock.Interval = TimeSpan.FromMilliseconds(40.0);
+                    this.pageRef.page.TickClock.Tick += new EventHandler(this.pageRef.page._5S_Tick);
+                    this.pageRef.page.TickClock.Start();
                 }
                 // On the first load, a download queued before the list arrived is started now and
                 // then forgotten.
-                if ((this.ie.gs.state & bState.rmfirstTime) == bState.rmfirstTime && !string.IsNullOrEmpty(this.ie.gs.gcd.LastWantDnAvi))
+                if ((this.pageRef.page.state & bState.rmfirstTime) == bState.rmfirstTime && !string.IsNullOrEmpty(this.pageRef.page.gcd.LastWantDnAvi))
                 {
-                    this.ie.gs.ProcessFtpLIB(FTP.Status._dnfile, this.ie.gs.gcd.LastWantDnAvi);
-                    this.ie.gs.gcd.LastWantDnAvi = null;
+                    this.pageRef.page.ProcessFtpLIB(FTP.Status._dnfile, this.pageRef.page.gcd.LastWantDnAvi);
+                    this.pageRef.page.gcd.LastWantDnAvi = null;
                 }
-                if ((this.ie.gs.state & bState.rmUiDnEnd) == bState.rmUiDnEnd)
+                if ((this.pageRef.page.state & bState.rmUiDnEnd) == bState.rmUiDnEnd)
                 {
-                    this.ie.gs.state = this.ie.gs.state ^ bState.rmUiDnEnd;
-                    if (!string.IsNullOrEmpty(this.ie.gs.gcd.CurWantPFile))
+                    this.pageRef.page.state = this.pageRef.page.state ^ bState.rmUiDnEnd;
+                    if (!string.IsNullOrEmpty(this.pageRef.page.gcd.CurWantPFile))
                     {
                         // Only 14 characters are matched here, down to the minute, where the
                         // matches above use 16.
-                        if (this.ie.hb == null)
-                            this.ie.hb = x => x.Substring(2, 14) == this.ie.gs.gcd.CurWantPFile.Replace("_", "").Replace("-", "").Substring(0, 14);
-                        int wantPos = this.ie.gs.rds.AllFile.FindIndex(this.ie.hb);
+                        if (this.pageRef.isWantMinute == null)
+                            this.pageRef.isWantMinute = x => x.Substring(2, 14) == this.pageRef.page.gcd.CurWantPFile.Replace("_", "").Replace("-", "").Substring(0, 14);
+                        int wantPos = this.pageRef.page.rds.AllFile.FindIndex(this.pageRef.isWantMinute);
                         if (wantPos >= 0)
-                            this.ie.gs.Slide.SetCursorPos(wantPos, 0);
+                            this.pageRef.page.Slide.SetCursorPos(wantPos, 0);
                     }
                 }
-                if ((this.ie.gs.state & bState.rmTagClkSafeRot) == bState.rmTagClkSafeRot)
-                    this.ie.gs.state = this.ie.gs.state ^ bState.rmTagClkSafeRot;
-                if ((this.ie.gs.state & bState.rmDnRotFAL) == bState.rmDnRotFAL)
-                    this.ie.gs.state = this.ie.gs.state ^ bState.rmDnRotFAL;
-                if (this.ie.gs.RotWaitClock == null)
+                if ((this.pageRef.page.state & bState.rmTagClkSafeRot) == bState.rmTagClkSafeRot)
+                    this.pageRef.page.state = this.pageRef.page.state ^ bState.rmTagClkSafeRot;
+                if ((this.pageRef.page.state & bState.rmDnRotFAL) == bState.rmDnRotFAL)
+                    this.pageRef.page.state = this.pageRef.page.state ^ bState.rmDnRotFAL;
+                if (this.pageRef.page.RotWaitClock == null)
                 {
                     // AllFile[0] must exist here, so an empty list would throw.
-                    DateTime dateTime = DateTime.ParseExact(this.ie.gs.rds.AllFile[0].Substring(2, 12), "yyMMddHHmmss", CultureInfo.CurrentCulture);
+                    DateTime dateTime = DateTime.ParseExact(this.pageRef.page.rds.AllFile[0].Substring(2, 12), "yyMMddHHmmss", CultureInfo.CurrentCulture);
                     // Seconds until just past the next 5-minute boundary of the newest file, plus
                     // 2 s for each unit of its last three characters. Example: minute 12, second
                     // 30, suffix "005" gives (4-2)*60 + (60-30) + 10 = 160.
-                    int waitSec = (4 - dateTime.Minute % 5) * 60 + (60 - dateTime.Second) + Convert.ToInt32(this.ie.gs.rds.AllFile[0].Substring(this.ie.gs.rds.AllFile[0].Length - 3)) * 2;
+                    int waitSec = (4 - dateTime.Minute % 5) * 60 + (60 - dateTime.Second) + Convert.ToInt32(this.pageRef.page.rds.AllFile[0].Substring(this.pageRef.page.rds.AllFile[0].Length - 3)) * 2;
                     // In set01m mode, waits under 15 s are raised to 18 s.
-                    if ((this.ie.gs.state & bState.set01m) == bState.set01m && waitSec < 15)
+                    if ((this.pageRef.page.state & bState.set01m) == bState.set01m && waitSec < 15)
                         waitSec = 18;
                     Main.OutLog("        >>>>>>>>2 [ _RotWait_(" + waitSec.ToString() + ")SecTick ]");
-                    this.ie.gs.TmTargetValue = (ushort)waitSec;
-                    this.ie.gs.RotWaitClock = new DispatcherTimer();
-                    this.ie.gs.RotWaitClock.Interval = TimeSpan.FromSeconds(1.0);
-                    this.ie.gs.RotWaitClock.Tick += new EventHandler(this.ie.gs._RotWait_5MinTick);
-                    this.ie.gs.RotWaitClock.Start();
+                    this.pageRef.page.TmTargetValue = (ushort)waitSec;
+                    this.pageRef.page.RotWaitClock = new DispatcherTimer();
+                    this.pageRef.page.RotWaitClock.Interval = TimeSpan.FromSeconds(1.0);
+                    this.pageRef.page.RotWaitClock.Tick += new EventHandler(this.pageRef.page._RotWait_5MinTick);
+                    this.pageRef.page.RotWaitClock.Start();
                     // The folder download flag is dropped once the rotation wait is armed.
-                    if ((this.ie.gs.state & bState.rmDn2Fld) == bState.rmDn2Fld)
-                        this.ie.gs.state = this.ie.gs.state ^ bState.rmDn2Fld;
+                    if ((this.pageRef.page.state & bState.rmDn2Fld) == bState.rmDn2Fld)
+                        this.pageRef.page.state = this.pageRef.page.state ^ bState.rmDn2Fld;
                 }
             }
         }
@@ -463,159 +463,159 @@ namespace UiRemote
             internal bool il(string x4) => x4 == this.s4;
         }
 
-        private sealed class am
+        private sealed class NextClipPos
         {
-            public int k;
-            public Main.ai im;
+            public int nextIdx;
+            public Main.PageRef pageRef;
         }
 
-        private sealed class an
+        private sealed class NextClipFetch
         {
-            public string SS1;
-            public int ke;
-            public int r1;
-            public Main.am io;
+            public string nextAvi;
+            public int wantIdx;
+            public int dnLead;
+            public Main.NextClipPos pos;
 
             /// <summary>
             /// Handles a clip download request. If download is unchecked, the request is matched
             /// against the cut range. If it is checked and below the threshold, it is fetched at
             /// once on tab 1. Otherwise it is remembered in LastWantDnAvi.
             /// </summary>
-            internal void iq()
+            internal void Run()
             {
-                bool? download = this.io.im.gs.DownloadBtn.IsChecked;
+                bool? download = this.pos.pageRef.page.DownloadBtn.IsChecked;
                 if (download == false)
                 {
-                    this.io.im.gs.mRe.code = 723517440U;
-                    this.io.im.gs.mRe.cmd = "3";
-                    Main.SetMSG(this.io.im.gs.mRe);
+                    this.pos.pageRef.page.mRe.code = 723517440U;
+                    this.pos.pageRef.page.mRe.cmd = "3";
+                    Main.SetMSG(this.pos.pageRef.page.mRe);
                     // Waits at most about 0.9 s for a folder download to finish, and does not fail
                     // if it is still running.
-                    for (int index = 0; (this.io.im.gs.state & bState.rmDn2Fld) == bState.rmDn2Fld && index < 9; ++index)
+                    for (int index = 0; (this.pos.pageRef.page.state & bState.rmDn2Fld) == bState.rmDn2Fld && index < 9; ++index)
                         Thread.Sleep(100);
                     // An older remembered download is dropped while an end cut is set, so it
                     // cannot override the clip range.
-                    if (!string.IsNullOrEmpty(this.io.im.gs.gcd.LastWantDnAvi) && !string.IsNullOrEmpty(TL.CutEFile))
-                        this.io.im.gs.gcd.LastWantDnAvi = null;
-                    // SS1 is compared from index 2 to skip its prefix, over 17 characters. A file
+                    if (!string.IsNullOrEmpty(this.pos.pageRef.page.gcd.LastWantDnAvi) && !string.IsNullOrEmpty(TL.CutEFile))
+                        this.pos.pageRef.page.gcd.LastWantDnAvi = null;
+                    // nextAvi is compared from index 2 to skip its prefix, over 17 characters. A file
                     // between the start and end cuts is downloaded directly.
-                    if (string.Compare(this.SS1, 2, TL.CutEFile, 0, 17) <= 0 && string.Compare(this.SS1, 2, TL.CutSFile, 0, 17) >= 0)
+                    if (string.Compare(this.nextAvi, 2, TL.CutEFile, 0, 17) <= 0 && string.Compare(this.nextAvi, 2, TL.CutSFile, 0, 17) >= 0)
                     {
-                        Main.OutLog("~~~~ ((( SSSS1: " + this.SS1 + " ))) ~~~~ ");
-                        this.io.im.gs.mRe.code = 184814336U;
-                        this.io.im.gs.mRe.cmd = "5";
-                        Main.SetMSG(this.io.im.gs.mRe);
-                        this.io.im.gs.mRe.code = 723517440U;
-                        this.io.im.gs.mRe.cmd = "2";
-                        Main.SetMSG(this.io.im.gs.mRe);
-                        this.io.im.gs.ProcessFtpLIB(FTP.Status._dnfile, this.SS1);
+                        Main.OutLog("~~~~ ((( SSSS1: " + this.nextAvi + " ))) ~~~~ ");
+                        this.pos.pageRef.page.mRe.code = 184814336U;
+                        this.pos.pageRef.page.mRe.cmd = "5";
+                        Main.SetMSG(this.pos.pageRef.page.mRe);
+                        this.pos.pageRef.page.mRe.code = 723517440U;
+                        this.pos.pageRef.page.mRe.cmd = "2";
+                        Main.SetMSG(this.pos.pageRef.page.mRe);
+                        this.pos.pageRef.page.ProcessFtpLIB(FTP.Status._dnfile, this.nextAvi);
                     }
-                    else if (string.Compare(this.SS1, 2, TL.CutEFile, 0, 17) <= 0 && string.Compare(this.SS1, 2, TL.CutSFile, 0, 17) <= 0)
+                    else if (string.Compare(this.nextAvi, 2, TL.CutEFile, 0, 17) <= 0 && string.Compare(this.nextAvi, 2, TL.CutSFile, 0, 17) <= 0)
                     {
-                        // The requested file is before the start cut. Index ke is fetched if it is
-                        // known, otherwise the start cut entry when k is past both cut indices.
+                        // The requested file is before the start cut. Index wantIdx is fetched if it is
+                        // known, otherwise the start cut entry when nextIdx is past both cut indices.
                         // Otherwise the request is remembered.
-                        if (this.ke >= 0)
+                        if (this.wantIdx >= 0)
                         {
-                            string dnFile = this.io.im.gs.rds.AllFile[this.ke].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
-                            Main.OutLog("~~~~[1] ((( ke: " + this.ke.ToString() + " ))) ~~~~ , DnFile: " + dnFile);
-                            this.io.im.gs.mRe.code = 184814336U;
-                            this.io.im.gs.mRe.cmd = "5";
-                            Main.SetMSG(this.io.im.gs.mRe);
-                            this.io.im.gs.mRe.code = 723517440U;
-                            this.io.im.gs.mRe.cmd = "2";
-                            Main.SetMSG(this.io.im.gs.mRe);
-                            this.io.im.gs.ProcessFtpLIB(FTP.Status._dnfile, dnFile);
+                            string dnFile = this.pos.pageRef.page.rds.AllFile[this.wantIdx].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
+                            Main.OutLog("~~~~[1] ((( ke: " + this.wantIdx.ToString() + " ))) ~~~~ , DnFile: " + dnFile);
+                            this.pos.pageRef.page.mRe.code = 184814336U;
+                            this.pos.pageRef.page.mRe.cmd = "5";
+                            Main.SetMSG(this.pos.pageRef.page.mRe);
+                            this.pos.pageRef.page.mRe.code = 723517440U;
+                            this.pos.pageRef.page.mRe.cmd = "2";
+                            Main.SetMSG(this.pos.pageRef.page.mRe);
+                            this.pos.pageRef.page.ProcessFtpLIB(FTP.Status._dnfile, dnFile);
                         }
-                        else if (this.io.k > TL.nStartId && this.io.k > TL.nEndID)
+                        else if (this.pos.nextIdx > TL.nStartId && this.pos.nextIdx > TL.nEndID)
                         {
-                            string dnFile = this.io.im.gs.rds.AllFile[TL.nStartId].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
-                            Main.OutLog("~~~~[2] ((( ke: " + this.ke.ToString() + " ))) ~~~~ , DnFile: " + dnFile);
-                            this.io.im.gs.mRe.code = 723517440U;
-                            this.io.im.gs.mRe.cmd = "2";
-                            Main.SetMSG(this.io.im.gs.mRe);
-                            this.io.im.gs.ProcessFtpLIB(FTP.Status._dnfile, dnFile);
+                            string dnFile = this.pos.pageRef.page.rds.AllFile[TL.nStartId].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
+                            Main.OutLog("~~~~[2] ((( ke: " + this.wantIdx.ToString() + " ))) ~~~~ , DnFile: " + dnFile);
+                            this.pos.pageRef.page.mRe.code = 723517440U;
+                            this.pos.pageRef.page.mRe.cmd = "2";
+                            Main.SetMSG(this.pos.pageRef.page.mRe);
+                            this.pos.pageRef.page.ProcessFtpLIB(FTP.Status._dnfile, dnFile);
                         }
                         else
                         {
-                            Main.OutLog("~~~~[3] ((( ke: " + this.ke.ToString() + " ))) ~~~~ , LastWantDnAvi: " + this.SS1);
-                            this.io.im.gs.gcd.LastWantDnAvi = this.SS1;
+                            Main.OutLog("~~~~[3] ((( ke: " + this.wantIdx.ToString() + " ))) ~~~~ , LastWantDnAvi: " + this.nextAvi);
+                            this.pos.pageRef.page.gcd.LastWantDnAvi = this.nextAvi;
                         }
                     }
                     else
                     {
-                        if (this.io.k > TL.nStartId && this.io.k > TL.nEndID)
+                        if (this.pos.nextIdx > TL.nStartId && this.pos.nextIdx > TL.nEndID)
                         {
-                            string dnFile = this.io.im.gs.rds.AllFile[TL.nStartId].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
-                            Main.OutLog("~~~~[4] ((( ke: " + this.ke.ToString() + " ))) ~~~~ , DnFile: " + dnFile);
-                            this.io.im.gs.mRe.code = 723517440U;
-                            this.io.im.gs.mRe.cmd = "2";
-                            Main.SetMSG(this.io.im.gs.mRe);
-                            this.io.im.gs.ProcessFtpLIB(FTP.Status._dnfile, dnFile);
+                            string dnFile = this.pos.pageRef.page.rds.AllFile[TL.nStartId].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
+                            Main.OutLog("~~~~[4] ((( ke: " + this.wantIdx.ToString() + " ))) ~~~~ , DnFile: " + dnFile);
+                            this.pos.pageRef.page.mRe.code = 723517440U;
+                            this.pos.pageRef.page.mRe.cmd = "2";
+                            Main.SetMSG(this.pos.pageRef.page.mRe);
+                            this.pos.pageRef.page.ProcessFtpLIB(FTP.Status._dnfile, dnFile);
                         }
                         else
                         {
-                            Main.OutLog("~~~~[5] ((( ke: " + this.ke.ToString() + " ))) ~~~~ , LastWantDnAvi: " + this.SS1);
-                            this.io.im.gs.mRe.code = 723517440U;
-                            this.io.im.gs.mRe.cmd = "3";
-                            Main.SetMSG(this.io.im.gs.mRe);
-                            this.io.im.gs.gcd.LastWantDnAvi = this.SS1;
+                            Main.OutLog("~~~~[5] ((( ke: " + this.wantIdx.ToString() + " ))) ~~~~ , LastWantDnAvi: " + this.nextAvi);
+                            this.pos.pageRef.page.mRe.code = 723517440U;
+                            this.pos.pageRef.page.mRe.cmd = "3";
+                            Main.SetMSG(this.pos.pageRef.page.mRe);
+                            this.pos.pageRef.page.gcd.LastWantDnAvi = this.nextAvi;
                             // The start cut file is present in neither AppData form, and the
                             // prompt does not show 99 or 100 percent. In that case the start cut
                             // file is fetched first, provided a start mark exists.
-                            if (!File.Exists(this.io.im.gs.RmGv.Path.AppData + "\\" + TL.CutSFile + ".avi") && !File.Exists(this.io.im.gs.RmGv.Path.AppData + "\\AVI\\" + TL.CutSFile.Substring(0, 17) + ".h264") && !this.io.im.gs.DnPmt.Txt1.Content.ToString().Contains("100") && !this.io.im.gs.DnPmt.Txt1.Content.ToString().Contains("99"))
+                            if (!File.Exists(this.pos.pageRef.page.RmGv.Path.AppData + "\\" + TL.CutSFile + ".avi") && !File.Exists(this.pos.pageRef.page.RmGv.Path.AppData + "\\AVI\\" + TL.CutSFile.Substring(0, 17) + ".h264") && !this.pos.pageRef.page.DnPmt.Txt1.Content.ToString().Contains("100") && !this.pos.pageRef.page.DnPmt.Txt1.Content.ToString().Contains("99"))
                             {
-                                if (this.io.im.gs.Slide.CutS >= 0)
+                                if (this.pos.pageRef.page.Slide.CutS >= 0)
                                 {
                                     Main.OutLog("AppData folder isn't found CutSAviFile: " + TL.CutSFile);
-                                    this.io.im.gs.state = this.io.im.gs.state | bState.rmDnSEdtNothFile;
-                                    this.io.im.gs.mRe.code = 723517440U;
-                                    this.io.im.gs.mRe.cmd = "2";
-                                    Main.SetMSG(this.io.im.gs.mRe);
-                                    this.io.im.gs.ProcessFtpLIB(FTP.Status._dnfile, this.io.im.gs.rds.AllFile[this.io.im.gs.Slide.CutS].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-"));
+                                    this.pos.pageRef.page.state = this.pos.pageRef.page.state | bState.rmDnSEdtNothFile;
+                                    this.pos.pageRef.page.mRe.code = 723517440U;
+                                    this.pos.pageRef.page.mRe.cmd = "2";
+                                    Main.SetMSG(this.pos.pageRef.page.mRe);
+                                    this.pos.pageRef.page.ProcessFtpLIB(FTP.Status._dnfile, this.pos.pageRef.page.rds.AllFile[this.pos.pageRef.page.Slide.CutS].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-"));
                                 }
                             }
-                            else if (this.io.im.gs.gcd.lsCmd.Count > 0 && (this.io.im.gs.state & bState.ffmgProc) != bState.ffmgProc)
+                            else if (this.pos.pageRef.page.gcd.lsCmd.Count > 0 && (this.pos.pageRef.page.state & bState.ffmgProc) != bState.ffmgProc)
                             {
-                                this.io.im.gs.state = this.io.im.gs.state | bState.ffmgProc;
-                                this.io.im.gs.ProcessRmAesLIB(RmAES.Status._lx_Stamp_one, "10");
+                                this.pos.pageRef.page.state = this.pos.pageRef.page.state | bState.ffmgProc;
+                                this.pos.pageRef.page.ProcessRmAesLIB(RmAES.Status._lx_Stamp_one, "10");
                                 string[] separator = new string[1]
                                 {
                                     ";"
                                 };
-                                string[] strArray = this.io.im.gs.gcd.lsCmd[0].Split(separator, StringSplitOptions.RemoveEmptyEntries);
-                                this.io.im.gs.gcd.sw.Write(strArray[0] + " \r\n");
-                                this.io.im.gs.gcd.sw.Flush();
+                                string[] strArray = this.pos.pageRef.page.gcd.lsCmd[0].Split(separator, StringSplitOptions.RemoveEmptyEntries);
+                                this.pos.pageRef.page.gcd.sw.Write(strArray[0] + " \r\n");
+                                this.pos.pageRef.page.gcd.sw.Flush();
                             }
                         }
                     }
-                    this.io.im.gs.DnSlwPmt.HideDLG();
+                    this.pos.pageRef.page.DnSlwPmt.HideDLG();
                 }
-                else if (this.r1 < this.io.im.gs.dnTholdValue && (this.io.im.gs.state & bState.rmPwdNeedKeyIn) != bState.rmPwdNeedKeyIn && this.r1 >= -5)
+                else if (this.dnLead < this.pos.pageRef.page.dnTholdValue && (this.pos.pageRef.page.state & bState.rmPwdNeedKeyIn) != bState.rmPwdNeedKeyIn && this.dnLead >= -5)
                 {
-                    if (this.io.im.gs.RmGv.app.TabId == 1)
+                    if (this.pos.pageRef.page.RmGv.app.TabId == 1)
                     {
                         // Polls the live event up to 6 times, 50 ms each, until a wait times out.
-                        for (int index = 0; Main.WaitForSingleObject(this.io.im.gs.gcd.hLiEvt, 50U) != WAIT_TIMEOUT && index < 6; ++index)
+                        for (int index = 0; Main.WaitForSingleObject(this.pos.pageRef.page.gcd.hLiEvt, 50U) != WAIT_TIMEOUT && index < 6; ++index)
                             Thread.Sleep(50);
-                        for (int index = 0; (this.io.im.gs.state & bState.rmDn2Fld) == bState.rmDn2Fld && index < 9; ++index)
+                        for (int index = 0; (this.pos.pageRef.page.state & bState.rmDn2Fld) == bState.rmDn2Fld && index < 9; ++index)
                             Thread.Sleep(100);
-                        this.io.im.gs.ProcessFtpLIB(FTP.Status._dnfile, this.SS1);
+                        this.pos.pageRef.page.ProcessFtpLIB(FTP.Status._dnfile, this.nextAvi);
                     }
                     else
                     {
-                        this.io.im.gs.gcd.testMS = 0;
-                        this.io.im.gs.gcd.LastWantDnAvi = this.SS1;
+                        this.pos.pageRef.page.gcd.testMS = 0;
+                        this.pos.pageRef.page.gcd.LastWantDnAvi = this.nextAvi;
                     }
                 }
                 else
                 {
                     // A pending password entry is cleared, and the file is remembered to be
                     // fetched later.
-                    if ((this.io.im.gs.state & bState.rmPwdNeedKeyIn) == bState.rmPwdNeedKeyIn)
-                        this.io.im.gs.state = this.io.im.gs.state ^ bState.rmPwdNeedKeyIn;
-                    this.io.im.gs.gcd.testMS = 0;
-                    this.io.im.gs.gcd.LastWantDnAvi = this.SS1;
+                    if ((this.pos.pageRef.page.state & bState.rmPwdNeedKeyIn) == bState.rmPwdNeedKeyIn)
+                        this.pos.pageRef.page.state = this.pos.pageRef.page.state ^ bState.rmPwdNeedKeyIn;
+                    this.pos.pageRef.page.gcd.testMS = 0;
+                    this.pos.pageRef.page.gcd.LastWantDnAvi = this.nextAvi;
                 }
             }
         }

@@ -151,35 +151,35 @@ namespace UiRemote
         }
 
         /// <summary>
-        /// Post-processes the loaded root lists (aj.ii): sort, drop strays, trim, arm the timers.
+        /// Post-processes the loaded root lists (RootListPass.Run): sort, drop strays, trim, arm the timers.
         /// </summary>
         protected internal void cbInitAvi()
         {
-            aj a = new aj();
-            a.ie = new ai();
-            a.ie.gs = this;
+            RootListPass a = new RootListPass();
+            a.pageRef = new PageRef();
+            a.pageRef.page = this;
             a.DelmyLst = new List<string>();
-            a.ii();
+            a.Run();
         }
 
         /// <summary>
-        /// The download decision for the next clip SS1 (an.iq). k is the index after SS1's, ke the
-        /// index of the file last asked for, r1 their distance.
+        /// The download decision for the next clip nextAvi (NextClipFetch.Run). nextIdx is the index after
+        /// nextAvi's, wantIdx the index of the file last asked for, dnLead their distance.
         /// </summary>
-        protected internal void Rownd(string SS1, IntPtr hEvt)
+        protected internal void FetchNextClip(string nextAvi, IntPtr hEvt)
         {
-            am m = new am();
-            m.im = new ai();
-            m.im.gs = this;
-            m.k = rds.AllFile.FindIndex(x => x.Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-") == SS1) + 1;
-            an n = new an();
-            n.io = m;
-            n.SS1 = SS1;
-            n.r1 = -1;
-            n.ke = EntryIndex(gcd.CurWantPFile);
-            if (n.ke >= 0 && m.k > 0)
-                n.r1 = n.ke - m.k;
-            n.iq();
+            NextClipPos m = new NextClipPos();
+            m.pageRef = new PageRef();
+            m.pageRef.page = this;
+            m.nextIdx = rds.AllFile.FindIndex(x => x.Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-") == nextAvi) + 1;
+            NextClipFetch n = new NextClipFetch();
+            n.pos = m;
+            n.nextAvi = nextAvi;
+            n.dnLead = -1;
+            n.wantIdx = EntryIndex(gcd.CurWantPFile);
+            if (n.wantIdx >= 0 && m.nextIdx > 0)
+                n.dnLead = n.wantIdx - m.nextIdx;
+            n.Run();
         }
 
         /// <summary>
@@ -321,18 +321,18 @@ namespace UiRemote
             Auto_RePlayEndFile();
         }
 
-        private sealed class ai
+        private sealed class PageRef
         {
-            public Main gs;
-            public Predicate<string> gy;
-            public Predicate<string> gz;
-            public Predicate<string> ha;
-            public Predicate<string> hb;
+            public Main page;
+            public Predicate<string> isFile0;
+            public Predicate<string> isWantFile;
+            public Predicate<string> isPlayStart;
+            public Predicate<string> isWantMinute;
         }
 
-        private sealed partial class aj
+        private sealed partial class RootListPass
         {
-            public ai ie;
+            public PageRef pageRef;
             public List<string> DelmyLst;
         }
 
