@@ -492,15 +492,15 @@ namespace UiRemote
          // A successful download clears the earlier failed-range flag.
          if ((state & bState.inOwRangDnAviFAL) == bState.inOwRangDnAviFAL) state ^= bState.inOwRangDnAviFAL;
 
-         if (gcd.testMS == 0)
+         if (gcd.lastAviTick == 0)
          {
-            OutLog(rs.Info.data + ", testMS is 0");
-            gcd.testMS = Environment.TickCount;
+            OutLog(rs.Info.data + ", lastAviTick is 0");
+            gcd.lastAviTick = Environment.TickCount;
          }
          else
          {
-            OutLog(rs.Info.data + ", AVI下載與上筆檔案時間差: " + (double)((Environment.TickCount - gcd.testMS) / 1000.0000) + " 秒");
-            gcd.testMS = Environment.TickCount;
+            OutLog(rs.Info.data + ", AVI下載與上筆檔案時間差: " + (double)((Environment.TickCount - gcd.lastAviTick) / 1000.0000) + " 秒");
+            gcd.lastAviTick = Environment.TickCount;
          }
 
          // 避免鎖定播放來源以及等待操作檔名重播 少用

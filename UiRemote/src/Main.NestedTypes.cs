@@ -44,7 +44,7 @@ namespace UiRemote
             public string aFile0;
             public string LckAvi;
             public string tmpRotSub;
-            public int testMS;
+            public int lastAviTick;
             public int RotMonitorCnt;
             public List<string> lSublst;
             public List<string> lsCmd;
@@ -395,10 +395,10 @@ namespace UiRemote
                 {
                     // Without a folder download pending, a new 40 ms tick clock is created on
                     // every call.
-                    this.pageRef.page.TickClock = new DispatcherTimer();
-                    this.pageRef.page.TickClock.Interval = TimeSpan.FromMilliseconds(40.0);
-                    this.pageRef.page.TickClock.Tick += new EventHandler(this.pageRef.page._5S_Tick);
-                    this.pageRef.page.TickClock.Start();
+                    this.pageRef.page.InitScaleClock = new DispatcherTimer();
+                    this.pageRef.page.InitScaleClock.Interval = TimeSpan.FromMilliseconds(40.0);
+                    this.pageRef.page.InitScaleClock.Tick += new EventHandler(this.pageRef.page._InitScale_Tick);
+                    this.pageRef.page.InitScaleClock.Start();
                 }
                 // On the first load, a download queued before the list arrived is started now and
                 // then forgotten.
@@ -604,7 +604,7 @@ namespace UiRemote
                     }
                     else
                     {
-                        this.pos.pageRef.page.gcd.testMS = 0;
+                        this.pos.pageRef.page.gcd.lastAviTick = 0;
                         this.pos.pageRef.page.gcd.LastWantDnAvi = this.nextAvi;
                     }
                 }
@@ -614,7 +614,7 @@ namespace UiRemote
                     // fetched later.
                     if ((this.pos.pageRef.page.state & bState.rmPwdNeedKeyIn) == bState.rmPwdNeedKeyIn)
                         this.pos.pageRef.page.state = this.pos.pageRef.page.state ^ bState.rmPwdNeedKeyIn;
-                    this.pos.pageRef.page.gcd.testMS = 0;
+                    this.pos.pageRef.page.gcd.lastAviTick = 0;
                     this.pos.pageRef.page.gcd.LastWantDnAvi = this.nextAvi;
                 }
             }

@@ -664,14 +664,14 @@ namespace UiRemote
 			}
 		}
 
-		protected internal void _5S_Tick(object sender, EventArgs e)
+		protected internal void _InitScale_Tick(object sender, EventArgs e)
 		{
 			// One-shot timer that sets up the scale once data is expected. Any failure is ignored,
 			// so a throw before Stop leaves the timer running.
 			try
 			{
-				this.TickClock.Stop();
-				this.TickClock = null;
+				this.InitScaleClock.Stop();
+				this.InitScaleClock = null;
 				this.Slide.InitializeScale(this.rds);
 				RMPB_INFO rpbInfo = default(RMPB_INFO);
 				rpbInfo.code = PrilaVia.State.rmInitFrash;

@@ -313,11 +313,11 @@ namespace UiRemote
                     }
                     else
                     {
-                        pageRef.page.TickClock = new DispatcherTimer();
-                        // A 40 ms tick drives _5S_Tick when no folder download is pending.
-                        pageRef.page.TickClock.Interval = TimeSpan.FromMilliseconds(40);
-                        pageRef.page.TickClock.Tick += pageRef.page._5S_Tick;
-                        pageRef.page.TickClock.Start();
+                        pageRef.page.InitScaleClock = new DispatcherTimer();
+                        // A 40 ms tick drives _InitScale_Tick when no folder download is pending.
+                        pageRef.page.InitScaleClock.Interval = TimeSpan.FromMilliseconds(40);
+                        pageRef.page.InitScaleClock.Tick += pageRef.page._InitScale_Tick;
+                        pageRef.page.InitScaleClock.Start();
                     }
                 }
                 else

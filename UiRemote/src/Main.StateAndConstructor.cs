@@ -34,7 +34,7 @@ namespace UiRemote
         protected internal DispatcherTimer ChkFFmgClock;
         protected internal DispatcherTimer RotClock;
         protected internal DispatcherTimer FldClock;
-        protected internal DispatcherTimer TickClock;
+        protected internal DispatcherTimer InitScaleClock;
         protected internal DispatcherTimer AviLckClock;
         protected internal DispatcherTimer DnRotClk;
         protected internal DispatcherTimer TabClick30sNotDnRotlst;

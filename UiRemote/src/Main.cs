@@ -102,10 +102,10 @@ namespace UiRemote
                 Thread.Sleep(500);
             }
 
-            if (TickClock != null)
+            if (InitScaleClock != null)
             {
-                TickClock.Stop();
-                TickClock = null;
+                InitScaleClock.Stop();
+                InitScaleClock = null;
             }
 
             try
@@ -430,14 +430,14 @@ namespace UiRemote
             {
                 // The first AVI only records the tick count. Later ones log the seconds since the
                 // previous AVI, so 4500 ticks is logged as 4.5.
-                if (gcd.testMS == 0)
+                if (gcd.lastAviTick == 0)
                 {
-                    gcd.testMS = Environment.TickCount;
+                    gcd.lastAviTick = Environment.TickCount;
                 }
                 else
                 {
-                    OutLog(m.cmd + ", AVI下載與上筆檔案時間差: " + ((Environment.TickCount - gcd.testMS) / 1000d).ToString() + " 秒");
-                    gcd.testMS = Environment.TickCount;
+                    OutLog(m.cmd + ", AVI下載與上筆檔案時間差: " + ((Environment.TickCount - gcd.lastAviTick) / 1000d).ToString() + " 秒");
+                    gcd.lastAviTick = Environment.TickCount;
                 }
 
                 // A finished AVI download is handed straight to AES decryption.

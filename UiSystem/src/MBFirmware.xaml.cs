@@ -29,11 +29,11 @@ namespace UiSystem
         /// <value>Internal use only.</value>
         protected DispatcherTimer Clock500MS;
         /// <summary>
-        /// cnt counts 500 ms ticks and drives both the bar and the end of the run. cc stays 0 until
-        /// UpdateMSGContent reports type 0 (cc 1) or type 1 (cc 2).
+        /// cnt counts 500 ms ticks and drives both the bar and the end of the run. upgradeType stays 0 until
+        /// UpdateMSGContent reports type 0 (upgradeType 1) or type 1 (upgradeType 2).
         /// </summary>
         protected ushort cnt;           // sequence state
-        protected byte cc;              // upgrade type mode.
+        protected byte upgradeType;              // upgrade type mode.
         protected string MessageTextShow;
 
         protected string strLang;       // language
@@ -80,7 +80,7 @@ namespace UiSystem
                 // message shorter than three characters would make Substring throw.
                 Text.Content = MessageTextShow.Substring(0, MessageTextShow.Length - 3 + (cnt%4));
             }
-            OutLog(" cc: " + cc.ToString() + ", cnt: " + cnt.ToString());
+            OutLog(" upgradeType: " + upgradeType.ToString() + ", cnt: " + cnt.ToString());
 
             if (cnt < 100) {
                 // Each cell is current for 9 ticks, 4.5 s at 500 ms. cnt 0-8 lights Gd01 and 9-17
@@ -128,7 +128,7 @@ namespace UiSystem
                         break;
                  }
             }
-            else if (1 == cc && 100 == cnt) {    //   indivisual version
+            else if (1 == upgradeType && 100 == cnt) {    //   indivisual version
                 Gd01.Visibility = Visibility.Hidden;
                 Gd02.Visibility = Visibility.Hidden;
                 Gd03.Visibility = Visibility.Hidden;
@@ -163,7 +163,7 @@ namespace UiSystem
                 T3.Visibility = Visibility.Visible;
                 T4.Visibility = Visibility.Visible;
             }
-            else if (2 == cc && 126 == cnt) {   // dist's version
+            else if (2 == upgradeType && 126 == cnt) {   // dist's version
                 Gd01.Visibility = Visibility.Hidden;
                 Gd02.Visibility = Visibility.Hidden;
                 Gd03.Visibility = Visibility.Hidden;
@@ -221,7 +221,7 @@ namespace UiSystem
                 // The increment below still runs once after this, leaving cnt at 1.
                 // UpgradeRunBtn_Click overwrites it when it starts a new timer.
                 cnt = 0;
-                cc = 0;
+                upgradeType = 0;
             }
             // All values this class assigns are below 201 and every run closes at 201, so the wrap
             // at 65535 is not reached from them.
@@ -319,16 +319,16 @@ namespace UiSystem
             else{
                 MessageTextShow = Path.GetFileName(fPathShow.Text).Replace("_", "__") + "  ファームウェアの更新 ...";
             }
-            // Type 0 applies only while cc is below 2, so once type 1 has set cc to 2 a later type
+            // Type 0 applies only while upgradeType is below 2, so once type 1 has set upgradeType to 2 a later type
             // 0 cannot switch it back. cnt 17 is the last tick on Gd02. Type 1 restarts the bar at
             // Gd01 with cnt 3.
-            if (0 == type && cc < 2) {
-                cc = 1;
+            if (0 == type && upgradeType < 2) {
+                upgradeType = 1;
                 cnt = 17;
             }
             else if (1 == type)
             {
-                cc = 2;
+                upgradeType = 2;
                 cnt = 3;
             }
         }
@@ -634,11 +634,11 @@ namespace UiSystem
             Gd11.Visibility = Visibility.Visible;
             Gd12.Visibility = Visibility.Visible;
 
-            // A timer left running from an earlier start is reused, and cnt and cc then keep their
+            // A timer left running from an earlier start is reused, and cnt and upgradeType then keep their
             // current values instead of being reset.
             if (null == Clock500MS) {
                 cnt = 0;            // sequence state
-                cc = 0;       //  display timer startup
+                upgradeType = 0;       //  display timer startup
                 Clock500MS = new DispatcherTimer();
                 Clock500MS.Interval = TimeSpan.FromMilliseconds(500);
                 Clock500MS.Tick += new EventHandler(_500msTimer_Tick);

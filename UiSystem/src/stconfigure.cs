@@ -19,7 +19,7 @@ namespace UiSystem
     {
         /* #### Fields ####  */
         protected internal ResourceDictionary rsdict;
-        protected internal DispatcherTimer Clock5S;
+        protected internal DispatcherTimer FadeClock;
         protected internal UInt16 ExtCnt;
 
         /* #### Methods ####  */
@@ -53,7 +53,7 @@ namespace UiSystem
 
         public void InitializeScale(Var GvObj)
         {
-            if (Clock5S != null) return;
+            if (FadeClock != null) return;
 
             this.Width = Double.NaN;
             this.Height = Double.NaN;
@@ -1022,20 +1022,20 @@ namespace UiSystem
                     }
 
                     StBoder.Opacity = 0.92;
-                    if (Clock5S == null)
+                    if (FadeClock == null)
                     {
-                        Clock5S = new DispatcherTimer();
-                        Clock5S.Interval = TimeSpan.FromMilliseconds(350);
-                        Clock5S.Tick += _5S_Tick;
-                        Clock5S.Start();
+                        FadeClock = new DispatcherTimer();
+                        FadeClock.Interval = TimeSpan.FromMilliseconds(350);
+                        FadeClock.Tick += _FadeOut_Tick;
+                        FadeClock.Start();
                     }
                 }
             }
 
         }
 
-        /* ################  _5S_Tick ################ */
-        protected internal void _5S_Tick(Object sender, EventArgs e)
+        /* ################  _FadeOut_Tick ################ */
+        protected internal void _FadeOut_Tick(Object sender, EventArgs e)
         {
             ExtCnt++;
             if (ExtCnt == 1)
@@ -1067,8 +1067,8 @@ namespace UiSystem
                 ExtCnt = 0;
 
                 this.Visibility = System.Windows.Visibility.Hidden;
-                Clock5S.Stop();
-                Clock5S = null;
+                FadeClock.Stop();
+                FadeClock = null;
             }
         }
 
