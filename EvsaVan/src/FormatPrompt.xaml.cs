@@ -126,7 +126,7 @@ namespace EvsaVan
             // 0x004A is WM_COPYDATA, sent with an empty COPYDATASTRUCT, so wParam alone tells the
             // main window that the user confirmed. SendMessage blocks until the main window
             // returns.
-            Win.SendMessage(mObj.MainHandle, 0x004Au, 0x0BB00004u, ref csti);
+            Win.SendMessage(mObj.MainHandle, Win.WM_COPYDATA, 0x0BB00004u, ref csti);
         }
     }
 }

@@ -39,14 +39,14 @@ namespace EvsaVan
         private void LiYesBtn_Click(object sender, RoutedEventArgs e)
         {
             COPYDATASTRUCT cd = new COPYDATASTRUCT();                        
-            Win.SendMessage(mObj.MainHandle, 74u, 0x0BB00400u, ref cd);
+            Win.SendMessage(mObj.MainHandle, Win.WM_COPYDATA, 0x0BB00400u, ref cd);
             this.Visibility = System.Windows.Visibility.Hidden;
         }
 
         private void LiNoBtn_Click(object sender, RoutedEventArgs e)
         {                        
             COPYDATASTRUCT cd = new COPYDATASTRUCT();            
-            Win.SendMessage(mObj.MainHandle, 74u, 0x0BB00800u, ref cd);
+            Win.SendMessage(mObj.MainHandle, Win.WM_COPYDATA, 0x0BB00800u, ref cd);
             this.Visibility = System.Windows.Visibility.Hidden;
         }
     }

@@ -63,7 +63,7 @@ namespace EvsaVan
                 cs.dwData = IntPtr.Zero;
                 cs.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(bytes));
                 cs.cbData = bytes.Length + 2;                
-                Win.SendMessage(mObj.MainHandle, 74u, 0x0BB00200u, ref cs);
+                Win.SendMessage(mObj.MainHandle, Win.WM_COPYDATA, 0x0BB00200u, ref cs);
                 Marshal.FreeCoTaskMem(cs.lpData);
             }
             else

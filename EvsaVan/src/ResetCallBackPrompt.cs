@@ -72,7 +72,7 @@ namespace EvsaVan
         private void ResetCBCompletedBtn_Click(object sender, RoutedEventArgs e)
         {
             COPYDATASTRUCT cd = new COPYDATASTRUCT();
-            Win.SendMessage(mObj.MainHandle, 74u, 0x0BB00002u, ref cd);
+            Win.SendMessage(mObj.MainHandle, Win.WM_COPYDATA, 0x0BB00002u, ref cd);
             this.Visibility = Visibility.Hidden;
         }
     }

@@ -45,7 +45,7 @@ namespace EvsaVan
         private void ResetRunBtn_Click(object sender, RoutedEventArgs e)
         {
             COPYDATASTRUCT cd = new COPYDATASTRUCT();
-            Win.SendMessage(mObj.MainHandle, 74u, 0x0BB00001u, ref cd);
+            Win.SendMessage(mObj.MainHandle, Win.WM_COPYDATA, 0x0BB00001u, ref cd);
             this.Visibility = System.Windows.Visibility.Hidden;
         }
     }

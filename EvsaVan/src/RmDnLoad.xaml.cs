@@ -178,7 +178,7 @@ namespace EvsaVan
             this.Visibility = Visibility.Hidden;
 
             COPYDATASTRUCT pMsg = new COPYDATASTRUCT();
-            Win.SendMessage(gObj.MainHandle, 0x4a, 0x0BB80000u, ref pMsg);
+            Win.SendMessage(gObj.MainHandle, Win.WM_COPYDATA, 0x0BB80000u, ref pMsg);
         }
 
         /// <summary>
@@ -214,7 +214,7 @@ namespace EvsaVan
             this.Visibility = Visibility.Hidden;
 
             COPYDATASTRUCT pMsg = new COPYDATASTRUCT();
-            Win.SendMessage(gObj.MainHandle, 0x4a, 0x0BB00000u, ref pMsg);
+            Win.SendMessage(gObj.MainHandle, Win.WM_COPYDATA, 0x0BB00000u, ref pMsg);
         }
     }
 }

@@ -74,7 +74,7 @@ namespace EvsaVan
             pMsg.lpData = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(Encoding.Unicode.GetString(bData));
             pMsg.cbData = bData.Length + 2;
 
-            Win.SendMessage(gObj.MainHandle, 0x4a, 0x0BB01000u, ref pMsg);
+            Win.SendMessage(gObj.MainHandle, Win.WM_COPYDATA, 0x0BB01000u, ref pMsg);
             System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pMsg.lpData);
         }
 
@@ -87,7 +87,7 @@ namespace EvsaVan
             pMsg.lpData = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(Encoding.Unicode.GetString(bData));
             pMsg.cbData = bData.Length + 2;
 
-            Win.SendMessage(gObj.MainHandle, 0x4a, 0x0BB01000u, ref pMsg);
+            Win.SendMessage(gObj.MainHandle, Win.WM_COPYDATA, 0x0BB01000u, ref pMsg);
             System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pMsg.lpData);
         }
 
@@ -106,7 +106,7 @@ namespace EvsaVan
                 pMsg.lpData = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(Encoding.Unicode.GetString(bData));
                 pMsg.cbData = bData.Length + 2;
 
-                Win.SendMessage(gObj.MainHandle, 0x4a, 0x0BB01000u, ref pMsg);
+                Win.SendMessage(gObj.MainHandle, Win.WM_COPYDATA, 0x0BB01000u, ref pMsg);
                 System.Runtime.InteropServices.Marshal.FreeCoTaskMem(pMsg.lpData);
             }
         }

@@ -47,9 +47,9 @@ namespace EvsaVan
         {
             Visibility = System.Windows.Visibility.Hidden;
             COPYDATASTRUCT cd = new COPYDATASTRUCT();
-            // 0x4A is WM_COPYDATA. The code travels in wParam and the zeroed structure carries no
+            // The code travels in wParam and the zeroed structure carries no
             // payload; SendMessage blocks until the main window has handled it.
-            Win.SendMessage(iObj.MainHandle, 0x4A, 0x0F800008u, ref cd);
+            Win.SendMessage(iObj.MainHandle, Win.WM_COPYDATA, 0x0F800008u, ref cd);
         }
     }
 }

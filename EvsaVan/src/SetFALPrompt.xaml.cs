@@ -166,9 +166,9 @@ namespace EvsaVan
             // "StreeExit" is 9 characters, so cbData is (9 + 1) * 2 = 20 bytes of UTF-16 including
             // the terminator.
             cd.cbData = ("StreeExit".Length + 1) * 2;     // size + null-terminated + unicode
-            // 0x4A is WM_COPYDATA. SendMessage returns only after the main window has handled it,
+            // SendMessage returns only after the main window has handled it,
             // so the buffer can be freed on the next line.
-            Win.SendMessage(sObj.MainHandle, 0x4A, 0x0F800200u, ref cd);
+            Win.SendMessage(sObj.MainHandle, Win.WM_COPYDATA, 0x0F800200u, ref cd);
             Marshal.FreeCoTaskMem(cd.lpData);
             Visibility = System.Windows.Visibility.Hidden;
         }
@@ -186,7 +186,7 @@ namespace EvsaVan
             cd.lpData = Marshal.StringToCoTaskMemUni("RebootSTCAM");
             // "RebootSTCAM" is 11 characters: (11 + 1) * 2 = 24 bytes.
             cd.cbData = ("RebootSTCAM".Length + 1) * 2;     // size + null-terminated + unicode
-            Win.SendMessage(sObj.MainHandle, 0x4A, 0x0F800200u, ref cd);
+            Win.SendMessage(sObj.MainHandle, Win.WM_COPYDATA, 0x0F800200u, ref cd);
             Marshal.FreeCoTaskMem(cd.lpData);
         }
     }

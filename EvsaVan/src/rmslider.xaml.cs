@@ -560,7 +560,7 @@ namespace EvsaVan
                 // each, so "1" gives 4 bytes.
                 cpds.lpData  = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
                 cpds.cbData = f.Length + 2;
-                Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 16), ref cpds); 
+                Win.SendMessage(iObj.MainHandle, Win.WM_COPYDATA, (uint)(260046848 + 16), ref cpds); 
             }
             else
             {
@@ -578,7 +578,7 @@ namespace EvsaVan
                 cpds.dwData  = IntPtr.Zero;
                 cpds.lpData  = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
                 cpds.cbData = f.Length + 2;
-                Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 16), ref cpds); 
+                Win.SendMessage(iObj.MainHandle, Win.WM_COPYDATA, (uint)(260046848 + 16), ref cpds); 
                 
             }
           }
@@ -729,7 +729,7 @@ namespace EvsaVan
                   cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
                   cpds.cbData = f.Length + 2;
                   
-                  Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 2), ref cpds); 
+                  Win.SendMessage(iObj.MainHandle, Win.WM_COPYDATA, (uint)(260046848 + 2), ref cpds); 
             }
           }
           
@@ -758,7 +758,7 @@ namespace EvsaVan
             cpds.cbData = f.Length + 2;
             
             // Tells the host the right arrow is usable again (message code base + 4, payload "1").
-            Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 4), ref cpds); 
+            Win.SendMessage(iObj.MainHandle, Win.WM_COPYDATA, (uint)(260046848 + 4), ref cpds); 
 
             if( sObj.nRightPos >= iObj.SDfName.Length )
               sObj.nRightPos = iObj.SDfName.Length - (26 + sObj.nAffixesPos) ; 
@@ -858,7 +858,7 @@ namespace EvsaVan
                cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
                cpds.cbData = f.Length + 2;
                 
-               Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 2), ref cpds); 
+               Win.SendMessage(iObj.MainHandle, Win.WM_COPYDATA, (uint)(260046848 + 2), ref cpds); 
             }
             
             DrawMaskScale(dt.AddHours(-4));
@@ -912,7 +912,7 @@ namespace EvsaVan
               cpds.cbData = f.Length + 2;
               
               // 訊息告知遠端左箭頭被按下
-              Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 4), ref cpds); 
+              Win.SendMessage(iObj.MainHandle, Win.WM_COPYDATA, (uint)(260046848 + 4), ref cpds); 
 
               if( sObj.nRightPos >= iObj.SDfName.Length )
                   sObj.nRightPos = iObj.SDfName.Length - (26 + sObj.nAffixesPos) ;
@@ -1024,7 +1024,7 @@ namespace EvsaVan
                         cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
                         cpds.cbData = f.Length + 2;
                     
-                        Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 2), ref cpds); 
+                        Win.SendMessage(iObj.MainHandle, Win.WM_COPYDATA, (uint)(260046848 + 2), ref cpds); 
                     }
                 }
                 else
@@ -1060,7 +1060,7 @@ namespace EvsaVan
                cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
                cpds.cbData = f.Length + 2;
                 
-               Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 2), ref cpds); 
+               Win.SendMessage(iObj.MainHandle, Win.WM_COPYDATA, (uint)(260046848 + 2), ref cpds); 
              }
 
               // At the list front, the gaps are drawn from the first entry's own time, not from a
@@ -1207,7 +1207,7 @@ namespace EvsaVan
             cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
             cpds.cbData = f.Length + 2;
             
-            Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 2), ref cpds); 
+            Win.SendMessage(iObj.MainHandle, Win.WM_COPYDATA, (uint)(260046848 + 2), ref cpds); 
 
             if( sObj.nRightPos >= iObj.SDfName.Length )
               sObj.nRightPos = iObj.SDfName.Length - (26 + sObj.nAffixesPos) ;
@@ -1239,7 +1239,7 @@ namespace EvsaVan
                cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
                cpds.cbData = f.Length + 2;
                 
-               Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 4), ref cpds); 
+               Win.SendMessage(iObj.MainHandle, Win.WM_COPYDATA, (uint)(260046848 + 4), ref cpds); 
                
                // This frees only this one string. The strings from other sends in this file stay
                // allocated.
@@ -1325,7 +1325,7 @@ namespace EvsaVan
             cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
             cpds.cbData = f.Length + 2;
             
-            Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 2), ref cpds); 
+            Win.SendMessage(iObj.MainHandle, Win.WM_COPYDATA, (uint)(260046848 + 2), ref cpds); 
 
               if( sObj.nRightPos >= iObj.SDfName.Length )
                   sObj.nRightPos = iObj.SDfName.Length - (26 + sObj.nAffixesPos) ;
@@ -1350,7 +1350,7 @@ namespace EvsaVan
                   cpds.lpData = Marshal.StringToCoTaskMemUni(System.Text.Encoding.Unicode.GetString(f));
                   cpds.cbData = f.Length + 2;
                 
-                  Win.SendMessage(iObj.MainHandle, 74u, (uint)(260046848 + 4), ref cpds); 
+                  Win.SendMessage(iObj.MainHandle, Win.WM_COPYDATA, (uint)(260046848 + 4), ref cpds); 
                   
                   System.Runtime.InteropServices.Marshal.FreeCoTaskMem( cpds.lpData );
               }
@@ -1536,7 +1536,7 @@ namespace EvsaVan
 
                 // The time stamp is sent to the host window via WM_COPYDATA with a code of its own
                 // (0x0BB04000). The memory is freed once SendMessage returns.
-                Win.SendMessage(iObj.MainHandle, 74u, 196100096u, ref cpds) ;
+                Win.SendMessage(iObj.MainHandle, Win.WM_COPYDATA, 196100096u, ref cpds) ;
 
                 System.Runtime.InteropServices.Marshal.FreeCoTaskMem( cpds.lpData );
 
