@@ -42,7 +42,7 @@ namespace UiRemote
          Dispatcher.BeginInvoke(new Action(() => { BrdInfo.Text = "Use FTP DVR Mode ..."; }));
 
          // send msg to do vdc.exe mode 
-         mRe.code = 0x0B010B00;
+         mRe.code = Win.MSG_LIVE_MODE;
          mRe.cmd = "FtpMode";
          SetMSG(mRe);
 
@@ -661,7 +661,7 @@ namespace UiRemote
          }
          else
          {
-            mRe.code = 0x0B010B00;
+            mRe.code = Win.MSG_LIVE_MODE;
             mRe.cmd = "ArdtMode";
             SetMSG(mRe);
          }
@@ -733,7 +733,7 @@ namespace UiRemote
             cbDataOut(null, GenUIEvt);
 
             // send msg to do vdc.exe mode 
-            mRe.code = 0x0B010B00;
+            mRe.code = Win.MSG_LIVE_MODE;
             mRe.cmd = "FtpMode";
             SetMSG(mRe);
 
@@ -767,7 +767,7 @@ namespace UiRemote
             ProcessSockLIB(GarbeLix.TcpSock.Status.rmShowMode, ""); // Show is DVRMODE(pasive FTP) plese wait timeout to ArdtMode
 
             // send msg to do vdc.exe mode 
-            mRe.code = 0x0B010B00;
+            mRe.code = Win.MSG_LIVE_MODE;
             mRe.cmd = "ArdtMode";
             SetMSG(mRe);
 
@@ -852,7 +852,7 @@ namespace UiRemote
                   state |= bState.rmWait5MinDnFld;
                }
 
-               mRp.code = 0x21000040;
+               mRp.code = TL.MSG_TL_RESTFILE;
                mRp.cmd = "";
                SetCMD(mRp);  // __ Core vdc: FileReady_Tick(); //  2019-06-20  return to Tick Timer
 

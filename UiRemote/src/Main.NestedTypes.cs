@@ -291,7 +291,7 @@ namespace UiRemote
                             // The end cut is cleared in both gcd and TL so they stay in step.
                             this.pageRef.page.gcd.tmpCutEF = fileName = "";
                             TL.CutEFile = fileName;
-                            this.pageRef.page.mRe.code = 723517440U;
+                            this.pageRef.page.mRe.code = Win.MSG_RMPB_DNLOAD;
                             this.pageRef.page.mRe.cmd = "0";
                             Main.SetMSG(this.pageRef.page.mRe);
                             if (this.pageRef.page.lfiles.Count > 0)
@@ -300,7 +300,7 @@ namespace UiRemote
                                 Main.OutLog("lfiles clear[3]");
                             }
                             this.pageRef.page.ProcessRmAesLIB(RmAES.Status._lx_Stamp, "1");
-                            this.pageRef.page.mRp.code = 553648130U;
+                            this.pageRef.page.mRp.code = TL.MSG_TL_STOP;
                             Main.SetCMD(this.pageRef.page.mRp);
                         }
                     }
@@ -486,7 +486,7 @@ namespace UiRemote
                 bool? download = this.pos.pageRef.page.DownloadBtn.IsChecked;
                 if (download == false)
                 {
-                    this.pos.pageRef.page.mRe.code = 723517440U;
+                    this.pos.pageRef.page.mRe.code = Win.MSG_RMPB_DNLOAD;
                     this.pos.pageRef.page.mRe.cmd = "3";
                     Main.SetMSG(this.pos.pageRef.page.mRe);
                     // Waits at most about 0.9 s for a folder download to finish, and does not fail
@@ -505,7 +505,7 @@ namespace UiRemote
                         this.pos.pageRef.page.mRe.code = 184814336U;
                         this.pos.pageRef.page.mRe.cmd = "5";
                         Main.SetMSG(this.pos.pageRef.page.mRe);
-                        this.pos.pageRef.page.mRe.code = 723517440U;
+                        this.pos.pageRef.page.mRe.code = Win.MSG_RMPB_DNLOAD;
                         this.pos.pageRef.page.mRe.cmd = "2";
                         Main.SetMSG(this.pos.pageRef.page.mRe);
                         this.pos.pageRef.page.ProcessFtpLIB(FTP.Status._dnfile, this.nextAvi);
@@ -522,7 +522,7 @@ namespace UiRemote
                             this.pos.pageRef.page.mRe.code = 184814336U;
                             this.pos.pageRef.page.mRe.cmd = "5";
                             Main.SetMSG(this.pos.pageRef.page.mRe);
-                            this.pos.pageRef.page.mRe.code = 723517440U;
+                            this.pos.pageRef.page.mRe.code = Win.MSG_RMPB_DNLOAD;
                             this.pos.pageRef.page.mRe.cmd = "2";
                             Main.SetMSG(this.pos.pageRef.page.mRe);
                             this.pos.pageRef.page.ProcessFtpLIB(FTP.Status._dnfile, dnFile);
@@ -531,7 +531,7 @@ namespace UiRemote
                         {
                             string dnFile = this.pos.pageRef.page.rds.AllFile[TL.nStartId].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
                             Main.OutLog("~~~~[2] ((( ke: " + this.wantIdx.ToString() + " ))) ~~~~ , DnFile: " + dnFile);
-                            this.pos.pageRef.page.mRe.code = 723517440U;
+                            this.pos.pageRef.page.mRe.code = Win.MSG_RMPB_DNLOAD;
                             this.pos.pageRef.page.mRe.cmd = "2";
                             Main.SetMSG(this.pos.pageRef.page.mRe);
                             this.pos.pageRef.page.ProcessFtpLIB(FTP.Status._dnfile, dnFile);
@@ -548,7 +548,7 @@ namespace UiRemote
                         {
                             string dnFile = this.pos.pageRef.page.rds.AllFile[TL.nStartId].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
                             Main.OutLog("~~~~[4] ((( ke: " + this.wantIdx.ToString() + " ))) ~~~~ , DnFile: " + dnFile);
-                            this.pos.pageRef.page.mRe.code = 723517440U;
+                            this.pos.pageRef.page.mRe.code = Win.MSG_RMPB_DNLOAD;
                             this.pos.pageRef.page.mRe.cmd = "2";
                             Main.SetMSG(this.pos.pageRef.page.mRe);
                             this.pos.pageRef.page.ProcessFtpLIB(FTP.Status._dnfile, dnFile);
@@ -556,7 +556,7 @@ namespace UiRemote
                         else
                         {
                             Main.OutLog("~~~~[5] ((( ke: " + this.wantIdx.ToString() + " ))) ~~~~ , LastWantDnAvi: " + this.nextAvi);
-                            this.pos.pageRef.page.mRe.code = 723517440U;
+                            this.pos.pageRef.page.mRe.code = Win.MSG_RMPB_DNLOAD;
                             this.pos.pageRef.page.mRe.cmd = "3";
                             Main.SetMSG(this.pos.pageRef.page.mRe);
                             this.pos.pageRef.page.gcd.LastWantDnAvi = this.nextAvi;
@@ -569,7 +569,7 @@ namespace UiRemote
                                 {
                                     Main.OutLog("AppData folder isn't found CutSAviFile: " + TL.CutSFile);
                                     this.pos.pageRef.page.state = this.pos.pageRef.page.state | bState.rmDnSEdtNothFile;
-                                    this.pos.pageRef.page.mRe.code = 723517440U;
+                                    this.pos.pageRef.page.mRe.code = Win.MSG_RMPB_DNLOAD;
                                     this.pos.pageRef.page.mRe.cmd = "2";
                                     Main.SetMSG(this.pos.pageRef.page.mRe);
                                     this.pos.pageRef.page.ProcessFtpLIB(FTP.Status._dnfile, this.pos.pageRef.page.rds.AllFile[this.pos.pageRef.page.Slide.CutS].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-"));

@@ -68,14 +68,14 @@ namespace UiRemote
 						{
 							this.state ^= bState.inOwRangRunDnAvi;
 						}
-						this.mRp.code = 553648192U;
+						this.mRp.code = TL.MSG_TL_RESTFILE;
 						this.mRp.cmd = "";
 						SetCMD(this.mRp);
 						this.state |= bState.rmClickChk;
 						// 258 is WAIT_TIMEOUT, so this keeps looping while the event is still
 						// signalled and stops on the first 50 ms timeout. There is no retry cap,
 						// and it runs on the dispatcher thread.
-						while (Main.WaitForSingleObject(this.gcd.hRmEvt, 50U) != 258U)
+						while (Main.WaitForSingleObject(this.gcd.hRmEvt, 50U) != WAIT_TIMEOUT)
 						{
 							Thread.Sleep(50);
 						}
@@ -96,7 +96,7 @@ namespace UiRemote
 							byte b3 = 0;
 							// Waits at most 6 rounds for the event to stop being signalled before
 							// the FTP fetch starts. The fetch goes ahead even if it never does.
-							while (Main.WaitForSingleObject(this.gcd.hLiEvt, 60U) != 258U && b3 < 6)
+							while (Main.WaitForSingleObject(this.gcd.hLiEvt, 60U) != WAIT_TIMEOUT && b3 < 6)
 							{
 								Thread.Sleep(60);
 								b3 += 1;
@@ -159,7 +159,7 @@ namespace UiRemote
 			}
 			else if (rmPageEventArgs.CalendarInfo.code == State.cbCalendarExit && !string.IsNullOrEmpty(this.gcd.CurWantPFile))
 			{
-				this.mRp.code = 603979792U;
+				this.mRp.code = TL.MSG_CALENDAR;
 				this.mRp.cmd = "0";
 				SetCMD(this.mRp);
 			}
@@ -271,7 +271,7 @@ namespace UiRemote
 					this.gcd.tmpCutNFId = 0;
 					this.state |= bState.rmUiDnEnd;
 					this.gcd.tmpCutEF = (TL.CutEFile = "");
-					this.mRe.code = 723517440U;
+					this.mRe.code = Win.MSG_RMPB_DNLOAD;
 					this.mRe.cmd = "0";
 					SetMSG(this.mRe);
 					if (this.lfiles.Count > 0)
@@ -293,7 +293,7 @@ namespace UiRemote
 							rpbInfo = rpbInfo
 						});
 						this.state |= bState.rmS016Dn2Fld;
-						this.mRe.code = 184552196U;
+						this.mRe.code = Win.MSG_LIVE_TLSETCMD;
 						this.mRe.cmd = "Talnono_SetCMD:01:6:1\0";
 						SetMSG(this.mRe);
 						return;
@@ -374,7 +374,7 @@ namespace UiRemote
 					if (!string.IsNullOrEmpty(this.gcd.LastWantDnAvi))
 					{
 						byte b = 0;
-						while (Main.WaitForSingleObject(this.gcd.hLiEvt, 50U) != 258U && b < 6)
+						while (Main.WaitForSingleObject(this.gcd.hLiEvt, 50U) != WAIT_TIMEOUT && b < 6)
 						{
 							Thread.Sleep(50);
 							b += 1;
@@ -408,7 +408,7 @@ namespace UiRemote
 					{
 						OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (5) ~~~~~");
 						byte b = 0;
-						while (Main.WaitForSingleObject(this.gcd.hLiEvt, 50U) != 258U && b < 6)
+						while (Main.WaitForSingleObject(this.gcd.hLiEvt, 50U) != WAIT_TIMEOUT && b < 6)
 						{
 							Thread.Sleep(50);
 							b += 1;
@@ -460,7 +460,7 @@ namespace UiRemote
 					this.gcd.tmpCurWantPF = null;
 					this.state |= bState.rmUiDnEnd;
 					this.gcd.tmpCutEF = (TL.CutEFile = "");
-					this.mRe.code = 723517440U;
+					this.mRe.code = Win.MSG_RMPB_DNLOAD;
 					this.mRe.cmd = "0";
 					SetMSG(this.mRe);
 					if (this.lfiles.Count > 0)
@@ -504,7 +504,7 @@ namespace UiRemote
 					this.gcd.tmpCutNFId = 0;
 					this.state |= bState.rmUiDnEnd;
 					this.gcd.tmpCutEF = (TL.CutEFile = "");
-					this.mRe.code = 723517440U;
+					this.mRe.code = Win.MSG_RMPB_DNLOAD;
 					this.mRe.cmd = "0";
 					SetMSG(this.mRe);
 					// Cancel also stops the converter check timer and drops queued converter
@@ -539,7 +539,7 @@ namespace UiRemote
 							rpbInfo = rpbInfo
 						});
 						this.state |= bState.rmS016Dn2Fld;
-						this.mRe.code = 184552196U;
+						this.mRe.code = Win.MSG_LIVE_TLSETCMD;
 						this.mRe.cmd = "Talnono_SetCMD:01:6:1\0";
 						SetMSG(this.mRe);
 						return;
@@ -635,7 +635,7 @@ namespace UiRemote
 			// the list on 11. The reset to 0 followed by the increment starts the next cycle at 1.
 			if (this.gcd.RotMonitorCnt == 6)
 			{
-				this.mRe.code = 184552196U;
+				this.mRe.code = Win.MSG_LIVE_TLSETCMD;
 				this.mRe.cmd = "Talnono_SetCMD:01:e:1\0";
 				SetMSG(this.mRe);
 			}

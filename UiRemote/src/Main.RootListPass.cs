@@ -221,7 +221,7 @@ namespace UiRemote
                             // The same empty string clears both tmpCutEF and TL.CutEFile.
                             pageRef.page.gcd.tmpCutEF = cutFile = "";
                             TL.CutEFile = cutFile;
-                            pageRef.page.mRe.code = 723517440u;  //COLSE Thread
+                            pageRef.page.mRe.code = Win.MSG_RMPB_DNLOAD;  //COLSE Thread
                             pageRef.page.mRe.cmd = "0";
                             SetMSG(pageRef.page.mRe);
                             if (pageRef.page.lfiles.Count > 0)
@@ -230,7 +230,7 @@ namespace UiRemote
                                 OutLog("lfiles clear[2]");
                             }
                             pageRef.page.ProcessRmAesLIB(GarbeLix.RmAES.Status.AutoRotate, "1");
-                            pageRef.page.mRp.code = 553648130u;
+                            pageRef.page.mRp.code = TL.MSG_TL_STOP;
                             SetCMD(pageRef.page.mRp);
                         }
                     }

@@ -254,7 +254,7 @@ namespace UiRemote
             if ((state & bState.rmFtpMode) == bState.rmFtpMode)
                 state ^= bState.rmFtpMode;
             BrdInfo.Text = "";
-            mRe.code = 0x0B010B00;
+            mRe.code = Win.MSG_LIVE_MODE;
             mRe.cmd = "ArdtMode";
             SetMSG(mRe);
         }

@@ -315,7 +315,7 @@ namespace UiRemote
         public void CpFileEND(LiMSG m)
         {
             // Every other message code is ignored.
-            if (m.code != 200278080u)
+            if (m.code != Win.MSG_ARDT_CPEND)
                 return;
 
             if (m.cmd.Contains("root.lst"))
@@ -526,7 +526,7 @@ namespace UiRemote
                 RotClock = null;
             }
 
-            mRp.code = 553648192u;
+            mRp.code = TL.MSG_TL_RESTFILE;
             mRp.cmd = "";
             SetCMD(mRp);
             state |= bState.rmClickChk;

@@ -256,7 +256,7 @@ namespace UiRemote
                                 }
                                 if (String.Compare(Args.info.data.Replace(".avi", "").Replace(".h264", ""), TL.CutSFile) == 0)
                                 {
-                                    mRp.code = 553648130;
+                                    mRp.code = TL.MSG_TL_STOP;
                                     SetCMD(mRp);
                                 }
                                 if (DnPmt.RmDnOkayBtn.Visibility == Visibility.Hidden && DnPmt.Visibility==Visibility.Visible)
@@ -283,7 +283,7 @@ namespace UiRemote
                                         DnPmt.Txt2.Content = str2.Substring(0, str2.Length - 4) + ((TL.nStartId - nPos_End) * 100 / Math.Max(1, TL.nStartId - TL.nEndID)).ToString().PadLeft(2, '0') + " %";
                                         if (TL.nStartId - nPos_End == 1)
                                         {
-                                            mRp.code = 603979904;
+                                            mRp.code = TL.MSG_TL_HIDE;
                                             SetCMD(mRp);
                                         }
                                         else
@@ -327,7 +327,7 @@ namespace UiRemote
                                         OutLog("    ===>  cbH264End =>  case: bState.rmfirstTime ");
                                         state |= bState.rmDontDn2Fld;
                                         state ^= bState.rmfirstTime;
-                                        mRp.code = 553648144;
+                                        mRp.code = TL.MSG_TL_OPENFILE;
                                         if (RmGv.app.TabId == 1)
                                             mRp.cmd = lfiles[k1].AvifName + "," + lfiles[k1].fps + ",99";
                                         else
@@ -401,7 +401,7 @@ namespace UiRemote
                                                 { break; }
                                                 Thread.Sleep(16);
                                             }
-                                            mRp.code = 553648144;
+                                            mRp.code = TL.MSG_TL_OPENFILE;
                                             mRp.cmd = lfiles[k1].AvifName + "," + lfiles[k1].fps + ",9";
                                             SetCMD(mRp);
                                             gcd.v.ffps = lfiles[k1].fps;
@@ -474,7 +474,7 @@ namespace UiRemote
                                             tmp.data = "1";
                                             cbDataOut?.Invoke(null, new MainPageEventArgs { rpbInfo = tmp });
                                             state |= bState.rmS016Dn2Fld;
-                                            mRe.code = 184552196;
+                                            mRe.code = Win.MSG_LIVE_TLSETCMD;
                                             mRe.cmd = "Talnono_SetCMD:01:6:1\0";
                                             SetMSG(mRe);
                                         }
@@ -644,7 +644,7 @@ namespace UiRemote
                             if (DownloadBtn.IsChecked == false)
                             {
                                 cnt.edt = 0;
-                                mRp.code = 553648130;
+                                mRp.code = TL.MSG_TL_STOP;
                                 SetCMD(mRp);
                             }
                         }), null);
