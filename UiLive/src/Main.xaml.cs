@@ -464,13 +464,13 @@ namespace UiLive
 
                         // High nibble 0x1 with low nibble 1, 5 or 6 selects settings, snapshot or
                         // site/camera; other gid values are ignored.
-                        if ((gid & 0xF0) == 0x10 && (gid & 0x0F) == 0x01)  //FrameRate / Quality / Resolution
+                        if ((gid & 0xF0) == Talnono.GRP1 && (gid & 0x0F) == Talnono.CMD1)  //FrameRate / Quality / Resolution
                         {
                             FrameRateCB.SelectedIndex = Talnono.G1.cmd1.frameRate;
                             QualityCB.SelectedIndex = Talnono.G1.cmd1.quality;
                             ResolutionCB.SelectedIndex = Talnono.G1.cmd1.resolution - 1;
                         }
-                        else if ((gid & 0xF0) == 0x10 && (gid & 0x0F) == 0x05)  //snapShot
+                        else if ((gid & 0xF0) == Talnono.GRP1 && (gid & 0x0F) == Talnono.CMD5)  //snapShot
                         {
                             mLv.code = (UInt32)Native.MSG.MSG_EVO2LIVE;
 
@@ -487,7 +487,7 @@ namespace UiLive
 
                             SetMSG(mLv);
                         }
-                        else if ((gid & 0xF0) == 0x10 && (gid & 0x0F) == 0x06)  //site & cam
+                        else if ((gid & 0xF0) == Talnono.GRP1 && (gid & 0x0F) == Talnono.CMD6)  //site & cam
                         {
                             SNTxB.Text = Talnono.G1.cmd6.siteNo;
                             SNTxB.UpdateDefaultStyle();

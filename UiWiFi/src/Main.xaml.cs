@@ -64,9 +64,9 @@ namespace UiWiFi
 
         protected internal void SetCMD051()
         {
-            // Every set command goes out with code 0x0B000B04 and a NUL-terminated
+            // Every set command goes out with code MSG_LIVE_TLSETCMD and a NUL-terminated
             // "Talnono_SetCMD:" string. mWi is reused and overwritten on each send.
-            mWi.code = 0x0B000B04;
+            mWi.code = Win.MSG_LIVE_TLSETCMD;
             if(SSIDHiddenBox.IsChecked == false)
                 mWi.cmd = "Talnono_SetCMD:05:1:" + SSIDText.Text + ":0\0";
             else
@@ -76,7 +76,7 @@ namespace UiWiFi
 
         protected internal void SetCMD053(string s)
         {
-            mWi.code = 0x0B000B04;
+            mWi.code = Win.MSG_LIVE_TLSETCMD;
             // With no list loaded or added, an empty MAC list is sent along with the chosen
             // policy.
             if (macArray != null)
@@ -89,7 +89,7 @@ namespace UiWiFi
 
         protected internal void SetCMD055()
         {
-            mWi.code = 0x0B000B04;
+            mWi.code = Win.MSG_LIVE_TLSETCMD;
             mWi.cmd = "Talnono_SetCMD:05:5:" + FreqBandCB.SelectedIndex.ToString() + "\0";
             OutDebugLog(mWi.cmd);
             SetMSG(mWi);
@@ -97,21 +97,21 @@ namespace UiWiFi
 
         protected internal void SetCMD054() //close corresponding UI
         {
-            mWi.code = 0x0B000B04;
+            mWi.code = Win.MSG_LIVE_TLSETCMD;
             mWi.cmd = "Talnono_SetCMD:05:4\0";
             SetMSG(mWi);
         }
 
         protected internal void SetCMD0330() //reboot device
         {
-            mWi.code = 0x0B000B04;
+            mWi.code = Win.MSG_LIVE_TLSETCMD;
             mWi.cmd = "Talnono_SetCMD:03:3:0\0";
             SetMSG(mWi);
         }
 
         protected internal void SetCMD05A()
         {
-            mWi.code = 0x0B000B04;
+            mWi.code = Win.MSG_LIVE_TLSETCMD;
             mWi.cmd = "Talnono_SetCMD:05:A:" + ipModeCB.SelectedIndex.ToString() + "\0";
             SetMSG(mWi);
         }
@@ -169,7 +169,7 @@ namespace UiWiFi
             string strDns2 = DnsIP2.TbxIP1.Text + "." + DnsIP2.TbxIP2.Text + "." + DnsIP2.TbxIP3.Text + "." + DnsIP2.TbxIP4.Text;
             if (!((string.Compare(strIp, Talnono.G5.cmdb.ip) == 0) && (string.Compare(strGw, Talnono.G5.cmdb.gw) == 0) && (string.Compare(strMask, Talnono.G5.cmdb.mask) == 0) && (string.Compare(strDns1, Talnono.G5.cmdb.dns1) == 0) && (string.Compare(strDns2, Talnono.G5.cmdb.dns2) == 0)))
             {
-                mWi.code = 0x0B000B04;
+                mWi.code = Win.MSG_LIVE_TLSETCMD;
                 mWi.cmd = "Talnono_SetCMD:05:B:" + strIp + ":" + strGw + ":" + strMask + ":" + strDns1 + ":" + strDns2 + "\0";
                 SetMSG(mWi);
             }
@@ -205,9 +205,9 @@ namespace UiWiFi
         /// </summary>
         protected internal void CBWifiMSG(PrilaVia.LiMSG m)
         {
-            // Code 0x0B000B02 carries "Talnono_GetCMD:" replies. Replies to set commands come back
-            // with the same code, 0x0B000B04, that they were sent with.
-            if (m.code == 0x0B000B02)
+            // Code MSG_LIVE_TLGETCMD carries "Talnono_GetCMD:" replies. Replies to set commands come back
+            // with the same code, MSG_LIVE_TLSETCMD, that they were sent with.
+            if (m.code == Win.MSG_LIVE_TLGETCMD)
             {
                 // Only the first 15 characters, the "Talnono_GetCMD:" prefix, are compared.
                 if (string.Compare("Talnono_GetCMD:", 0, m.cmd, 0, 15) == 0)
@@ -218,13 +218,13 @@ namespace UiWiFi
                         // A high nibble of 5 marks group 05. The low nibble selects which
                         // Talnono.G5 group is copied into the controls: 1 SSID, 3 MAC filter, 5
                         // band, A IP mode, B addresses.
-                        if (((msg & 0xf0) == 0x50) && ((msg & 0x0f) == 0x01))
+                        if (((msg & 0xf0) == Talnono.GRP5) && ((msg & 0x0f) == Talnono.CMD1))
                         {
                             SSIDText.Text = Talnono.G5.cmd1.ssid;
                             SSIDHiddenBox.IsChecked = Convert.ToBoolean(Talnono.G5.cmd1.hidden);
                             SSIDPWDText1.Password = SSIDPWDText.Password = Talnono.G5.cmd1.pass;
                         }
-                        else if (((msg & 0xf0) == 0x50) && ((msg & 0x0f) == 0x03))
+                        else if (((msg & 0xf0) == Talnono.GRP5) && ((msg & 0x0f) == Talnono.CMD3))
                         {
                             PolicyCB.SelectedIndex = Talnono.G5.cmd3.filter;
                             if (!string.IsNullOrEmpty(Talnono.G5.cmd3.total_mac))
@@ -255,12 +255,12 @@ namespace UiWiFi
                             if (!string.IsNullOrEmpty(WiGv.mac))
                                 MacText.Text = WiGv.mac.Insert(2, ":").Insert(5, ":").Insert(8, ":").Insert(11, ":").Insert(14, ":");
                         }
-                        else if (((msg & 0xf0) == 0x50) && ((msg & 0x0f) == 0x5))
+                        else if (((msg & 0xf0) == Talnono.GRP5) && ((msg & 0x0f) == Talnono.CMD5))
                         {
                             if (Talnono.G5.cmd5.wifi_band < 2)
                                 FreqBandCB.SelectedIndex = Talnono.G5.cmd5.wifi_band;
                         }
-                        else if (((msg & 0xf0) == 0x50) && ((msg & 0x0f) == 0xa))
+                        else if (((msg & 0xf0) == Talnono.GRP5) && ((msg & 0x0f) == Talnono.CMDA))
                         {
                             // Values of 2 or more are ignored because ipModeCB holds only two
                             // items.
@@ -285,7 +285,7 @@ namespace UiWiFi
                                 }
                             }
                         }
-                        else if (((msg & 0xf0) == 0x50) && ((msg & 0x0f) == 0xb))
+                        else if (((msg & 0xf0) == Talnono.GRP5) && ((msg & 0x0f) == Talnono.CMDB))
                         {
                             if (!string.IsNullOrEmpty(Talnono.G5.cmdb.ip))
                             {
@@ -332,7 +332,7 @@ namespace UiWiFi
                     }));
                 }
             }
-            else if (m.code == 0x0B000B04)
+            else if (m.code == Win.MSG_LIVE_TLSETCMD)
             {
                 // Compares the 23-character prefix that names command 05:1 and its success marker.
                 if (string.Compare("Talnono_SetCMD:05:1:SCS", 0, m.cmd, 0, 23) == 0)
@@ -830,7 +830,7 @@ namespace UiWiFi
             }
             else if (SSIDPWDText.Password != Talnono.G5.cmd1.pass)
             {
-                mWi.code = 0x0B000B04;
+                mWi.code = Win.MSG_LIVE_TLSETCMD;
                 mWi.cmd = "Talnono_SetCMD:05:2:" + SSIDPWDText.Password + "\0";
                 SetMSG(mWi);
             }
