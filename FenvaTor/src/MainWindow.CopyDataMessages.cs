@@ -75,7 +75,7 @@ namespace FenvaTor
 
                 syObj.State |= 0x10u;
 
-                siObj.m.code = 0x10080000u;
+                siObj.m.code = C2CMSG.MSG_C2C_SET01E;
                 siObj.m.cmd = "0";
                 SetMSGToCore(siObj.m);
             }
@@ -88,14 +88,14 @@ namespace FenvaTor
                     {
                         StreeObj.Status |= 32;
                         StructSocket.S_MSG.cmd = 0;
-                        sock.Tcp5168Client(StreeObj.strIPAddr, 5168, wndHelper.Handle, out StreeObj.s);
+                        sock.Tcp5168Client(StreeObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out StreeObj.s);
                         OutputDebugString("WiFi Upgrade socket connected is false!");
                     }
                     else
                     {
                         if (!string.IsNullOrEmpty(StreeObj.strIPAddr))
                         {
-                            SocketSendUpgradeWiFi(205);
+                            SocketSendUpgradeWiFi(StructSocket.SKCMD_SET_ENABLE_TFTP);
                             OutputDebugString("WiFi Upgrade socket connected is true & IP addr is normal!");
                         }
                     }
@@ -106,7 +106,7 @@ namespace FenvaTor
                     {
                         StreeObj.Status |= 32;
                         StructSocket.S_MSG.cmd = 0;
-                        sock.Tcp5168Client(StreeObj.strIPAddr, 5168, wndHelper.Handle, out StreeObj.s);
+                        sock.Tcp5168Client(StreeObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out StreeObj.s);
                         OutputDebugString("WiFi Upgrade socket is null & IP addr is normal!");
                     }
                     else
@@ -117,7 +117,7 @@ namespace FenvaTor
             }
             else if (wParam == 0x0BB00020u)  // WiFi Reboot
             {
-                SocketSendUpgradeWiFi(206);
+                SocketSendUpgradeWiFi(StructSocket.SKCMD_SET_UPDATE_FW);
             }
             else if (wParam == 0x0BB00080u)  // PowerOFF
             {
@@ -134,7 +134,7 @@ namespace FenvaTor
             {
                 syObj.State |= 0x20u;
                 syObj.State |= (uint)SyStatus.maFwUpgrade;  // main-board firmware (FwUpgrade OK): 03:4 PGO/PED
-                siObj.m.code = 0x10080000u;
+                siObj.m.code = C2CMSG.MSG_C2C_SET01E;
                 CntObj.set01eCnt = 1;
                 siObj.m.cmd = "1";
                 SetMSGToCore(siObj.m);
@@ -611,7 +611,7 @@ namespace FenvaTor
                             StreeObj.s = null;
                         }
 
-                        siObj.m.code = 0x10080000u; siObj.m.cmd = "0";
+                        siObj.m.code = C2CMSG.MSG_C2C_SET01E; siObj.m.cmd = "0";
                         SetMSGToCore(siObj.m);
 
                         ProcessAesLIB(AesTL.StatusAES.Exit, null);
@@ -857,7 +857,7 @@ namespace FenvaTor
                                         RmpbObj.State ^= 0x40u;
                                     if (string.IsNullOrEmpty(RmpbObj.SDfName) == false) CntObj.set01hCnt = 1;
 
-                                    siObj.m.code = 0x10100000u; 
+                                    siObj.m.code = C2CMSG.MSG_C2C_SET01H; 
                                     if (RmpbObj.WantPlayfName.Contains("/"))
                                         siObj.m.cmd = "/mnt/sdcard/FenvaTor/" + RmpbObj.WantPlayfName + ".avi\0";
                                     else
@@ -883,7 +883,7 @@ namespace FenvaTor
                                         OutputDebugString("cbPlayAviSCS : RmpbObj.DnfileCnt > 9");
                                         RmpbObj.State |= 0x1u;
 
-                                        siObj.m.code = 0x10080000u; siObj.m.cmd = "0";
+                                        siObj.m.code = C2CMSG.MSG_C2C_SET01E; siObj.m.cmd = "0";
                                         SetMSGToCore(siObj.m);
                                     }
                                 }
@@ -1032,7 +1032,7 @@ namespace FenvaTor
                     else if (string.Compare("cbDnlogFAL", data[0]) == 0) ////// Teriminal STFTP-FQDN EXIT
                     {
                         syObj.State |= 0x1u;
-                        siObj.m.code = 0x10080000u;
+                        siObj.m.code = C2CMSG.MSG_C2C_SET01E;
                         CntObj.set01eCnt = 1;
                         siObj.m.cmd = "1";
                         SetMSGToCore(siObj.m);
@@ -1040,7 +1040,7 @@ namespace FenvaTor
                     else if (string.Compare("cbDnevtFAL", data[0]) == 0) ///// Teriminal STFTP-FQDN EXIT
                     {
                         syObj.State |= 0x2u;
-                        siObj.m.code = 0x10080000u;
+                        siObj.m.code = C2CMSG.MSG_C2C_SET01E;
                         CntObj.set01eCnt = 1;
                         siObj.m.cmd = "1";
                         SetMSGToCore(siObj.m);
@@ -1070,7 +1070,7 @@ namespace FenvaTor
                                 strDnFailTmp = data[1].Replace(".avi", "");
                                 RmpbObj.State |= 0x400u;
 
-                                siObj.m.code = 0x10080000u;
+                                siObj.m.code = C2CMSG.MSG_C2C_SET01E;
                                 CntObj.set01eCnt = 1;
                                 siObj.m.cmd = "1";
                                 SetMSGToCore(siObj.m);
@@ -1116,7 +1116,7 @@ namespace FenvaTor
 
                     if (string.Compare("AesCiphertext", data[0]) == 0)
                     {
-                        siObj.m.code = 0x10800000u; siObj.m.cmd = data[1]; SetMSGToCore(siObj.m);
+                        siObj.m.code = C2CMSG.MSG_C2C_DTM; siObj.m.cmd = data[1]; SetMSGToCore(siObj.m);
                         OutputDebugString("AesEncrytText: " + data[1] + " \r\n");
                     }
                 }

@@ -128,18 +128,18 @@ namespace FenvaTor
                         // Bit 4 of Status is set before the connect call, so whatever handles the
                         // connect result can tell which path started it.
                         FenveniaObj.Status |= 4;
-                        sock.Tcp5168Client(FenveniaObj.strIPAddr, 5168, wndHelper.Handle, out FenveniaObj.s);
+                        sock.Tcp5168Client(FenveniaObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out FenveniaObj.s);
                     }
                     else if (!string.IsNullOrEmpty(FenveniaObj.strIPAddr) && FenveniaObj.s.Connected == false)
                     {
                         LogOut("MSG_C2C_SETFAL FenveniaObj.s.Connected is false ~\r\n");
                         FenveniaObj.Status |= 4;
-                        sock.Tcp5168Client(FenveniaObj.strIPAddr, 5168, wndHelper.Handle, out FenveniaObj.s);
+                        sock.Tcp5168Client(FenveniaObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out FenveniaObj.s);
                     }
                     else
                     {
                         LogOut("MSG_C2C_SETFAL SKCMD_GET_REG_INFO ~\r\n");
-                        SocketSendGetInfo(1);
+                        SocketSendGetInfo(StructSocket.SKCMD_GET_REG_INFO);
                     }
 
                     // The FAL state is cleared and both prompts are closed whichever tab is
@@ -586,18 +586,18 @@ namespace FenvaTor
                                     if (!string.IsNullOrEmpty(FenveniaObj.strIPAddr) && FenveniaObj.s == null)
                                     {
                                         FenveniaObj.Status |= 4;
-                                        sock.Tcp5168Client(FenveniaObj.strIPAddr, 5168, wndHelper.Handle, out FenveniaObj.s);
+                                        sock.Tcp5168Client(FenveniaObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out FenveniaObj.s);
                                     }
                                     else if (!string.IsNullOrEmpty(FenveniaObj.strIPAddr) && FenveniaObj.s.Connected == false)
                                     {
                                         LogOut("C2C_PACKET_LOSS RmDnPKLUpdateIP FenveniaObj.s.Connected is false ~\r\n");
                                         FenveniaObj.Status |= 4;
-                                        sock.Tcp5168Client(FenveniaObj.strIPAddr, 5168, wndHelper.Handle, out FenveniaObj.s);
+                                        sock.Tcp5168Client(FenveniaObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out FenveniaObj.s);
                                     }
                                     else
                                     {
                                         LogOut("C2C_PACKET_LOSS RmDnPKLUpdateIP SKCMD_GET_REG_INFO ~\r\n");
-                                        SocketSendGetInfo(1);
+                                        SocketSendGetInfo(StructSocket.SKCMD_GET_REG_INFO);
                                     }
                                 }
 
@@ -850,15 +850,15 @@ namespace FenvaTor
                                 if (!string.IsNullOrEmpty(FenveniaObj.strIPAddr) && FenveniaObj.s == null)
                                 {
                                     FenveniaObj.Status |= 4;
-                                    sock.Tcp5168Client(FenveniaObj.strIPAddr, 5168, wndHelper.Handle, out FenveniaObj.s);
+                                    sock.Tcp5168Client(FenveniaObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out FenveniaObj.s);
                                 }
                                 else if (!string.IsNullOrEmpty(FenveniaObj.strIPAddr) && FenveniaObj.s.Connected == false)
                                 {
                                     FenveniaObj.Status |= 4;
-                                    sock.Tcp5168Client(FenveniaObj.strIPAddr, 5168, wndHelper.Handle, out FenveniaObj.s);
+                                    sock.Tcp5168Client(FenveniaObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out FenveniaObj.s);
                                 }
                                 else
-                                    SocketSendGetInfo(1);
+                                    SocketSendGetInfo(StructSocket.SKCMD_GET_REG_INFO);
                             }
 
                             // Zero available and zero total space are treated as no card, and
@@ -1251,7 +1251,7 @@ namespace FenvaTor
                     {
                         CntObj.set01hCnt = 0;
                         // Without flag 0x400000, a failure either ends a pending retry (0x200000
-                        // becomes 0x1) or starts a file list refresh through 0x10080000.
+                        // becomes 0x1) or starts a file list refresh through MSG_C2C_SET01E.
                         if ((RmpbObj.State & 0x400000u) != 0x400000u)
                         {
                             if ((RmpbObj.State & 0x200000u) == 0x200000u)
@@ -1266,7 +1266,7 @@ namespace FenvaTor
 
                                 RmpbObj.State |= 0x10000u;
                                 CntObj.set01eCnt = 1;
-                                siObj.m.code = 0x10080000u;
+                                siObj.m.code = C2CMSG.MSG_C2C_SET01E;
                                 siObj.m.cmd = "1";
                                 SetMSGToCore(siObj.m);
                             }
@@ -1310,7 +1310,7 @@ namespace FenvaTor
                                             {
                                                 RmpbObj.State |= 0x400u;
                                                 CntObj.set01eCnt = 1;
-                                                siObj.m.code = 0x10080000u;
+                                                siObj.m.code = C2CMSG.MSG_C2C_SET01E;
                                                 siObj.m.cmd = "1";
                                                 SetMSGToCore(siObj.m);
                                             }
@@ -1426,13 +1426,13 @@ namespace FenvaTor
                                 // Bit 16 marks the connect as started by the Wi-Fi save, so the
                                 // configuration packet is not also built on this pass.
                                 FenveniaObj.Status |= 16;
-                                sock.Tcp5168Client(FenveniaObj.strIPAddr, 5168, wndHelper.Handle, out FenveniaObj.s);
+                                sock.Tcp5168Client(FenveniaObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out FenveniaObj.s);
                             }
                             else
                             {
                                 if ((FenveniaObj.Status & 16) != 16)
                                 {
-                                    StructSocket.S_MSG.cmd = 207;
+                                    StructSocket.S_MSG.cmd = StructSocket.SKCMD_SET_WIFICONF;
                                     // The packet is a 6-byte header copied from S_MSG, followed by
                                     // the payload. The payload holds a hidden-SSID flag at 6, the
                                     // policy at 8, the SSID from 10, the password from 43 (10+33)
@@ -1576,7 +1576,7 @@ namespace FenvaTor
                                     if (!string.IsNullOrEmpty(RmpbObj.SDfName))
                                         CntObj.set01hCnt = 1;
 
-                                    siObj.m.code = 0x10100000u;
+                                    siObj.m.code = C2CMSG.MSG_C2C_SET01H;
                                     // Names that contain a path get the device folder in front.
                                     // Every name ends with ".avi" and a NUL.
                                     if (RmpbObj.WantPlayfName.Contains("/"))
@@ -1658,7 +1658,7 @@ namespace FenvaTor
                         RmpbObj.State ^= 0x200u;
                         RmpbObj.State |= 0x400u;
 
-                        siObj.m.code = 0x10080000u;
+                        siObj.m.code = C2CMSG.MSG_C2C_SET01E;
                         CntObj.set01eCnt = 1;
                         siObj.m.cmd = "1";
                         SetMSGToCore(siObj.m);

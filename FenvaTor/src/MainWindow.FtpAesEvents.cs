@@ -537,11 +537,11 @@ namespace FenvaTor {
           // only an info request is sent.
           if ( ! String.IsNullOrEmpty(StreeObj.strIPAddr) && StreeObj.s == null) {
             StreeObj.Status |= (int)SFLAGS.SF4;
-            sock.Tcp5168Client(StreeObj.strIPAddr, 5168, wndHelper.Handle, out StreeObj.s);
+            sock.Tcp5168Client(StreeObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out StreeObj.s);
           } else if ( ! String.IsNullOrEmpty(StreeObj.strIPAddr) && ! StreeObj.s.Connected ) {
             StreeObj.Status |= (int)SFLAGS.SF4;
-            sock.Tcp5168Client(StreeObj.strIPAddr, 5168, wndHelper.Handle, out StreeObj.s);
-          } else SocketSendGetInfo(1);
+            sock.Tcp5168Client(StreeObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out StreeObj.s);
+          } else SocketSendGetInfo(StructSocket.SKCMD_GET_REG_INFO);
 
           // The loading flag is cleared only when it was set, so the XOR never sets it.
           if ( (RmStatusType & StatusType.AviDnLoading) == StatusType.AviDnLoading ) RmStatusType ^= StatusType.AviDnLoading;

@@ -237,7 +237,7 @@ namespace FenvaTor
                 syObj.State |= 0x1000000;
                 RmpbObj.State |= 1;
 
-                siObj.m.code = 0x10080000;
+                siObj.m.code = C2CMSG.MSG_C2C_SET01E;
                 siObj.m.cmd = "0";
                 SetMSGToCore(siObj.m);
             }

@@ -324,7 +324,7 @@ namespace FenvaTor
                         WiFiPagePwdPromptMSG.WiFiTag(wndHelper.Handle, FenvaTor.Properties.Settings.Default.LanguageDict, FenvaTor.Properties.Settings.Default.WiSysTagPwd);
                     RmStatusType |= StatusType.WiTagClick;
                     if (FenveniaObj.s != null) { sock.ManualResetFunc(FenveniaObj.s); FenveniaObj.s = null; }
-                    sock.Tcp5168Client(FenveniaObj.strIPAddr, 5168, wndHelper.Handle, out FenveniaObj.s);
+                    sock.Tcp5168Client(FenveniaObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out FenveniaObj.s);
                 }
             }
         }

@@ -237,7 +237,7 @@ namespace FenvaTor
                     if (CntObj.GetRegINFOCnt == 3)
                     {
                         CntObj.GetRegINFOCnt = 1;
-                        SocketSendGetInfo(1);
+                        SocketSendGetInfo(StructSocket.SKCMD_GET_REG_INFO);
                     }
                 }
 
@@ -247,7 +247,7 @@ namespace FenvaTor
                     if (CntObj.GetMacINFOCnt == 3)
                     {
                         CntObj.GetMacINFOCnt = 1;
-                        SocketSendGetInfo(2);
+                        SocketSendGetInfo(StructSocket.SKCMD_GET_MAC_INFO);
                     }
                 }
                 #endregion

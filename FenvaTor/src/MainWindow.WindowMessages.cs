@@ -33,7 +33,7 @@ namespace FenvaTor
 
 				switch (StructSocket.S_MSG.cmd)
 				{
-					case 1:
+					case StructSocket.SKCMD_GET_REG_INFO:
 						if ((FenveniaObj.Status & 4) == 4) FenveniaObj.Status ^= 4;
 						CntObj.GetRegINFOCnt = 0;				
 						StructSocket.S_MSG.cmd = 0x00;
@@ -59,11 +59,11 @@ namespace FenvaTor
 								}
 								else RmpbObj.State |= 0x80u;
 								
-								SocketSendGetInfo(4);
+								SocketSendGetInfo(StructSocket.SKCMD_GET_WIFI_INFO);
 								if(!File.Exists(Talnono.strAppData + @"\sd_file.lst")) { RmpbObj.State |= 0x4000000u; SysTab.IsEnabled = false; LocTab.IsEnabled = false; }
 								ftpLIB.Initialize(Talnono.strAppData);
 								
-								siObj.m.code = 0x20000040;
+								siObj.m.code = C2CMSG.MSG_C2C_MSM;
 								SetMSGToCore(siObj.m);
 							}
 							else
@@ -78,7 +78,7 @@ namespace FenvaTor
 							}
 						}
 						break;
-					case 4:
+					case StructSocket.SKCMD_GET_WIFI_INFO:
 						if (strRcvdData.Length >= 14 && strRcvdData.Length <= 16)
 						{
 							IntPtr structPtr = Marshal.AllocHGlobal(Marshal.SizeOf(_WiFiConfigData));
@@ -90,7 +90,7 @@ namespace FenvaTor
 						if ((syObj.State & 0x40u) == 0x40u) syObj.State ^= 0x40u;
 						if (FenveniaObj.s != null) { sock.ManualResetFunc(FenveniaObj.s); FenveniaObj.s = null; }
 						break;
-					case 3:
+					case StructSocket.SKCMD_GET_SSID_INFO:
 						StructSocket.S_MSG.cmd = 0x00;
 						if (cDataHead[0] == 0x01 || cDataHead[0] == 0x00)
 						{
@@ -108,7 +108,7 @@ namespace FenvaTor
 							}
 						}
 						break;
-					case 2:
+					case StructSocket.SKCMD_GET_MAC_INFO:
 						StructSocket.S_MSG.cmd = 0x00;
 						CntObj.GetMacINFOCnt = 0;
 						if (cDataHead[0] == 0x01 || cDataHead[0] == 0x00)
@@ -125,7 +125,7 @@ namespace FenvaTor
 							MacListView.Items.Refresh();
 							foreach (string item in macArray) { if (item.Length == 17) MacListView.Items.Add(new MacItem() { MacAddr = item }); }
 						}
-						SocketSendGetInfo(3);
+						SocketSendGetInfo(StructSocket.SKCMD_GET_SSID_INFO);
 
 						OutputDebugString("        SKCMD_GET_MAC_INFO => _SRV_MAC_DATA policy: " + PolicyCB.SelectedIndex + "(len: " + strRcvdData.Length + ")");
 						break;
@@ -155,11 +155,11 @@ namespace FenvaTor
 					OutputDebugString("Fenvenia-Status : " + FenveniaObj.Status);
 					if ((FenveniaObj.Status & 4) == 4 && !string.IsNullOrEmpty(_srd.siteInfo.ip))
 					{
-						sock.Tcp5168Client(FenveniaObj.strIPAddr, 5168, wndHelper.Handle, out FenveniaObj.s); return;
+						sock.Tcp5168Client(FenveniaObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out FenveniaObj.s); return;
 					}
 					else if ((RmStatusType & StatusType.WiTagClick) == StatusType.WiTagClick && !string.IsNullOrEmpty(_srd.siteInfo.ip))
 					{
-						sock.Tcp5168Client(FenveniaObj.strIPAddr, 5168, wndHelper.Handle, out FenveniaObj.s); return;
+						sock.Tcp5168Client(FenveniaObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out FenveniaObj.s); return;
 					}
 					else
 					{
@@ -173,7 +173,7 @@ namespace FenvaTor
 				FenveniaObj.Status ^= 16;				
 				string strMac = null;
 				
-                StructSocket.S_MSG.cmd = 207;
+                StructSocket.S_MSG.cmd = StructSocket.SKCMD_SET_WIFICONF;
 				int structLen = (short)Marshal.SizeOf(new StructSocket._SRV_WIFICONF_DATA()) + 6;
 
 				IntPtr structPtr = Marshal.AllocHGlobal(structLen);
@@ -213,34 +213,34 @@ namespace FenvaTor
 			}
 			else if ((FenveniaObj.Status & 64) == 64 && !strCmd.Contains("FenveniaConnectCBFail"))
 			{				
-				SocketSendUpgradeWiFi(206);
+				SocketSendUpgradeWiFi(StructSocket.SKCMD_SET_UPDATE_FW);
 				FenveniaObj.Status ^= 64;
 			}
 			else if ((FenveniaObj.Status & 32) == 32 && !strCmd.Contains("FenveniaConnectCBFail"))
 			{
-				SocketSendUpgradeWiFi(205);
+				SocketSendUpgradeWiFi(StructSocket.SKCMD_SET_ENABLE_TFTP);
 				FenveniaObj.Status ^= 32;
 			}
 			else if ((FenveniaObj.Status & 4) == 4 && !strCmd.Contains("FenveniaConnectCBFail"))
 			{
 				FenveniaObj.Status ^= 4;
 				CntObj.GetRegINFOCnt = (byte)Convert.ToInt32(true);
-				SocketSendGetInfo(1);
+				SocketSendGetInfo(StructSocket.SKCMD_GET_REG_INFO);
 			}
 			else if ((FenveniaObj.Status & 1) == 1)
 			{
 				FenveniaObj.Status ^= 1;
-				SocketSendGetInfo(4);
+				SocketSendGetInfo(StructSocket.SKCMD_GET_WIFI_INFO);
 
 			}			
 			else if ((RmStatusType & StatusType.WiTagClick) == StatusType.WiTagClick && !strCmd.Contains("FenveniaConnectCBFail"))
 			{
 				RmStatusType ^= StatusType.WiTagClick;
 				CntObj.GetMacINFOCnt = (byte)Convert.ToInt32(true);
-				SocketSendGetInfo(2);
+				SocketSendGetInfo(StructSocket.SKCMD_GET_MAC_INFO);
 			}
 			
-			else if (StructSocket.S_MSG.cmd == 207 && !strCmd.Contains("FenveniaConnectCBFail"))
+			else if (StructSocket.S_MSG.cmd == StructSocket.SKCMD_SET_WIFICONF && !strCmd.Contains("FenveniaConnectCBFail"))
 			{
 				string[] stringSeparators = new string[] { ";", "," };
 				string[] stringMac = strCmd.Split(stringSeparators, StringSplitOptions.RemoveEmptyEntries);
@@ -250,11 +250,11 @@ namespace FenvaTor
 				else WiFiConfigurePromptMSG.ShowSocketFail(FenvaTor.Properties.Settings.Default.LanguageDict);				
 				StructSocket.S_MSG.cmd = 0x00;
 			}
-			else if (StructSocket.S_MSG.cmd == 205 && !strCmd.Contains("FenveniaConnectCBFail"))
+			else if (StructSocket.S_MSG.cmd == StructSocket.SKCMD_SET_ENABLE_TFTP && !strCmd.Contains("FenveniaConnectCBFail"))
 			{				
 				StructSocket.S_HAD = ConvertToStruct<StructSocket._SOCKET_HEAD>(strCmd);
 				OutputDebugString(StructSocket.S_MSG.cmd + ", S_HAD status: " + StructSocket.S_HAD.status);
-				if (StructSocket.S_HAD.cmd == 205 && StructSocket.S_HAD.status == 0)
+				if (StructSocket.S_HAD.cmd == StructSocket.SKCMD_SET_ENABLE_TFTP && StructSocket.S_HAD.status == StructSocket.SKCMD_S_SUCCESS)
 				{
 					siObj.m.code = 0x10000001;
 					siObj.m.cmd = "1"; SetMSGToCore(siObj.m);
@@ -270,14 +270,14 @@ namespace FenvaTor
 					if ((RmpbObj.State & 0x10u) == 0x10u) RmpbObj.State ^= 0x10u;
 					if ((FenveniaObj.Status & 32) == 32) FenveniaObj.Status ^= 32;
 				}
-				else if (StructSocket.S_HAD.cmd == 205 && StructSocket.S_HAD.status == 1)
+				else if (StructSocket.S_HAD.cmd == StructSocket.SKCMD_SET_ENABLE_TFTP && StructSocket.S_HAD.status == StructSocket.SKCMD_S_FAILURE)
 				{
 					CntObj.WiFUpdateFailCnt++;
 					if (FenveniaObj.s != null) { sock.ManualResetFunc(FenveniaObj.s); FenveniaObj.s = null; }
 					if (CntObj.WiFUpdateFailCnt < (int)3)
 					{
 						FenveniaObj.Status |= 32; StructSocket.S_MSG.cmd = 0x00;
-						sock.Tcp5168Client(FenveniaObj.strIPAddr, 5168, wndHelper.Handle, out FenveniaObj.s);
+						sock.Tcp5168Client(FenveniaObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out FenveniaObj.s);
 					}
 					else
 					{
@@ -287,11 +287,11 @@ namespace FenvaTor
 				}
 
 			}
-			else if (StructSocket.S_MSG.cmd == 206)
+			else if (StructSocket.S_MSG.cmd == StructSocket.SKCMD_SET_UPDATE_FW)
 			{
 				StructSocket.S_HAD = ConvertToStruct<StructSocket._SOCKET_HEAD>(strCmd);
 				OutputDebugString(StructSocket.S_MSG.cmd + ", S_HAD status: " + StructSocket.S_HAD.status);
-				if (StructSocket.S_HAD.cmd == 206 && StructSocket.S_HAD.status == 0)
+				if (StructSocket.S_HAD.cmd == StructSocket.SKCMD_SET_UPDATE_FW && StructSocket.S_HAD.status == StructSocket.SKCMD_S_SUCCESS)
 				{
 					StructSocket.S_MSG.cmd = 0x00;
 					if((FenveniaObj.Status & 64) == 64) FenveniaObj.Status ^= 64;
@@ -299,7 +299,7 @@ namespace FenvaTor
 					siObj.m.cmd = "1";
 					SetMSGToCore(siObj.m);
 				}
-				else if (StructSocket.S_HAD.cmd == 206 && StructSocket.S_HAD.status == 1)
+				else if (StructSocket.S_HAD.cmd == StructSocket.SKCMD_SET_UPDATE_FW && StructSocket.S_HAD.status == StructSocket.SKCMD_S_FAILURE)
 				{
 					OutputDebugString("SKCMD_SET_UPDATE_FW => Fail !");
 					CntObj.WiFUpdateFailCnt++;
@@ -307,7 +307,7 @@ namespace FenvaTor
 					if (CntObj.WiFUpdateFailCnt < (int)3)
 					{
 						FenveniaObj.Status |= 64; StructSocket.S_MSG.cmd = 0x00;
-						sock.Tcp5168Client(FenveniaObj.strIPAddr, 5168, wndHelper.Handle, out FenveniaObj.s);
+						sock.Tcp5168Client(FenveniaObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out FenveniaObj.s);
 					}
 					else
 					{
@@ -433,14 +433,14 @@ namespace FenvaTor
 						LocTab.UpdateLayout();
 					}
 				}
-				if (msg == 0x0112 && wParam == (IntPtr)0xF060)
+				if (msg == NativeMethods.WM_SYSCOMMAND && wParam == (IntPtr)NativeMethods.SC_CLOSE)
 				{
 				}
-				else if (msg == 0x0112 && wParam == (IntPtr)0xF120)
+				else if (msg == NativeMethods.WM_SYSCOMMAND && wParam == (IntPtr)NativeMethods.SC_RESTORE)
 				{
 					Visibility = System.Windows.Visibility.Visible;
 				}
-				else if (msg == 0x0112 && wParam == (IntPtr)0xFFF9)
+				else if (msg == NativeMethods.WM_SYSCOMMAND && wParam == (IntPtr)0xFFF9)
 				{
 					MiniTab.IsSelected = false; MiniTab.UpdateLayout();
 					if (nTabSelectIdx == 0) LiveTab.IsSelected = true;
@@ -453,7 +453,7 @@ namespace FenvaTor
 					OutputDebugString("SC_MINIMIZE => "+ nTabSelectIdx);
 
 				}
-				else if (msg == 0x0006)
+				else if (msg == NativeMethods.WM_ACTIVATE)
 				{
 					if ((int)wParam == 1 && nTabSelectIdx == 4)
 						ST2MediaProcess("mSnapEvent");
@@ -482,7 +482,7 @@ namespace FenvaTor
 					ParserMsgData(wParam, lParam); Marshal.FreeHGlobal(wParam);
 				}
 
-				if (msg == 0x004A)
+				if (msg == NativeMethods.WM_COPYDATA)
 				{						
 					try
 					{

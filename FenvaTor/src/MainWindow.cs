@@ -246,7 +246,7 @@ namespace FenvaTor {
 
                             StructSocket.S_MSG.cmd = (short)0;
                             StreeObj.Status |= (int)Talnono._SOCKET_STREE_OBJECT.STATUS.PING_5168;
-                            sock.Tcp5168Client(h.Address.ToString(), 5168, wndHelper.Handle, out StreeObj.s);
+                            sock.Tcp5168Client(h.Address.ToString(), StructSocket.SRV_PORT, wndHelper.Handle, out StreeObj.s);
                             // PhysicalAddress.ToString gives 12 hex digits with no separators. For
                             // example "001A2B3C4D5E" becomes "00:1A:2B:3C:4D:5E". An address
                             // shorter than 6 bytes makes Substring throw.
@@ -545,7 +545,7 @@ namespace FenvaTor {
             intExdStyle &= ~(NativeMethods.WS_EX_APPWINDOW | NativeMethods.WS_EX_WINDOWEDGE);
             NativeMethods.SetWindowLong(wndHelper.Handle, NativeMethods.GWL_EXSTYLE, intExdStyle);
             intExdStyle = NativeMethods.GetWindowLong(wndHelper.Handle, NativeMethods.GWL_STYLE);
-            intExdStyle |= 0x80000000u;
+            intExdStyle |= NativeMethods.WS_POPUP;
             NativeMethods.SetWindowLong(wndHelper.Handle, NativeMethods.GWL_STYLE, intExdStyle);
             var source = HwndSource.FromHwnd(wndHelper.Handle);
             // The hook is installed before STNet starts. Any message the helper sends to this
