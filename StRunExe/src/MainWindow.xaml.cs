@@ -252,7 +252,7 @@ namespace StRunExe
 
             /* 先作完所有 initialize */
             wndstyle = GetWindowLong(wndHelper.Handle, GWL_STYLE);
-            wndstyle &= ((~0xC00000u) & (~0x800000u) & (~0x40000u));
+            wndstyle &= ~(WS_CAPTION | WS_BORDER | WS_THICKFRAME);
 
             SetWindowLong(wndHelper.Handle, GWL_STYLE, wndstyle);
 
