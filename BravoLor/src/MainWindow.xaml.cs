@@ -1441,7 +1441,7 @@ namespace BravoLor
             wndHelper = new WindowInteropHelper(this);
             uint wnd_style, ws_ex;
             ws_ex = GetWindowLong(wndHelper.Handle, GWL_EXSTYLE);
-            ws_ex = ws_ex & ~((UInt32)WS_EX_APPWINDOW);
+            ws_ex = ws_ex & ~WS_EX_APPWINDOW;
             SetWindowLong(wndHelper.Handle, GWL_EXSTYLE, ws_ex);
 
             wnd_style = GetWindowLong(wndHelper.Handle, GWL_STYLE);

@@ -57,7 +57,7 @@ namespace FenvaTor {
           if ( (RmpbObj.State & (uint)StatusRMPB.PlaySrhPrefileByTime) == (uint)StatusRMPB.PlaySrhPrefileByTime ) {
             OutputDebugString(" PlaySrhPrefileByTime : " + RmpbObj.WantPlayfName);
             RmpbObj.State |= (uint)StatusRMPB.CameraPlaySrhPrefile;
-            siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET01E);
+            siObj.m.code = C2CMSG.MSG_C2C_SET01E;
             CntObj.set01eCnt = 1;
             siObj.m.cmd = "1";
             SetMSGToCore(siObj.m);
@@ -87,7 +87,7 @@ namespace FenvaTor {
 
               // The set01h counter is armed only when an SD listing already exists.
               if ( !String.IsNullOrEmpty(RmpbObj.SDfName) ) CntObj.set01hCnt = 1;
-              siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET01H);
+              siObj.m.code = C2CMSG.MSG_C2C_SET01H;
 
               // A name holding "/" gets the card folder prefix. Every command string ends in "\0"
               // for the core.
@@ -142,7 +142,7 @@ namespace FenvaTor {
             RmpbObj.State |= (uint)StatusRMPB.Rmpb01HPreFileByTime;
             try {
               if ( !String.IsNullOrEmpty(RmpbObj.SDfName) ) CntObj.set01hCnt = 1;
-              siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET01H);
+              siObj.m.code = C2CMSG.MSG_C2C_SET01H;
               if ( f.Data.cmd.Contains("/") ) siObj.m.cmd = "/mnt/sdcard/FenvaTor/" + f.Data.cmd + ".avi\0";
               else siObj.m.cmd = f.Data.cmd + ".avi\0";
               SetMSGToCore(siObj.m);
@@ -156,7 +156,7 @@ namespace FenvaTor {
             RmpbObj.State |= (uint)StatusRMPB.Rmpb01HPreFileByTime;
             try {
               if ( !String.IsNullOrEmpty(RmpbObj.SDfName) ) CntObj.set01hCnt = 1;
-              siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET01H);
+              siObj.m.code = C2CMSG.MSG_C2C_SET01H;
               if ( f.Data.cmd.Contains("/") ) siObj.m.cmd = "/mnt/sdcard/FenvaTor/" + f.Data.cmd + ".avi\0";
               else siObj.m.cmd = f.Data.cmd + ".avi\0";
               SetMSGToCore(siObj.m);
@@ -195,7 +195,7 @@ namespace FenvaTor {
             RmpbObj.DnfileCnt = 0;
             OutputDebugString(" PlaySrhPrefileByTime : " + RmpbObj.WantPlayfName);
             RmpbObj.State |= (uint)StatusRMPB.CameraPlaySrhPrefile;
-            siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET01E);
+            siObj.m.code = C2CMSG.MSG_C2C_SET01E;
             CntObj.set01eCnt = 1;
             siObj.m.cmd = "1";
             SetMSGToCore(siObj.m);
@@ -215,7 +215,7 @@ namespace FenvaTor {
             if( String.IsNullOrEmpty(RmpbObj.DnTotalH264) ) {
               RmpbObj.State |= (uint)StatusRMPB.Rmpb01HPreFileByTime;
               if ( !String.IsNullOrEmpty(RmpbObj.SDfName) ) CntObj.set01hCnt = 1;
-              siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET01H);
+              siObj.m.code = C2CMSG.MSG_C2C_SET01H;
               if ( f.Data.cmd.Contains("/") ) siObj.m.cmd = "/mnt/sdcard/FenvaTor/" + f.Data.cmd + ".avi\0";
               else siObj.m.cmd = f.Data.cmd + ".avi\0";
               SetMSGToCore(siObj.m);
@@ -224,7 +224,7 @@ namespace FenvaTor {
               OutputDebugString(" PlaySrhPrefileByTime : RmpbObj.DnTotalH264 isn't contains " + RmpbObj.WantPlayfName);
               RmpbObj.State |= (uint)StatusRMPB.Rmpb01HPreFileByTime;
               if ( !String.IsNullOrEmpty(RmpbObj.SDfName) ) CntObj.set01hCnt = 1;
-              siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET01H);
+              siObj.m.code = C2CMSG.MSG_C2C_SET01H;
               if ( f.Data.cmd.Contains("/") ) siObj.m.cmd = "/mnt/sdcard/FenvaTor/" + f.Data.cmd + ".avi\0";
               else siObj.m.cmd = f.Data.cmd + ".avi\0";
               SetMSGToCore(siObj.m);
@@ -239,7 +239,7 @@ namespace FenvaTor {
           if( String.IsNullOrEmpty(RmpbObj.DnTotalH264) ) {
             if ( (RmpbObj.State & (uint)StatusRMPB.Rmpb01HPreFileByTime) == (uint)StatusRMPB.Rmpb01HPreFileByTime ) {
               if ( !String.IsNullOrEmpty(RmpbObj.SDfName) ) CntObj.set01hCnt = 1;
-              siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET01H);
+              siObj.m.code = C2CMSG.MSG_C2C_SET01H;
               if ( f.Data.cmd.Contains("/") ) siObj.m.cmd = "/mnt/sdcard/FenvaTor/" + f.Data.cmd + ".avi\0";
               else siObj.m.cmd = f.Data.cmd + ".avi\0";
               SetMSGToCore(siObj.m);
@@ -247,7 +247,7 @@ namespace FenvaTor {
             else {
               OutputDebugString("RmpbObj.DnTotalH264 is null cbPlaySrhNexfileByTime :" + RmpbObj.WantPlayfName);
               RmpbObj.State |= (uint)StatusRMPB.CameraPlaySrhPrefile;
-              siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET01E);
+              siObj.m.code = C2CMSG.MSG_C2C_SET01E;
               CntObj.set01eCnt = 1;
               siObj.m.cmd = "1";
               SetMSGToCore(siObj.m);
@@ -263,7 +263,7 @@ namespace FenvaTor {
               int nIdx1 = RmpbObj.SDfName.IndexOf(strWantToMovefName.Replace(".avi", "").Substring(RmpbObj.nAffixesPos));
               if ( nIdx1 < RmpbObj.SDfName.Length - 26 ) {
                 RmpbObj.State |= (uint)StatusRMPB.FileDelete;
-                siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET01E);
+                siObj.m.code = C2CMSG.MSG_C2C_SET01E;
                 CntObj.set01eCnt = 1;
                 siObj.m.cmd = "1";
                 SetMSGToCore(siObj.m);
@@ -274,14 +274,14 @@ namespace FenvaTor {
             if ( (RmpbObj.State & (uint)StatusRMPB.Rmpb01HPreFileByTime) == (uint)StatusRMPB.Rmpb01HPreFileByTime ) {
               if ( String.IsNullOrEmpty(RmpbObj.DnTotalH264) ) {
                 if ( !String.IsNullOrEmpty(RmpbObj.SDfName) ) CntObj.set01hCnt = 1;
-                siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET01H);
+                siObj.m.code = C2CMSG.MSG_C2C_SET01H;
                 if ( f.Data.cmd.Contains("/") ) siObj.m.cmd = "/mnt/sdcard/FenvaTor/" + f.Data.cmd + ".avi\0";
                 else siObj.m.cmd = f.Data.cmd + ".avi\0";
                 SetMSGToCore(siObj.m);
               }
               else if ( !RmpbObj.DnTotalH264.Contains(f.Data.cmd.Substring(f.Data.cmd.Length-26, 26)) ) {
                 if ( !String.IsNullOrEmpty(RmpbObj.SDfName) ) CntObj.set01hCnt = 1;
-                siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET01H);
+                siObj.m.code = C2CMSG.MSG_C2C_SET01H;
                 if ( f.Data.cmd.Contains("/") ) siObj.m.cmd = "/mnt/sdcard/FenvaTor/" + f.Data.cmd + ".avi\0";
                 else siObj.m.cmd = f.Data.cmd + ".avi\0";
                 SetMSGToCore(siObj.m);
@@ -289,7 +289,7 @@ namespace FenvaTor {
             }
             else {
               RmpbObj.State |= (uint)StatusRMPB.CameraPlaySrhPrefile;
-              siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET01E);
+              siObj.m.code = C2CMSG.MSG_C2C_SET01E;
               CntObj.set01eCnt = 1;
               siObj.m.cmd = "1";
               SetMSGToCore(siObj.m);
@@ -333,7 +333,7 @@ namespace FenvaTor {
           strWantToMovefName = strArr[0] + ".avi";
 
           if ( !String.IsNullOrEmpty(RmpbObj.SDfName) ) CntObj.set01hCnt = 1;
-          siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET01H);
+          siObj.m.code = C2CMSG.MSG_C2C_SET01H;
           if ( strArr[0].Contains("/") ) siObj.m.cmd = "/mnt/sdcard/FenvaTor/" + strWantToMovefName + "\0";
           else siObj.m.cmd = strWantToMovefName + "\0";
           SetMSGToCore(siObj.m);
@@ -401,7 +401,7 @@ namespace FenvaTor {
               RemotePlay(0);
               // On the live tab, REM2 is sent and the pause toggle is shown checked.
               if ( LiveTab.IsSelected ) {
-                siObj.m.code = (uint)(C2CMSG.MSG_C2C_REM2);
+                siObj.m.code = C2CMSG.MSG_C2C_REM2;
                 siObj.m.cmd = "";
                 SetMSGToCore(siObj.m);
                 rpPlayPause.IsChecked = true;
@@ -454,7 +454,7 @@ namespace FenvaTor {
       }
 
       if ( (int)f.Data.code == (uint)C2CMSG.MSG_C2C_REM6 ) {
-        siObj.m.code = (uint)(C2CMSG.MSG_C2C_DTM);
+        siObj.m.code = C2CMSG.MSG_C2C_DTM;
         // The encrypted text from the AES module is forwarded to the core unchanged.
         siObj.m.cmd = f.Data.strWord;
         SetMSGToCore(siObj.m);
@@ -466,7 +466,7 @@ namespace FenvaTor {
           // No move command is sent during an SpngDnLoad transfer. A failed reboot always sends
           // "0".
           if ( falObj.State != (uint)StatusSET_FAL.SpngDnLoad ) {
-            siObj.m.code = (uint)C2CMSG.MSG_C2C_MOV;
+            siObj.m.code = C2CMSG.MSG_C2C_MOV;
             siObj.m.cmd = "2";
             SetMSGToCore(siObj.m);
           }
@@ -475,7 +475,7 @@ namespace FenvaTor {
           // polled.
           CntObj.WiReConnEndCnt = 1;
         } else if ( String.Compare(f.Data.strWord, "wifi-reboot-FAL") == 0 ) {
-          siObj.m.code = (uint)C2CMSG.MSG_C2C_MOV;
+          siObj.m.code = C2CMSG.MSG_C2C_MOV;
           siObj.m.cmd = "0";
           SetMSGToCore(siObj.m);
         }
@@ -483,14 +483,14 @@ namespace FenvaTor {
 
       if ( (int)f.Data.code == (uint)C2CMSG.MSG_C2C_REM8 ) {
         RmpbObj.State |= (uint)StatusRMPB.PlaySrhPrefileByTime;
-        siObj.m.code = (uint)(C2CMSG.MSG_C2C_SET00);
+        siObj.m.code = C2CMSG.MSG_C2C_SET00;
         siObj.m.cmd = "0";
         SetMSGToCore(siObj.m);
       }
 
       if ( f.Data.code == (StatusAES)C2CMSG.MSG_C2C_REM9 ) {
         bLive = true;
-        siObj.m.code = (uint)(C2CMSG.MSG_C2C_MSM);
+        siObj.m.code = C2CMSG.MSG_C2C_MSM;
         siObj.m.cmd = "0";
         SetMSGToCore(siObj.m);
       }
@@ -529,7 +529,7 @@ namespace FenvaTor {
       if ( (int)f.Data.code == (uint)C2CMSG.MSG_C2C_REM11 ) {
         this.Dispatcher.BeginInvoke(new Action(() => {
           bLive = true;
-          siObj.m.code = (uint)C2CMSG.MSG_C2C_MSM;
+          siObj.m.code = C2CMSG.MSG_C2C_MSM;
           siObj.m.cmd = "\0";
           SetMSGToCore(siObj.m);
 

@@ -299,9 +299,7 @@ namespace FenvaTor
 
             int index = MacListView.Items.IndexOf(item);
 
-            List<string> aa = new List<string>();
-
-            aa = macArray.ToList<string>();
+            List<string> aa = macArray.ToList<string>();
 
             // When PolicyCB index 1 is selected, the MAC of this PC's own network adapter cannot
             // be removed from the list.
@@ -315,7 +313,6 @@ namespace FenvaTor
             // aligned.
             aa.RemoveAt(index);
 
-            macArray = null;
             macArray = aa.ToArray();
         }
 
@@ -352,7 +349,6 @@ namespace FenvaTor
                     else
                         macList.Add(newMac);
 
-                    macArray = null;
                     macArray = macList.ToArray();
 
                     // The array is sorted before the view is rebuilt, so the view order and the

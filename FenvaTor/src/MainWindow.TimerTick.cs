@@ -129,7 +129,7 @@ namespace FenvaTor
                     if (RmpbObj.CHKDnfINGCnt == 3)
                     {
                         if (!string.IsNullOrEmpty(RmpbObj.SDfName)) CntObj.set01hCnt = 1;
-                        siObj.m.code = ((uint)C2CMSG.MSGtoCore | (uint)C2CMSG.set01q);
+                        siObj.m.code = C2CMSG.MSGtoCore | C2CMSG.set01q;
                         // The device path prefix is added only when the name already contains a
                         // '/'. The ".avi\0" suffix is NUL-terminated for the core message.
                         if (RmpbObj.WantPlayfName.Contains("/")) siObj.m.cmd = "/mnt/sdcard/FenvaTor/" + RmpbObj.WantPlayfName + ".avi\0";
@@ -195,7 +195,7 @@ namespace FenvaTor
                     // separators. Later ticks only wait for the answer until the count passes 9.
                     if (CntObj.set01mCnt == 1)
                     {
-                        siObj.m.code = (uint)C2CMSG.set01m;
+                        siObj.m.code = C2CMSG.set01m;
                         siObj.m.cmd = "0," + FenveniaObj.strNetworkMac.Replace(":", "-") + "\0";
                         SetMSGToCore(siObj.m);
                         CntObj.set01mCnt += 1;
@@ -221,7 +221,7 @@ namespace FenvaTor
                         {
                             NetWork_RouteChange();
                             SysTab.IsEnabled = true; LocTab.IsEnabled = true;
-                            siObj.m.code = ((uint)C2CMSG.MSGtoCore | (uint)C2CMSG.init00e);
+                            siObj.m.code = C2CMSG.MSGtoCore | C2CMSG.init00e;
                             siObj.m.cmd = "1";
                             SetMSGToCore(siObj.m);
                         }), null);

@@ -198,7 +198,7 @@ namespace FenvaTor
 				{ strMac = StringArrConvertToString(macArray); strMac = strMac.Remove(strMac.LastIndexOf("';'"), 3); }
 				else { strMac = "''"; }
 				byte[] macBytes = Encoding.ASCII.GetBytes(strMac);
-				Array.Copy(macBytes, 0, structByte, (int)107, Math.Min(macBytes.Length, Math.Max(0, structByte.Length - 107)));
+				Array.Copy(macBytes, 0, structByte, 107, Math.Min(macBytes.Length, Math.Max(0, structByte.Length - 107)));
 
 				OutputDebugString("1.    " + strMac);
 				sock.Send(FenveniaObj.s, structByte);
@@ -274,7 +274,7 @@ namespace FenvaTor
 				{
 					CntObj.WiFUpdateFailCnt++;
 					if (FenveniaObj.s != null) { sock.ManualResetFunc(FenveniaObj.s); FenveniaObj.s = null; }
-					if (CntObj.WiFUpdateFailCnt < (int)3)
+					if (CntObj.WiFUpdateFailCnt < 3)
 					{
 						FenveniaObj.Status |= 32; StructSocket.S_MSG.cmd = 0x00;
 						sock.Tcp5168Client(FenveniaObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out FenveniaObj.s);
@@ -304,7 +304,7 @@ namespace FenvaTor
 					OutputDebugString("SKCMD_SET_UPDATE_FW => Fail !");
 					CntObj.WiFUpdateFailCnt++;
 					if (FenveniaObj.s != null) { sock.ManualResetFunc(FenveniaObj.s); FenveniaObj.s = null; }
-					if (CntObj.WiFUpdateFailCnt < (int)3)
+					if (CntObj.WiFUpdateFailCnt < 3)
 					{
 						FenveniaObj.Status |= 64; StructSocket.S_MSG.cmd = 0x00;
 						sock.Tcp5168Client(FenveniaObj.strIPAddr, StructSocket.SRV_PORT, wndHelper.Handle, out FenveniaObj.s);

@@ -772,7 +772,7 @@ namespace UiRemote
 							int num = this.rds.AllFile.FindIndex((string y) => y.Substring(2, 16) == this.gcd.LastWantDnAvi.Replace("-", "").Replace("_", ""));
 							// Reloads only when playback is 4 to 7 entries past the last wanted
 							// file. Otherwise the reload is deferred through rmWait5MinDnFld.
-							if ((int)this.gcd.v.PlayStartIndex - num > 3 && (int)this.gcd.v.PlayStartIndex - num < 8)
+							if (this.gcd.v.PlayStartIndex - num > 3 && this.gcd.v.PlayStartIndex - num < 8)
 							{
 								if ((this.state & bState.rmWait5MinDnFld) == bState.rmWait5MinDnFld)
 								{

@@ -96,7 +96,7 @@ namespace UiRemote
             if ((state & bState.inOwRang) == bState.inOwRang)
             {
                 mRe.code = (UInt32)LiMSG.CODE.CMD_BEGIN_TARNSPED;
-                mRe.cmd  = (string)"Talnono_SetCMD:01:6:1" + '\0';
+                mRe.cmd  = "Talnono_SetCMD:01:6:1\0";
                 SetMSG(mRe);
 
                 Thread.Sleep(500);

@@ -902,7 +902,7 @@ namespace UiSystem
 
                 fileContent = "ssid=" + SSIDText.Text +
                     "\nignore_broadcast_ssid=" + SSIDHiddenCB.SelectedIndex +
-                   "\nhw_mode=" + (String)strCountryCode +
+                   "\nhw_mode=" + strCountryCode +
                    "\ncamera_name=" + CNTxB.Text +
                    "\nsite_number=" + SNTxB.Text +
                    "\nfps_CH1=" + strFPS +

@@ -243,7 +243,6 @@ namespace UiWiFi
                                         string strHex = Talnono.G5.cmd3.total_mac.Substring(i, 12);
                                         list.Add(strHex.Insert(2, ":").Insert(5, ":").Insert(8, ":").Insert(11, ":").Insert(14, ":"));
                                     }
-                                    macArray = null;
                                     macArray = list.ToArray();
                                     // macArray is kept sorted, so the joined string compared
                                     // against total_mac depends on order.
@@ -775,8 +774,7 @@ namespace UiWiFi
             // The clicked row's position is used as the index into macArray, so both must list the
             // entries in the same order.
             int index = MacListView.Items.IndexOf(tmp);
-            List<string> list = new List<string>();
-            list = macArray.ToList<string>();
+            List<string> list = macArray.ToList<string>();
             // With PolicyCB index 1 selected, the entry equal to WiGv.mac cannot be removed.
             // WiGv.mac is held as bare hex digits (see UiUpdate) and is given colons here for the
             // comparison.
@@ -785,7 +783,6 @@ namespace UiWiFi
             MacListView.Items.RemoveAt(index);
             MacListView.Items.Refresh();
             list.RemoveAt(index);
-            macArray = null;
             macArray = list.ToArray();
         }
 
@@ -889,7 +886,6 @@ namespace UiWiFi
                         }
                     }
                     l.Add(str);
-                    macArray = null;
                     macArray = l.ToArray();
                     // Sorted on every add, and the view is rebuilt from the array so its rows
                     // follow macArray order.
