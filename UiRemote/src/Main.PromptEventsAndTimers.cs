@@ -29,7 +29,7 @@ namespace UiRemote
 					this.state ^= bState.rmUiDnEnd;
 				}
 				this.state |= bState.rmSelectFilesEvt;
-				byte b = 0;
+				byte rotStopped = 0;
 				// A pending five-minute rotation wait is cancelled only while playback has a start
 				// index. Its counter is reset so a later timer starts from zero.
 				if (this.RotWaitClock != null && this.gcd.v.PlayStartIndex > 0)
@@ -38,19 +38,19 @@ namespace UiRemote
 					this.RotWaitClock.Stop();
 					this.RotWaitClock = null;
 					this.cnt.gRotTm = 0;
-					b = 1;
+					rotStopped = 1;
 				}
 				if ((this.state & bState.rmWait5MinDnFld) == bState.rmWait5MinDnFld)
 				{
 					this.state ^= bState.rmWait5MinDnFld;
 				}
-				byte b2 = 0;
+				byte waitCnt = 0;
 				// Gives a running folder download up to 9 × 100 ms (about 0.9 s) to clear
 				// rmDn2Fld. The date is then handled whether or not it cleared.
-				while ((this.state & bState.rmDn2Fld) == bState.rmDn2Fld && b2 < 9)
+				while ((this.state & bState.rmDn2Fld) == bState.rmDn2Fld && waitCnt < 9)
 				{
 					Thread.Sleep(100);
-					b2 += 1;
+					waitCnt += 1;
 				}
 				// Compares the entry's characters 2..11 (yyMMddHHmm) with the first ten characters
 				// of the picked date. The last match wins. Every entry must be at least 12
@@ -93,13 +93,13 @@ namespace UiRemote
 						else
 						{
 							this.gcd.LastWantDnAvi = null;
-							byte b3 = 0;
+							byte waitCnt = 0;
 							// Waits at most 6 rounds for the event to stop being signalled before
 							// the FTP fetch starts. The fetch goes ahead even if it never does.
-							while (Main.WaitForSingleObject(this.gcd.hLiEvt, 60U) != WAIT_TIMEOUT && b3 < 6)
+							while (Main.WaitForSingleObject(this.gcd.hLiEvt, 60U) != WAIT_TIMEOUT && waitCnt < 6)
 							{
 								Thread.Sleep(60);
-								b3 += 1;
+								waitCnt += 1;
 							}
 							this.ProcessFtpLIB(FTP.Status.rmAviGet_Start, aviNamePath);
 						}
@@ -149,8 +149,8 @@ namespace UiRemote
 						}
 					}), new object[0]);
 					// The queued work runs later on the dispatcher. The five-minute folder wait is
-					// re-armed only when this call stopped RotWaitClock (b == 1).
-					if (b != 1)
+					// re-armed only when this call stopped RotWaitClock (rotStopped == 1).
+					if (rotStopped != 1)
 					{
 						return;
 					}
@@ -373,17 +373,17 @@ namespace UiRemote
 					// 100 ms for the folder download.
 					if (!string.IsNullOrEmpty(this.gcd.LastWantDnAvi))
 					{
-						byte b = 0;
-						while (Main.WaitForSingleObject(this.gcd.hLiEvt, 50U) != WAIT_TIMEOUT && b < 6)
+						byte waitCnt = 0;
+						while (Main.WaitForSingleObject(this.gcd.hLiEvt, 50U) != WAIT_TIMEOUT && waitCnt < 6)
 						{
 							Thread.Sleep(50);
-							b += 1;
+							waitCnt += 1;
 						}
-						b = 0;
-						while ((this.state & bState.rmDn2Fld) == bState.rmDn2Fld && b < 9)
+						waitCnt = 0;
+						while ((this.state & bState.rmDn2Fld) == bState.rmDn2Fld && waitCnt < 9)
 						{
 							Thread.Sleep(100);
-							b += 1;
+							waitCnt += 1;
 						}
 						this.ProcessFtpLIB(FTP.Status.rmAviGet_Start, this.gcd.LastWantDnAvi);
 						this.gcd.LastWantDnAvi = null;
@@ -407,17 +407,17 @@ namespace UiRemote
 					if (!string.IsNullOrEmpty(this.gcd.LastWantDnAvi))
 					{
 						OutLog(" <<<< {ReceviedPasswordPage func} State.cbPwdConfirm in... >>>  ~~~~ (5) ~~~~~");
-						byte b = 0;
-						while (Main.WaitForSingleObject(this.gcd.hLiEvt, 50U) != WAIT_TIMEOUT && b < 6)
+						byte waitCnt = 0;
+						while (Main.WaitForSingleObject(this.gcd.hLiEvt, 50U) != WAIT_TIMEOUT && waitCnt < 6)
 						{
 							Thread.Sleep(50);
-							b += 1;
+							waitCnt += 1;
 						}
-						b = 0;
-						while ((this.state & bState.rmDn2Fld) == bState.rmDn2Fld && b < 9)
+						waitCnt = 0;
+						while ((this.state & bState.rmDn2Fld) == bState.rmDn2Fld && waitCnt < 9)
 						{
 							Thread.Sleep(100);
-							b += 1;
+							waitCnt += 1;
 						}
 						this.ProcessFtpLIB(FTP.Status.rmAviGet_Start, this.gcd.LastWantDnAvi);
 						this.gcd.LastWantDnAvi = null;
@@ -573,23 +573,23 @@ namespace UiRemote
 						// LckAvi must match an entry from character 2 on. A result of -1 makes the
 						// indexer below throw outside the try.
 						int index = this.rds.AllFile.FindIndex((string a) => a.Substring(2).Contains(this.gcd.LckAvi));
-						string text = this.rds.AllFile[index].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
+						string aviName = this.rds.AllFile[index].Insert(4, "-").Insert(7, "-").Insert(10, "_").Insert(13, "-").Insert(16, "-").Insert(19, "_").Insert(24, "-");
 						try
 						{
 							// Deletes the old copy before fetching again. A failed delete is only
 							// logged, and the fetch still runs.
-							File.Delete(this.RmGv.Path.AppBin + "\\" + text.Substring(2) + ".avi");
+							File.Delete(this.RmGv.Path.AppBin + "\\" + aviName.Substring(2) + ".avi");
 						}
 						catch (Exception ex)
 						{
 							OutLog("File.Delete error: " + ex.ToString());
 						}
-						OutLog("=================> SS1: " + text + " <=====================================");
+						OutLog("=================> SS1: " + aviName + " <=====================================");
 						// The fetch is made only when tab 1 is active. LckAvi is cleared either
 						// way.
 						if (this.RmGv.app.TabId == 1)
 						{
-							this.ProcessFtpLIB(FTP.Status.rmAviGet_Start, text);
+							this.ProcessFtpLIB(FTP.Status.rmAviGet_Start, aviName);
 						}
 					}
 					this.gcd.LckAvi = null;
@@ -709,8 +709,8 @@ namespace UiRemote
 				bool? isChecked;
 				// The first reload happens on tab 0 when the download button is checked, the
 				// target is 2 ticks and no file list has been loaded yet.
-				bool flag = this.RmGv.app.TabId == 0 && this.DownloadBtn.IsChecked.GetValueOrDefault() && this.TmTargetValue == 2U && this.rds.AllFile == null;
-				if (flag)
+				bool firstReload = this.RmGv.app.TabId == 0 && this.DownloadBtn.IsChecked.GetValueOrDefault() && this.TmTargetValue == 2U && this.rds.AllFile == null;
+				if (firstReload)
 				{
 					OutLog("     (#00) (RmGv.app.TabId == 0) && (TmTargetValue == 2)");
 					this.state |= bState.rmDn2Fld;
@@ -733,20 +733,20 @@ namespace UiRemote
 				}
 				else
 				{
-					bool flag2;
+					bool stopWait;
 					if (this.RmGv.app.TabId == 1)
 					{
 						isChecked = this.DownloadBtn.IsChecked;
 						bool value = false;
 						// True only when the button is explicitly unchecked. A null IsChecked
 						// counts as checked.
-						flag2 = (isChecked.GetValueOrDefault() == value & isChecked != null);
+						stopWait = (isChecked.GetValueOrDefault() == value & isChecked != null);
 					}
 					else
 					{
-						flag2 = true;
+						stopWait = true;
 					}
-					if (flag2)
+					if (stopWait)
 					{
 						if ((this.state & bState.rmfirstTime) == bState.rmfirstTime && this.TmTargetValue == 2U)
 						{
@@ -769,10 +769,10 @@ namespace UiRemote
 							// Strips the separators from the last wanted name and matches it
 							// against 16 characters of each entry from character 2. No match gives
 							// -1.
-							int num = this.rds.AllFile.FindIndex((string y) => y.Substring(2, 16) == this.gcd.LastWantDnAvi.Replace("-", "").Replace("_", ""));
+							int lastWantIdx = this.rds.AllFile.FindIndex((string y) => y.Substring(2, 16) == this.gcd.LastWantDnAvi.Replace("-", "").Replace("_", ""));
 							// Reloads only when playback is 4 to 7 entries past the last wanted
 							// file. Otherwise the reload is deferred through rmWait5MinDnFld.
-							if (this.gcd.v.PlayStartIndex - num > 3 && this.gcd.v.PlayStartIndex - num < 8)
+							if (this.gcd.v.PlayStartIndex - lastWantIdx > 3 && this.gcd.v.PlayStartIndex - lastWantIdx < 8)
 							{
 								if ((this.state & bState.rmWait5MinDnFld) == bState.rmWait5MinDnFld)
 								{
