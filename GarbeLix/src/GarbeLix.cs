@@ -38,7 +38,7 @@ namespace GarbeLix
         /// <summary>
         /// Socket实例
         /// </summary>
-        private static Socket SS;
+        private static Socket probeSocket;
         /// <summary>
         /// 线程同步
         /// </summary>
@@ -313,12 +313,12 @@ namespace GarbeLix
                 aTimer.AutoReset = true;
                 aTimer.Enabled = true;
 
-                SS = new Socket(AddressFamily.InterNetwork,SocketType.Stream, ProtocolType.Tcp);
+                probeSocket = new Socket(AddressFamily.InterNetwork,SocketType.Stream, ProtocolType.Tcp);
                 // The event is reset before BeginConnect so a set left from an earlier connection
                 // cannot satisfy this wait.
                 connectDone.Reset();
                 // 连接远程端点
-                SS.BeginConnect(remoteEP, new AsyncCallback(ConnectCallback), SS);
+                probeSocket.BeginConnect(remoteEP, new AsyncCallback(ConnectCallback), probeSocket);
 
                 // This blocks the caller for up to 1000 ms. Receiving starts only if the connect
                 // finished in that window, even though the failure timer fires at 300 ms.
@@ -326,18 +326,18 @@ namespace GarbeLix
                 {
                     OutLG( "     beltavan Start in... ! ");
                     //启动接受数据
-                    Receive(SS);
+                    Receive(probeSocket);
                 }
             }
             else if (ifo.code == Status.CloseTCP)
             {
                 // Release the socket
-                SS.Shutdown(SocketShutdown.Both);
-                // SS is nulled after release, so a second CloseTCP, or one sent before StartTCP,
+                probeSocket.Shutdown(SocketShutdown.Both);
+                // probeSocket is nulled after release, so a second CloseTCP, or one sent before StartTCP,
                 // throws NullReferenceException on Shutdown.
-                SS.Close();
-                SS.Dispose();
-                SS = null;
+                probeSocket.Close();
+                probeSocket.Dispose();
+                probeSocket = null;
             }
         }
     }

@@ -43,7 +43,7 @@ namespace StRunExe
         protected internal static ManualResetEvent sendDone = new ManualResetEvent(false);
         protected internal static ManualResetEvent receiveDone = new ManualResetEvent(false);
 
-        private static Socket SS;
+        private static Socket probeSocket;
         protected internal static System.Timers.Timer aTimer;
 
         protected internal static void OutLG(String str)
@@ -229,22 +229,22 @@ namespace StRunExe
                 aTimer.AutoReset = true;
                 aTimer.Enabled = true;
 
-                SS = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                IAsyncResult asyncResult = SS.BeginConnect(remoteEP, new AsyncCallback(sock.ConnectCallback), SS);
+                probeSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                IAsyncResult asyncResult = probeSocket.BeginConnect(remoteEP, new AsyncCallback(sock.ConnectCallback), probeSocket);
                 bool isDone = connectDone.WaitOne(1000, true);
                 if (isDone)
                 {
                     OutLG("     tx516 Start in... ! ");
 
-                    Receive(SS);
+                    Receive(probeSocket);
                 }
             }
             else if (info.code == Status.CloseTCP)
             {
-                SS.Shutdown(SocketShutdown.Both);
-                SS.Close();
-                SS.Dispose();
-                SS = null;
+                probeSocket.Shutdown(SocketShutdown.Both);
+                probeSocket.Close();
+                probeSocket.Dispose();
+                probeSocket = null;
             }
         }
     }

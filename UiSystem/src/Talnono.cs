@@ -30,20 +30,20 @@ namespace UiSystem
         /// </summary>
         public static byte  GetParam(string cmd, string cam, int  line)
         {
-            byte    it = 0;
+            byte    ret = 0;
 
-            if (cmd.Length < 17) return it;
+            if (cmd.Length < 17) return ret;
 
-            string f10 = cmd.Substring(cmd.Length - 4, 4);
-            f10 = f10.Replace("SCS", "");
-            f10 = f10.Replace("BSY", "");
-            f10 = f10.Replace("FAL", "");
-            f10 = f10.Replace("NSP", "");
-            f10 = f10.Replace("PGO", "");
-            f10 = f10.Replace("PED", "");
-            f10 = f10.Replace("ZRO", "");
+            string strsum = cmd.Substring(cmd.Length - 4, 4);
+            strsum = strsum.Replace("SCS", "");
+            strsum = strsum.Replace("BSY", "");
+            strsum = strsum.Replace("FAL", "");
+            strsum = strsum.Replace("NSP", "");
+            strsum = strsum.Replace("PGO", "");
+            strsum = strsum.Replace("PED", "");
+            strsum = strsum.Replace("ZRO", "");
 
-            string s = cmd.Substring(0, cmd.Length - 4) + f10;
+            string s = cmd.Substring(0, cmd.Length - 4) + strsum;
             // Reads from s, so the status word stripped from the tail stays out. For example,
             // "x:5SCS\n" ends in "x:5\n".
             s = s.Substring(15, s.Length - 15);
@@ -56,7 +56,7 @@ namespace UiSystem
             s = s.Replace("ZRO", "");
 
             string[] tmp = s.Split(Separate.colon, StringSplitOptions.RemoveEmptyEntries);
-            if (tmp.Length < 2) return it;
+            if (tmp.Length < 2) return ret;
 
             // The letter group must be handled here, before the check below, because "A" sorts
             // after "9" and would return early.
@@ -64,10 +64,10 @@ namespace UiSystem
             {
                 if (tmp[1] == "A" || tmp[1] == "a")
                 {//cmdA
-                    if (!Regex.IsMatch(s.Replace(":", ""), "^[aA0-9]*$")) return it;
+                    if (!Regex.IsMatch(s.Replace(":", ""), "^[aA0-9]*$")) return ret;
                     // Skips the three characters "01A", so every field after the group id must be
                     // digits.
-                    if (!Regex.IsMatch(s.Replace(":", "").Substring(3), "^[0-9]*$")) return it;
+                    if (!Regex.IsMatch(s.Replace(":", "").Substring(3), "^[0-9]*$")) return ret;
 
                     byte tmpByte;
                     if (tmp.Length > 2 && tmp[2].Length < 2)
@@ -82,30 +82,30 @@ namespace UiSystem
                         if (tmpByte >= 1 && tmpByte < 24) G1.cmdA.rebootSwTime = tmpByte;
                     }
 
-                    it = GRP1 + CMDA;
+                    ret = GRP1 + CMDA;
                 }
             }
 
 
             // Stops letter ids from reaching Convert.ToByte below. After a matched "A" reply, this
             // returns 0x1A.
-            if (String.Compare(tmp[1], "9") > 0) return it;
+            if (String.Compare(tmp[1], "9") > 0) return ret;
             byte cmdId;
-            if (!byte.TryParse(tmp[1], out cmdId)) return it;
+            if (!byte.TryParse(tmp[1], out cmdId)) return ret;
 
             if (tmp[0] == "01" && Convert.ToByte(tmp[1]) == 3)
             {//cmd3
-                if (!Regex.IsMatch(s, @"[0-9][:]")) return it;
+                if (!Regex.IsMatch(s, @"[0-9][:]")) return ret;
 
                 if (tmp.Length > 2) G1.cmd3.cmd_group = tmp[2];
                 // The firmware version is kept only when it is exactly five characters.
                 if (tmp.Length > 3 && tmp[3].Length == 5) G1.cmd3.fw_version = tmp[3];
 
-                it = GRP1 + CMD3;
+                ret = GRP1 + CMD3;
             }
             else if (tmp[0] == "01" && Convert.ToByte(tmp[1]) == 4)
             {//cmd4
-                if (!Regex.IsMatch(s, @"[0-9][:]")) return it;
+                if (!Regex.IsMatch(s, @"[0-9][:]")) return ret;
 
                 if (tmp.Length > 5)
                 {
@@ -121,11 +121,11 @@ namespace UiSystem
                 if (tmp.Length >= 10 && tmp[tmp.Length - 1].Length < 2 && Convert.ToInt32(tmp[tmp.Length - 1]) < 2) 
                     G1.cmd4.recState = Convert.ToByte(tmp[tmp.Length - 1]);
 
-                it = GRP1 + CMD4;
+                ret = GRP1 + CMD4;
             }
             else if (tmp[0] == "01" && Convert.ToByte(tmp[1]) == 5)
             {
-                if (!Regex.IsMatch(s, @"[0-9][:]")) return it;
+                if (!Regex.IsMatch(s, @"[0-9][:]")) return ret;
 
                 if (tmp.Length > 2)
                 {
@@ -180,11 +180,11 @@ namespace UiSystem
                         G1.cmd5.ucDateFormat = Convert.ToByte(tmp[8].Substring(0, 1));
                 }
 
-                it = GRP1 + CMD5;
+                ret = GRP1 + CMD5;
             }
             else if (tmp[0] == "01" && Convert.ToByte(tmp[1]) == 7)
             {
-                if (!Regex.IsMatch(s, @"[0-9][:]")) return it;
+                if (!Regex.IsMatch(s, @"[0-9][:]")) return ret;
 
                 byte tmpByte;
                 if (tmp.Length > 2 && tmp[2].Length < 2)
@@ -217,11 +217,11 @@ namespace UiSystem
                 else
                     G1.cmd7.ucStatus = 0;
 
-                it = GRP1 + CMD7;
+                ret = GRP1 + CMD7;
             }
             else if (tmp[0] == "01" && Convert.ToByte(tmp[1]) == 9)
             {//cmd9
-                if (!Regex.IsMatch(s, @"[0-9][:]")) return it;
+                if (!Regex.IsMatch(s, @"[0-9][:]")) return ret;
 
                 byte tmpByte;
                 if (tmp.Length > 2 && tmp[2].Length < 2)
@@ -235,10 +235,10 @@ namespace UiSystem
                     if (tmpByte >= 1 && tmpByte < 24) G1.cmd9.rebootSwTime = tmpByte;
                 }
 
-                it = GRP1 + CMD9;
+                ret = GRP1 + CMD9;
             }
 
-            return it;
+            return ret;
         } 
 
 

@@ -67,55 +67,55 @@ namespace UiWiFi
         /// </summary>
         public static byte GetParam(string cmd, string cam, int line)
         {
-            byte it = 0;
+            byte ret = 0;
 
-            if (cmd.Length < 17) return it;
+            if (cmd.Length < 17) return ret;
 
             string[] tmp = cmd.Substring(15).Split(Separate.colon, StringSplitOptions.RemoveEmptyEntries);
-            if (tmp.Length < 3 || tmp[0] != "05") return it;
+            if (tmp.Length < 3 || tmp[0] != "05") return ret;
 
             switch (tmp[1].ToUpper())
             {
                 case "1":
-                    if (tmp.Length < 5 || (tmp[4] != "0" && tmp[4] != "1")) return it;
+                    if (tmp.Length < 5 || (tmp[4] != "0" && tmp[4] != "1")) return ret;
                     G5.cmd1.ssid = tmp[2];
                     G5.cmd1.pass = tmp[3];
                     G5.cmd1.hidden = Convert.ToByte(tmp[4]);
-                    it = GRP5 | CMD1;
+                    ret = GRP5 | CMD1;
                     break;
                 case "3":
                     // The page cuts the list into 12-digit pieces, so any other length is refused.
                     string macs = tmp.Length > 3 ? tmp[3] : "";
-                    if (!Regex.IsMatch(tmp[2], "^[01]$") || !Regex.IsMatch(macs, "^([0-9A-Fa-f]{12})*$")) return it;
+                    if (!Regex.IsMatch(tmp[2], "^[01]$") || !Regex.IsMatch(macs, "^([0-9A-Fa-f]{12})*$")) return ret;
                     G5.cmd3.filter = Convert.ToByte(tmp[2]);
                     G5.cmd3.total_mac = macs;
-                    it = GRP5 | CMD3;
+                    ret = GRP5 | CMD3;
                     break;
                 case "5":
-                    if (!Regex.IsMatch(tmp[2], "^[0-9]$")) return it;
+                    if (!Regex.IsMatch(tmp[2], "^[0-9]$")) return ret;
                     G5.cmd5.wifi_band = Convert.ToByte(tmp[2]);
-                    it = GRP5 | CMD5;
+                    ret = GRP5 | CMD5;
                     break;
                 case "A":
-                    if (!Regex.IsMatch(tmp[2], "^[0-9]$")) return it;
+                    if (!Regex.IsMatch(tmp[2], "^[0-9]$")) return ret;
                     G5.cmda.ip_assignment = Convert.ToByte(tmp[2]);
-                    it = GRP5 | CMDA;
+                    ret = GRP5 | CMDA;
                     break;
                 case "B":
                     // The page splits each address on '.' and reads four parts.
-                    if (tmp.Length < 7) return it;
+                    if (tmp.Length < 7) return ret;
                     for (int i = 2; i < 7; i++)
-                        if (!Regex.IsMatch(tmp[i], @"^\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}$")) return it;
+                        if (!Regex.IsMatch(tmp[i], @"^\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}$")) return ret;
                     G5.cmdb.ip = tmp[2];
                     G5.cmdb.gw = tmp[3];
                     G5.cmdb.mask = tmp[4];
                     G5.cmdb.dns1 = tmp[5];
                     G5.cmdb.dns2 = tmp[6];
-                    it = GRP5 | CMDB;
+                    ret = GRP5 | CMDB;
                     break;
             }
 
-            return it;
+            return ret;
         }
     }
 }
