@@ -299,11 +299,11 @@ namespace FenvaTor
 
             int index = MacListView.Items.IndexOf(item);
 
-            List<string> aa = macArray.ToList<string>();
+            List<string> macs = macArray.ToList<string>();
 
             // When PolicyCB index 1 is selected, the MAC of this PC's own network adapter cannot
             // be removed from the list.
-            if ((string.Compare(FenveniaObj.strNetworkMac, aa[index]) == 0) && (PolicyCB.SelectedIndex == 1))
+            if ((string.Compare(FenveniaObj.strNetworkMac, macs[index]) == 0) && (PolicyCB.SelectedIndex == 1))
                 return;
 
             MacListView.Items.RemoveAt(index);
@@ -311,9 +311,9 @@ namespace FenvaTor
 
             // The same index is removed from the array as from the view, which keeps the two
             // aligned.
-            aa.RemoveAt(index);
+            macs.RemoveAt(index);
 
-            macArray = aa.ToArray();
+            macArray = macs.ToArray();
         }
 
         private void MacAdd_Click(object sender, RoutedEventArgs e)

@@ -632,14 +632,14 @@ namespace FenvaTor
                             // Changing routes needs elevation. The VBScript uses ShellExecute with
                             // "runas" to start an elevated cmd that deletes this route entry and
                             // adds it again with the same destination, mask and gateway.
-                            string vbo = Talnono.strAppData + "\\RD.vbs";
+                            string vbsPath = Talnono.strAppData + "\\RD.vbs";
                             // make a VBScript to get admin privilege
-                            if (File.Exists(vbo)) File.Delete(vbo); // if previous file exists, delete it
+                            if (File.Exists(vbsPath)) File.Delete(vbsPath); // if previous file exists, delete it
                             // create a new file for runas admin
-                            if (!File.Exists(vbo)) File.CreateText(vbo).Close();
+                            if (!File.Exists(vbsPath)) File.CreateText(vbsPath).Close();
                             // The script is written as Unicode, which wscript reads through its
                             // byte order mark, so non-ASCII characters in the tokens survive.
-                            StreamWriter sw = new System.IO.StreamWriter((vbo), true, System.Text.Encoding.Unicode);
+                            StreamWriter sw = new System.IO.StreamWriter((vbsPath), true, System.Text.Encoding.Unicode);
                             sw.Write("Set oSh = CreateObject(\"Shell.Application\")" +
                                         "\r\noSh.ShellExecute \"cmd.exe\", " +
                                         "\"/c route delete " + arrayVal[idx] + " mask " + arrayVal[idx + 1] + " " + arrayVal[idx + 2] + " & route add " + arrayVal[idx] + " mask " + arrayVal[idx + 1] + " " + arrayVal[idx + 2] + "\" , vbhide, \"runas\", 1" +
@@ -651,7 +651,7 @@ namespace FenvaTor
                             {
                                 p.StartInfo.CreateNoWindow = true;
                                 p.StartInfo.FileName = "wscript.exe";
-                                p.StartInfo.Arguments = "\"" + vbo + "\"";
+                                p.StartInfo.Arguments = "\"" + vbsPath + "\"";
                                 p.StartInfo.UseShellExecute = false;
                                 p.Start();
                                 // The method waits for wscript so the script file can be deleted
@@ -659,7 +659,7 @@ namespace FenvaTor
                                 p.WaitForExit();
                             }
                             OutputDebugString("route change: " + arrayVal[idx + 2]);
-                            if (File.Exists(vbo)) File.Delete(vbo);
+                            if (File.Exists(vbsPath)) File.Delete(vbsPath);
                             rtn = 1;
                             // The tokens just used are skipped. idx still advances once for each
                             // skipped token, so it keeps matching the position of s.

@@ -431,7 +431,7 @@ namespace UiLive
             {
                 // Work that raises cbDataOut or touches controls is posted to the Dispatcher
                 // rather than run inline in the callback.
-                var jj = new Action(() =>
+                var uiWork = new Action(() =>
                 {
                     PAGE_INFO info = new PAGE_INFO();
 
@@ -441,7 +441,7 @@ namespace UiLive
 
                     cbDataOut(null, new MainPageEventArgs { liInfo = info });
                 });
-                Dispatcher.BeginInvoke(jj);
+                Dispatcher.BeginInvoke(uiWork);
             }
             else if (m.code == (UInt32)Talnono.CMD.LIVE_GET) //從live點SnapShot後從收到LIVE_GET
             {
@@ -458,7 +458,7 @@ namespace UiLive
 
                 if (String.Compare("Talnono_GetCMD:", 0, m.cmd, 0, 15) == 0)  //回應訊息
                 {
-                    var jj = new Action(() =>
+                    var uiWork = new Action(() =>
                     {
                         byte gid = Talnono.GetParam(m.cmd, "", -1);
 
@@ -526,7 +526,7 @@ namespace UiLive
                             }
                         }
                     });
-                    Dispatcher.BeginInvoke(jj);
+                    Dispatcher.BeginInvoke(uiWork);
                 }
             }
             else if (m.code == (UInt32)Talnono.CMD.LIVE_SET)
@@ -535,7 +535,7 @@ namespace UiLive
                 // the follow-up below. Every LIVE_SET message is still logged at the end.
                 if (String.Compare("Talnono_SetCMD:01:3:SCS", 0, m.cmd, 0, 23) == 0)  //回應訊息
                 {
-                    var jj = new Action(() =>
+                    var uiWork = new Action(() =>
                     {
                         // A site/camera set (01:3) has just been acknowledged. Any frame rate,
                         // quality or resolution change held back by Confirm_Click is sent now.
@@ -587,14 +587,14 @@ namespace UiLive
 
                         cbDataOut(null, new MainPageEventArgs { liInfo = info }); 
                     });
-                    Dispatcher.BeginInvoke(jj);
+                    Dispatcher.BeginInvoke(uiWork);
                 }
 
                  OutDBU(m.cmd);
             }
             else if (m.code == (UInt32)Native.MSG.MSG_LIVE2EVO) //收到即時截圖回應
             {
-                var jj = new Action(() =>
+                var uiWork = new Action(() =>
                 {
                     PAGE_INFO info = new PAGE_INFO();
 
@@ -603,12 +603,12 @@ namespace UiLive
 
                     cbDataOut(null, new MainPageEventArgs { liInfo = info });
                 });
-                Dispatcher.BeginInvoke(jj);
+                Dispatcher.BeginInvoke(uiWork);
             }
             else if (m.code == (UInt32)Native.MSG.MSG_PRESETPOINT)
             {
                 // Re-sends the current size from LiGv, using the same formula as UiUpdate.
-                var jj = new Action(() =>
+                var uiWork = new Action(() =>
                 {
                     mLv.code = (UInt32)Live.MSG.LIVE_RESIZE;
                     mLv.cmd = (Convert.ToInt32(LiGv.app.width * LiGv.app.dpiX) - 2).ToString() + "," +
@@ -617,7 +617,7 @@ namespace UiLive
                     OutDBU("        MSG_LIVE_GETSIZE in...   " + mLv.cmd);
                     SetMSG(mLv);                        
                 });
-                Dispatcher.BeginInvoke(jj);
+                Dispatcher.BeginInvoke(uiWork);
             }
         }
 
