@@ -1555,7 +1555,7 @@ namespace FenvaTor
                     {
                         RmpbObj.State ^= 0x10000u;
 
-                        // If format (0x8) is pending, nothing here runs, although flag 0x10000 has
+                        // If a main-board firmware upgrade (0x8) is going on, nothing here runs, although flag 0x10000 has
                         // already been cleared.
                         if ((syObj.State & 0x8u) == 0x8u)
                             return;
