@@ -599,14 +599,7 @@ namespace UiSystem
             MnthCB.SelectedIndex = DT0.Month - 1;
 
             /* #### Date ####  */
-            if (DtCB.Items.Count != DateTime.DaysInMonth(1970 + YrCB.SelectedIndex, MnthCB.SelectedIndex + 1))
-            {
-                DtCB.Items.Clear();
-                for (int i = 1; i <= DateTime.DaysInMonth(1970 + YrCB.SelectedIndex, MnthCB.SelectedIndex + 1); i++)
-                {
-                    DtCB.Items.Add(String.Format("{0}", i.ToString().PadLeft(2, '0')));
-                }
-            }
+            DateCB_SelectionChanged(null, null);
             DtCB.SelectedIndex = Convert.ToInt32(DT0.Date.ToString("dd")) - 1;
 
 
