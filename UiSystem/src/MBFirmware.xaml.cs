@@ -57,6 +57,22 @@ namespace UiSystem
         }
 
         /// <summary>
+        /// The reject path: OK disabled, Cancel back in column 10, and the format message.
+        /// </summary>
+        private void ShowFormatError()
+        {
+            UpgradeRunBtn.IsEnabled = false;
+            Grid.SetColumn(UpgradeCancelBtn, 10);
+            T1.Visibility = Visibility.Visible;
+            if (0 == string.Compare(strLang, "US")) {
+                T1.Content = "Abnormal file format";
+            }
+            else {
+                T1.Content = "異常なファイル形式";
+            }
+        }
+
+        /// <summary>
         /// Control overflow of cnt
         /// </summary>
         public void ChkPercentValue() {
@@ -476,15 +492,7 @@ namespace UiSystem
                             else
                             {
                                OutLog("tar file: (no) do_sngl_update ...");
-                               UpgradeRunBtn.IsEnabled = false;
-                               Grid.SetColumn(UpgradeCancelBtn, 10);
-                               T1.Visibility = Visibility.Visible;
-                               if (0 == string.Compare(strLang, "US")) {
-                                   T1.Content = "Abnormal file format";
-                               }
-                               else {
-                                   T1.Content = "異常なファイル形式";
-                               }
+                               ShowFormatError();
                                return;
                             }
                         }
@@ -519,46 +527,18 @@ namespace UiSystem
                                 }
                             }
                             else {
-                                UpgradeRunBtn.IsEnabled = false;
-                                Grid.SetColumn(UpgradeCancelBtn, 10);
-                                T1.Visibility = Visibility.Visible;
-                                if (0 == string.Compare(strLang, "US")) {
-                                    T1.Content = "Abnormal file format";
-                                }
-                                else {
-                                    T1.Content = "異常なファイル形式";
-                                }
+                                ShowFormatError();
                             }
                         }
                     }
                     else
                     {
-                        UpgradeRunBtn.IsEnabled = false;
-                        T1.Visibility = Visibility.Visible;
-                        Grid.SetColumn(UpgradeCancelBtn, 10);
-                        
-                        if (0 == string.Compare(strLang, "US"))
-                        {
-                            T1.Content = "Abnormal file format";
-                        }
-                        else
-                        {
-                            T1.Content = "異常なファイル形式";
-                        }
+                        ShowFormatError();
                     }
                 }
                 else
                 { 
-                    UpgradeRunBtn.IsEnabled = false;
-                    T1.Visibility = Visibility.Visible;
-                    Grid.SetColumn(UpgradeCancelBtn, 10);
-                    if (0 == string.Compare(strLang, "US"))
-                    {
-                        T1.Content = "Abnormal file format";
-                    }
-                    else{
-                        T1.Content = "異常なファイル形式";
-                    }
+                    ShowFormatError();
                 }
             }
         }
