@@ -333,7 +333,7 @@ namespace BravoLor
                                 OutputDebugString(" FileWithPwd! => (" + VPwd + ")");
                                 VPwd = Encoding.ASCII.GetString(srcFB).Substring(0, i);
 
-                                if (PlayerObj.listPoolPassword.FindIndex(x => x == VPwd) < 0)
+                                if (!PlayerObj.listPoolPassword.Contains(VPwd))
                                 {
                                     OutputDebugString(" FileWithPwdFail!");
                                     Header = (byte)AviFileFormat.WithPwdFail;
@@ -440,7 +440,7 @@ namespace BravoLor
                             string VPwd = Encoding.ASCII.GetString(srcFB).Substring(0, i);
                             if (String.Compare(VideoBoxPwdContent, VPwd) == 0)
                             {
-                                if (PlayerObj.listPoolPassword.FindIndex(x => x == VPwd) < 0)
+                                if (!PlayerObj.listPoolPassword.Contains(VPwd))
                                     PlayerObj.listPoolPassword.Add(VPwd);
 
                                 bRet = (byte)AviFileFormat.WithPwdSuccessful;
@@ -934,7 +934,7 @@ namespace BravoLor
                             {
                                 bNoPwdNeeded = true;
 
-                                if (PlayerObj.listPoolPassword.FindIndex(x => x == "123456") < 0)
+                                if (!PlayerObj.listPoolPassword.Contains("123456"))
                                 {
                                     PlayerObj.listPoolPassword.Add("123456");
                                     fCmd.code = MediaModule.timerCnt.mode.brwFormat;
@@ -942,7 +942,7 @@ namespace BravoLor
                                     ProcessTcLIB(fCmd);
                                 }
 
-                                if (PlayerObj.listPoolPassword.FindIndex(x => x == "12345678") < 0)
+                                if (!PlayerObj.listPoolPassword.Contains("12345678"))
                                 {
                                     PlayerObj.listPoolPassword.Add("12345678");
                                     fCmd.code = MediaModule.timerCnt.mode.brwFormat;
@@ -956,7 +956,7 @@ namespace BravoLor
                                 if (words.Length > 5)
                                 {
                                     OutputDebugString("mInitialParam pool password received");
-                                    if (PlayerObj.listPoolPassword.FindIndex(x => x == words[2]) < 0)
+                                    if (!PlayerObj.listPoolPassword.Contains(words[2]))
                                         PlayerObj.listPoolPassword.Add(words[2]);
 
                                 }
@@ -965,7 +965,7 @@ namespace BravoLor
                         else if (0 == String.Compare("mNoPwdNeededUpdate", words[0]))
                         {
                             bNoPwdNeeded = true;
-                            if (PlayerObj.listPoolPassword.FindIndex(x => x == words[1]) < 0)
+                            if (!PlayerObj.listPoolPassword.Contains(words[1]))
                             {
                                 PlayerObj.listPoolPassword.Add(words[1]);
                                 fCmd.code = MediaModule.timerCnt.mode.brwFormat;
