@@ -28,6 +28,11 @@ namespace GarbeLix
         protected static internal ManualResetEvent timeEvtDone = new ManualResetEvent(true);
 
         /// <summary>
+        /// Guards lCmdPool and status between Command and the timer thread.
+        /// </summary>
+        private static readonly object poolLock = new object();
+
+        /// <summary>
         /// 事件参数
         /// </summary>
         public class TimeEventArgs : EventArgs
@@ -101,63 +106,80 @@ namespace GarbeLix
         protected static internal void clock1sProc(object sender)
         {
             TIME_CMD_INFO ifo = new TIME_CMD_INFO();
-            EventHandler hander = (EventHandler)sender;
             // The loop runs until every appExit bit is set in status. Nothing in Command sets
             // appExit.
             while ((sys.status & Status.appExit) != Status.appExit)
             {
                 OutputDebugString( " <<<<<<<<<<<<< " + sys.status.ToString() + " >>>>>>>>>>>>>>>>>");
-                if ((sys.status & timerCnt.Status.delay) == timerCnt.Status.delay)
+                // The flags and the first entry are read together, and timeEvtDone is rearmed with
+                // them, so a Set during the wait below can only come from a stop or reset that
+                // cleared the pool.
+                Status status;
+                string entry = null;
+                lock (poolLock)
+                {
+                    timeEvtDone.Reset();
+                    status = sys.status;
+                    if (sys.lCmdPool.Count > 0) entry = sys.lCmdPool[0];
+                }
+                if ((status & timerCnt.Status.delay) == timerCnt.Status.delay)
                 {
                     // A delay entry has the form "name,seconds", for example "A,3", which waits
                     // 3000 ms and then reports cbDelayEnd with cmd "A".
-                    if (sys.lCmdPool.Count > 0)
+                    if (entry != null)
                     {
                         char[] delimiterChars = { ',' };
                         // An empty entry (UiLocal's SetDelay "") waits one second and names the file
                         // being browsed, from which UiLocal looks for the next file to verify.
-                        string[] data = String.IsNullOrEmpty(sys.lCmdPool[0]) ? new string[] { AES.poobj.BrwfName, "1" } : sys.lCmdPool[0].Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
+                        string[] data = String.IsNullOrEmpty(entry) ? new string[] { AES.poobj.BrwfName, "1" } : entry.Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
                         OutputDebugString(data[1]);
                         int tt = Convert.ToInt32(data[1]) * 1000;
-                        // The wait ends early if Command sets timeEvtDone, for example on stop or
-                        // reset. The entry is reported only if the pool was not cleared meanwhile.
-                        timeEvtDone.WaitOne(tt);
+                        // The wait ends early only if a stop or reset cleared the pool; the entry
+                        // is then not reported.
+                        bool cleared = timeEvtDone.WaitOne(tt);
                         OutputDebugString(" <<<<<<<<<<<<< " + data[0] + " >>>>>>>>>>>>>>>>>");
-                        if (sys.lCmdPool.Count > 0) 
+                        lock (poolLock)
                         {
-                            sys.lCmdPool.RemoveAt(0);
+                            if (!cleared) sys.lCmdPool.RemoveAt(0);
+                            // delay stays set while further delay entries wait in the pool.
+                            if (sys.lCmdPool.Count == 0) sys.status &= ~Status.delay;
+                        }
+                        if (!cleared)
+                        {
                             ifo.cmd = data[0];
                             ifo.code = Status.cbDelayEnd;
-                            hander(null, new TimeEventArgs { info = ifo });
+                            DataPushOut?.Invoke(null, new TimeEventArgs { info = ifo });
                         }
-                        // XOR clears delay here only because the branch was entered with it set.
-                        // The flag stays set while the pool is empty.
-                        sys.status ^= Status.delay;
                     }
                 }
                 //停止请求
-                else if ((sys.status & timerCnt.Status.stop) == timerCnt.Status.stop)
+                else if ((status & timerCnt.Status.stop) == timerCnt.Status.stop)
                 {
-                    if (sys.lCmdPool.Count > 0)
+                    if (entry != null)
                     {
                         // A stop entry is a plain number of milliseconds, unlike delay entries,
                         // which use seconds.
-                        int tt = Convert.ToInt32((sys.lCmdPool[0]));
-                        timeEvtDone.WaitOne(tt);
-                        sys.status ^= Status.stop;
-                        sys.lCmdPool.RemoveAt(0);
-                        ifo.code = Status.cbStopEnd;
-                        hander(null, new TimeEventArgs { info = ifo });
+                        int tt = Convert.ToInt32(entry);
+                        bool cleared = timeEvtDone.WaitOne(tt);
+                        lock (poolLock)
+                        {
+                            if (!cleared) sys.lCmdPool.RemoveAt(0);
+                            // A further stop that cleared this one has queued its own entry.
+                            if (!cleared || sys.lCmdPool.Count == 0) sys.status &= ~Status.stop;
+                        }
+                        if (!cleared)
+                        {
+                            ifo.code = Status.cbStopEnd;
+                            DataPushOut?.Invoke(null, new TimeEventArgs { info = ifo });
+                        }
                     }
                 }
               
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
-                // The thread sleeps here until the next Set from Command. The Reset afterward
-                // rearms it, so a Set that arrives between iterations is consumed by the next
-                // pass.
-                timeEvtDone.WaitOne(-1);
-                timeEvtDone.Reset();
+                // The thread sleeps here, while the pool is empty, until the next Set from
+                // Command.
+                if (sys.lCmdPool.Count == 0) timeEvtDone.WaitOne(-1);
             }//end user close
         }
 
@@ -185,44 +207,50 @@ namespace GarbeLix
                     sys.hTimeThread = new Thread(clock1sProc);
                     sys.hTimeThread.Priority = ThreadPriority.BelowNormal;
                     sys.hTimeThread.IsBackground = true;
-                    // DataPushOut is captured at thread start, so handlers subscribed later are
-                    // never called. If it is null at that time, the first completion throws on the
-                    // thread.
-                    sys.hTimeThread.Start(DataPushOut);
+                    // The thread raises DataPushOut as it is at each completion, so handlers
+                    // may subscribe before or after Initialize.
+                    sys.hTimeThread.Start();
                 }
             }
             else
             {
                 if (ifo.code == Status.delay)
                 {
-                    sys.status |= ifo.code;
-                    //读取命令队列
-                    sys.lCmdPool.Add(ifo.cmd);
-                    //解除定时器的阻塞状态，进行等待时间计时
-                    timeEvtDone.Set();
+                    lock (poolLock)
+                    {
+                        sys.status |= ifo.code;
+                        //读取命令队列
+                        sys.lCmdPool.Add(ifo.cmd);
+                        //解除定时器的阻塞状态，进行等待时间计时
+                        // Only an idle thread is woken: a Set during a wait would end it early.
+                        if (sys.lCmdPool.Count == 1) timeEvtDone.Set();
+                    }
                 }//end delay
                 else if (ifo.code == Status.stop)
                 {
-                    //清空等待命令队列
-                    if (sys.lCmdPool.Count > 0)
+                    lock (poolLock)
                     {
-                        sys.lCmdPool.Clear();
+                        //清空等待命令队列
+                        if (sys.lCmdPool.Count > 0)
+                        {
+                            sys.lCmdPool.Clear();
+                            timeEvtDone.Set();
+                        }
+                        //进入停机状态
+                        sys.status = (sys.status & ~Status.delay) | ifo.code;
+                        sys.lCmdPool.Add(ifo.cmd);
                         timeEvtDone.Set();
                     }
-                    // The pause gives the thread time to leave an interrupted delay wait before
-                    // stop is set and its entry queued.
-                    Thread.Sleep(60);
-                    //进入停机状态
-                    sys.status |= ifo.code;
-                    sys.lCmdPool.Add(ifo.cmd);
-                    timeEvtDone.Set();
                 }//end stop
                 else if (ifo.code == Status.reset)
                 {
-                    if (sys.lCmdPool.Count > 0) 
+                    lock (poolLock)
                     {
-                        sys.lCmdPool.Clear();
-                        timeEvtDone.Set();
+                        if (sys.lCmdPool.Count > 0)
+                        {
+                            sys.lCmdPool.Clear();
+                            timeEvtDone.Set();
+                        }
                     }
                 }
             }
