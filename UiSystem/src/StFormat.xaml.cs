@@ -18,9 +18,9 @@ namespace UiSystem
             InitializeComponent();
         }
         /// <summary>
-        /// Also puts T1, T2, T3 and lineBar back in their starting rows and alignment, undoing what
-        /// Show031PED moved, so the dialog can be reused after a run. Clearing MessageTextShow
-        /// makes any timer tick leave T2 alone.
+        /// Also puts the title, T1, T2, T3 and lineBar back to their starting text, rows and
+        /// alignment, undoing what Show031PED or Show031FAL changed, so the dialog can be reused
+        /// after a run. Clearing MessageTextShow makes any timer tick leave T2 alone.
         /// </summary>
         public void InitializeScale(Var GvObj)
         {
@@ -40,6 +40,10 @@ namespace UiSystem
             OK.Visibility = System.Windows.Visibility.Hidden;
             T1.Visibility = System.Windows.Visibility.Visible;
             T3.Visibility = System.Windows.Visibility.Hidden;
+            TitleHead.Visibility = System.Windows.Visibility.Visible;
+            TitleHead.SetResourceReference(ContentProperty, "FmtTitleContent");
+            T1.SetResourceReference(ContentProperty, "Fmt1T1Content");
+            T2.SetResourceReference(ContentProperty, "Fmt1T2Content");
             Grid.SetRow(T1, 3);
             Grid.SetRowSpan(T1, 4);
             Grid.SetRow(T2, 5);
