@@ -13,12 +13,20 @@ namespace Tests
     {
         static readonly ftpTL Lib = new ftpTL();
         static readonly BlockingCollection<ftpTL.FTP_CMD_INFO> Out = new BlockingCollection<ftpTL.FTP_CMD_INFO>();
+        // The clip folder, which need not exist.
+        public static readonly string AppData = Path.Combine(Path.GetTempPath(), "ftpTL-" + Guid.NewGuid().ToString("N"));
 
         static FtpTLFixture()
         {
             Lib.DataPushOut += (s, e) => Out.Add(((ftpTL.ftpEventArgs)e).Data);
-            // The searches used here read no files; a folder that does not exist is enough.
-            Lib.Initialize(Path.Combine(Path.GetTempPath(), "ftpTL-" + Guid.NewGuid().ToString("N")));
+            Lib.Initialize(AppData);
+        }
+
+        // FenvaTor's close and a later start: the worker ends and a new one serves the same queue.
+        public void Restart()
+        {
+            Lib.Dispose();
+            Lib.Initialize(AppData);
         }
 
         // Sends a command the way FenvaTor's ProcessFtpLIB does and returns the first pushed result.
@@ -51,6 +59,28 @@ namespace Tests
             // A list of a sub-folder ("xx/" before each record) gives the record with its prefix.
             string sub = "AB/" + R0 + "AB/" + R1 + "AB/" + R2 + "AB/" + R3;
             Assert.Equal("AB/" + R1, fx.Run(ftpTL.mode.PlaySrhPrefileByTime, sub + ";24-05-01_10-01-59_0001-000").cmd);
+        }
+
+        // After a gap of more than 460 s, the recovery pick is kept when its clip is already here.
+        [Fact]
+        public void PlaySrhNexfileByTime_AcrossAGap_KeepsTheRecoveredRecordWhoseClipExists()
+        {
+            string g1 = "24-05-01_10-05-00_0001-002", g2 = "24-05-01_10-06-00_0001-003";
+            string list = R0 + g1 + g2 + "24-05-01_10-20-00_0001-004" + "24-05-01_10-30-00_0001-005";
+            fx.Run(ftpTL.mode.PlaySrhPrefileByTime, list + ";" + R0);
+            string clip = FtpTLFixture.AppData + "\\" + g1 + ".avi"; // the path ftpTL builds
+            File.WriteAllText(clip, "");
+            var r = fx.Run(ftpTL.mode.PlaySrhNexfileByTime, list + ";24-05-01_10-05-30_0001-000");
+            File.Delete(clip);
+            Assert.Equal(ftpTL.mode.PlaySrhNexfileByTime, r.code);
+            Assert.Equal(g1, r.cmd);
+        }
+
+        [Fact]
+        public void AfterDisposeAndInitialize_TheNewWorkerServesCommands()
+        {
+            fx.Restart();
+            Assert.Equal(R2, fx.Run(ftpTL.mode.PlaySrhPrefileByTime, List + ";24-05-01_10-02-30_0001-000").cmd);
         }
 
         [Fact]

@@ -74,6 +74,11 @@ namespace TalveNia
         /// </summary>
         protected internal static SYS_INFO  sysObj = new SYS_INFO();
         protected internal static ManualResetEvent  fIDEvtDone = new ManualResetEvent(true);
+        /// <summary>
+        /// Held for each change of sysObj.status, so Command and the worker lose none of each
+        /// other's flags.
+        /// </summary>
+        private static readonly object statusLock = new object();
 
         // sent mode status from main program to ftpTL
         public enum mode : uint
@@ -153,7 +158,7 @@ namespace TalveNia
             {
                 // The flag is set before Set wakes the worker, so the worker sees FenveniaExit on
                 // waking.
-                sysObj.status |= mode.FenveniaExit;
+                lock (statusLock) sysObj.status |= mode.FenveniaExit;
                 fIDEvtDone.Set();
                 // the thread will run forever until call the abort function
                 sysObj.hfIDThread.Abort();
@@ -252,7 +257,7 @@ namespace TalveNia
                     // The result is the whole record, prefix included. With nAffixesPos 3 and nID
                     // 2 it is characters 58 to 86.
                     data.cmd = sArr[0].Substring((26 + sysObj.nAffixesPos) * sysObj.nID, 26 + sysObj.nAffixesPos);
-                    sysObj.status ^= mode.PlaySrhPrefileByTime;
+                    lock (statusLock) sysObj.status ^= mode.PlaySrhPrefileByTime;
                     OutLOG(" [fIDProc]-PlaySrhPrefileByTime result => " + data.cmd + " !^^");
                     pushData(null, new ftpEventArgs { Data = data });
                     sArr = null;
@@ -300,7 +305,7 @@ namespace TalveNia
                             }
                             if (j > 0)
                             {
-                                if (!File.Exists(sysObj.strAppData + "\\" + sArr[0].Substring((26 + sysObj.nAffixesPos) * j + sysObj.nAffixesPos) + ".avi"))
+                                if (!File.Exists(sysObj.strAppData + "\\" + sArr[0].Substring((26 + sysObj.nAffixesPos) * j + sysObj.nAffixesPos, 26) + ".avi"))
                                     k = (j + 1) % (sArr[0].Length / (26 + sysObj.nAffixesPos));
                                 else
                                     k = j;
@@ -323,7 +328,7 @@ namespace TalveNia
                     {
                         OutLOG(" mode.PlaySrhNexfileByTime obj.strWord error !");
                     }
-                    sysObj.status ^= mode.PlaySrhNexfileByTime;
+                    lock (statusLock) sysObj.status ^= mode.PlaySrhNexfileByTime;
                     pushData(null, new ftpEventArgs { Data = data });
                     sArr = null;
                 }
@@ -402,7 +407,7 @@ namespace TalveNia
                             }
                         }
                     }
-                    sysObj.status ^= mode.PlaySrhNexfileByID;
+                    lock (statusLock) sysObj.status ^= mode.PlaySrhNexfileByID;
                 }
 
                 if ((sysObj.status & mode.DnLoadByPrefileID) == mode.DnLoadByPrefileID)
@@ -453,7 +458,7 @@ namespace TalveNia
                             OutLOG("DnLoadByfileID nID: " + nID + ", sd_file array element count: " + sysObj.strWantToSrhFile.Length / (26 + sysObj.nAffixesPos));
                         }
                     }
-                    sysObj.status ^= mode.DnLoadByPrefileID;
+                    lock (statusLock) sysObj.status ^= mode.DnLoadByPrefileID;
                 }
                
                 if ((sysObj.status & mode.DnLoadByfirstID) == mode.DnLoadByfirstID)
@@ -506,6 +511,7 @@ namespace TalveNia
                                         // pushed below.
                                         if (nID == eID)
                                         {
+                                            lock (statusLock)
                                             if ((sysObj.status & mode.DnLoadAviFile) == mode.DnLoadAviFile)
                                                 sysObj.status ^= mode.DnLoadAviFile;
                                             break;
@@ -524,6 +530,7 @@ namespace TalveNia
                                     {
                                         if (nID == eID)
                                         {
+                                            lock (statusLock)
                                             if ((sysObj.status & mode.DnLoadAviFile) == mode.DnLoadAviFile)
                                                 sysObj.status ^= mode.DnLoadAviFile;
                                             break;
@@ -544,7 +551,7 @@ namespace TalveNia
                         // pushed.
                         nID++; // next file
                     }
-                    sysObj.status ^= mode.DnLoadByfirstID;
+                    lock (statusLock) sysObj.status ^= mode.DnLoadByfirstID;
                 }
                 else if ((sysObj.status & mode.DnLoadByfileID) == mode.DnLoadByfileID)
                 {
@@ -552,6 +559,7 @@ namespace TalveNia
                     // nothing is pushed.
                     if (nID > eID)
                     {
+                        lock (statusLock)
                         if ((sysObj.status & mode.DnLoadAviFile) == mode.DnLoadAviFile)
                             sysObj.status ^= mode.DnLoadAviFile;
                     }
@@ -609,6 +617,7 @@ namespace TalveNia
                                         {
                                             if (nID == eID)
                                             {
+                                                lock (statusLock)
                                                 if ((sysObj.status & mode.DnLoadAviFile) == mode.DnLoadAviFile)
                                                     sysObj.status ^= mode.DnLoadAviFile;
                                                 break;
@@ -627,6 +636,7 @@ namespace TalveNia
                                         {
                                             if (nID == eID)
                                             {
+                                                lock (statusLock)
                                                 if ((sysObj.status & mode.DnLoadAviFile) == mode.DnLoadAviFile)
                                                     sysObj.status ^= mode.DnLoadAviFile;
                                                 break;
@@ -645,7 +655,7 @@ namespace TalveNia
                             }
                         nID++; // next file
                     }
-                    sysObj.status ^= mode.DnLoadByfileID;
+                    lock (statusLock) sysObj.status ^= mode.DnLoadByfileID;
                 }
 
                 if ((sysObj.status & mode.DnCalcStartPos) == mode.DnCalcStartPos)
@@ -689,7 +699,7 @@ namespace TalveNia
                         data.cmd = nID.ToString();
                         OutLOG("sID: " + data.cmd + ", fName: " + sArr[0].Substring((26 + sysObj.nAffixesPos) * sID + sysObj.nAffixesPos, 26));
                         sysObj.strWantToCalcFile = null;
-                        sysObj.status ^= mode.DnCalcStartPos;
+                        lock (statusLock) sysObj.status ^= mode.DnCalcStartPos;
                         pushData(null, new ftpEventArgs { Data = data });
                     }
                 }
@@ -733,7 +743,7 @@ namespace TalveNia
                         data.cmd = eID.ToString();
                         OutLOG("eID: " + data.cmd + ", fName: " + sArr[0].Substring((26 + sysObj.nAffixesPos) * eID + sysObj.nAffixesPos, 26));
                         sysObj.strWantToCalcFile = null;
-                        sysObj.status ^= mode.DnCalcEndPos;
+                        lock (statusLock) sysObj.status ^= mode.DnCalcEndPos;
                         pushData(null, new ftpEventArgs { Data = data });
                         // The pushed end index and the stored bound differ. eID becomes the larger
                         // of eID+1 and the last index. With 10 records and an end found at 4, "4"
@@ -777,13 +787,13 @@ namespace TalveNia
             {
                 // The command text is "records;target", split on ';' by the worker.
                 sysObj.strWantToCalcFile = data.cmd;
-                sysObj.status |= mode.DnCalcStartPos;
+                lock (statusLock) sysObj.status |= mode.DnCalcStartPos;
                 fIDEvtDone.Set();
             }
             if (data.code == mode.DnCalcEndPos)
             {
                 sysObj.strWantToCalcFile = data.cmd;
-                sysObj.status |= mode.DnCalcEndPos;
+                lock (statusLock) sysObj.status |= mode.DnCalcEndPos;
                 fIDEvtDone.Set();
             }
 
@@ -794,34 +804,35 @@ namespace TalveNia
                 if (!string.IsNullOrEmpty(data.cmd))
                     sysObj.strSdFileData = sysObj.strSdFileData.Replace(data.cmd, "");
                 sysObj.strWantToSrhFile = sysObj.strSdFileData;
-                sysObj.status |= mode.DnLoadAviFile;
-                sysObj.status |= mode.DnLoadByPrefileID;
+                lock (statusLock) sysObj.status |= mode.DnLoadAviFile;
+                lock (statusLock) sysObj.status |= mode.DnLoadByPrefileID;
                 fIDEvtDone.Set();
             }
             if (data.code == mode.DnLoadByfirstID)
             {
                 sysObj.strWantToSrhFile = sysObj.strSdFileData;
-                sysObj.status |= mode.DnLoadAviFile;
-                sysObj.status |= mode.DnLoadByfirstID;
+                lock (statusLock) sysObj.status |= mode.DnLoadAviFile;
+                lock (statusLock) sysObj.status |= mode.DnLoadByfirstID;
                 fIDEvtDone.Set();
             }
             if (data.code == mode.DnLoadByfileID)
             {
                 sysObj.strWantToSrhFile = sysObj.strSdFileData;
-                sysObj.status |= mode.DnLoadAviFile;
-                sysObj.status |= mode.DnLoadByfileID;
+                lock (statusLock) sysObj.status |= mode.DnLoadAviFile;
+                lock (statusLock) sysObj.status |= mode.DnLoadByfileID;
                 fIDEvtDone.Set();
             }
 
             if (data.code == mode.PlaySrhNexfileByTime)
             {
-                sysObj.status |= mode.PlaySrhNexfileByTime;
+                lock (statusLock) sysObj.status |= mode.PlaySrhNexfileByTime;
                 sysObj.strWantToSrhFile = data.cmd;
                 fIDEvtDone.Set();
             }
             else if (data.code == mode.PlaySrhPrefileByTime)
             {
                 // Clearing DnLoadAviFile stops a pending DnLoadByPrefileID from pushing.
+                lock (statusLock)
                 if ((sysObj.status & mode.DnLoadAviFile) == mode.DnLoadAviFile)
                 {
                     sysObj.status ^= mode.DnLoadAviFile;
@@ -835,7 +846,7 @@ namespace TalveNia
                     sysObj.nAffixesPos = 0;
                 sysObj.strSdFileData = data.cmd;
                 sysObj.strWantToSrhFile = data.cmd;
-                sysObj.status |= mode.PlaySrhPrefileByTime;
+                lock (statusLock) sysObj.status |= mode.PlaySrhPrefileByTime;
                 sysObj.strAffiexs = data.Affiexs;
                 fIDEvtDone.Set();
             }
@@ -846,13 +857,14 @@ namespace TalveNia
                 if (!((sysObj.status & mode.PlaySrhPrefileByTime) == mode.PlaySrhPrefileByTime))
                 {
                     sysObj.strWantToSrhFile = sysObj.strSdFileData;
-                    sysObj.status |= mode.PlaySrhNexfileByID;
+                    lock (statusLock) sysObj.status |= mode.PlaySrhNexfileByID;
                     fIDEvtDone.Set();
                 }
             }
             if (data.code == mode.PLAYSTOP)
             {
                 // As PlaySrhPrefileByTime does: clearing DnLoadAviFile stops DnLoadByPrefileID pushing.
+                lock (statusLock)
                 if ((sysObj.status & mode.DnLoadAviFile) == mode.DnLoadAviFile)
                     sysObj.status ^= mode.DnLoadAviFile;
             }
@@ -880,6 +892,8 @@ namespace TalveNia
             // The thread is created only once; later calls only update the paths.
             if (null == sysObj.hfIDThread)
             {
+                // A Dispose before this left FenveniaExit set, which would end the new worker at once.
+                lock (statusLock) sysObj.status &= ~mode.FenveniaExit;
                 sysObj.hfIDThread = new Thread(fIDProc);
                 sysObj.hfIDThread.Priority = ThreadPriority.BelowNormal;
                 sysObj.hfIDThread.IsBackground = true;
