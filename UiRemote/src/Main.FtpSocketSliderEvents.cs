@@ -93,11 +93,11 @@ namespace UiRemote
 
          // read buf from folder.lst,  ReferOut to ProcessFtpLIB()
 
-         string Buf = File.ReadAllText(fl2);
+         string Buf = File.Exists(fl2) ? File.ReadAllText(fl2) : "";
          char[] chr = { '\r', '\n' };
          string[] words;
 
-         // An empty folder.lst skips all of this; no list request is sent and no timer is started.
+         // An empty or missing folder.lst skips all of this; no list request is sent and no timer is started.
          if (!string.IsNullOrEmpty(Buf))
          {
             gcd.RotMonitorCnt = 0;
@@ -572,9 +572,9 @@ namespace UiRemote
 
             FileInfo fi = new FileInfo(RmGv.Path.AppData + "\\" + rs.Info.data);
 
-            // A file with data is played and the threshold is lowered to 8. An empty file is not
-            // played, and the threshold is raised to 10.
-            if (fi.Length > 0)
+            // A file with data is played and the threshold is lowered to 8. An empty or missing
+            // file is not played, and the threshold is raised to 10.
+            if (fi.Exists && fi.Length > 0)
             {
                ProcessRmAesLIB(GarbeLix.RmAES.Status.CutStart, rs.Info.data); // dnY-20190419_150000.AVI
 
