@@ -62,6 +62,9 @@ namespace EvsaVan
             FormatRunBtn.Visibility = Visibility.Visible;
             FormatCancel.Visibility = Visibility.Visible;
             Text1.Visibility = Visibility.Visible;
+            // A finished run's texts from Show031PED or Show031FAL go with it.
+            Text1.Content = null;
+            Text2.Content = null;
             if (string.Compare(strLanguage, "US") == 0)
             {
                mObj.dict.Source = new Uri("/EvsaVan;component/StringRes.xaml", UriKind.Relative);
