@@ -231,11 +231,7 @@ namespace GarbeLix
                     lock (poolLock)
                     {
                         //清空等待命令队列
-                        if (sys.lCmdPool.Count > 0)
-                        {
-                            sys.lCmdPool.Clear();
-                            timeEvtDone.Set();
-                        }
+                        sys.lCmdPool.Clear();
                         //进入停机状态
                         sys.status = (sys.status & ~Status.delay) | ifo.code;
                         sys.lCmdPool.Add(ifo.cmd);

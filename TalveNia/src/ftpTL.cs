@@ -804,22 +804,19 @@ namespace TalveNia
                 if (!string.IsNullOrEmpty(data.cmd))
                     sysObj.strSdFileData = sysObj.strSdFileData.Replace(data.cmd, "");
                 sysObj.strWantToSrhFile = sysObj.strSdFileData;
-                lock (statusLock) sysObj.status |= mode.DnLoadAviFile;
-                lock (statusLock) sysObj.status |= mode.DnLoadByPrefileID;
+                lock (statusLock) sysObj.status |= mode.DnLoadAviFile | mode.DnLoadByPrefileID;
                 fIDEvtDone.Set();
             }
             if (data.code == mode.DnLoadByfirstID)
             {
                 sysObj.strWantToSrhFile = sysObj.strSdFileData;
-                lock (statusLock) sysObj.status |= mode.DnLoadAviFile;
-                lock (statusLock) sysObj.status |= mode.DnLoadByfirstID;
+                lock (statusLock) sysObj.status |= mode.DnLoadAviFile | mode.DnLoadByfirstID;
                 fIDEvtDone.Set();
             }
             if (data.code == mode.DnLoadByfileID)
             {
                 sysObj.strWantToSrhFile = sysObj.strSdFileData;
-                lock (statusLock) sysObj.status |= mode.DnLoadAviFile;
-                lock (statusLock) sysObj.status |= mode.DnLoadByfileID;
+                lock (statusLock) sysObj.status |= mode.DnLoadAviFile | mode.DnLoadByfileID;
                 fIDEvtDone.Set();
             }
 
